@@ -1,0 +1,3 @@
+public class BKAchievementDef : BFGameObjectDef {
+  public BKAchievementDef(JSON dict) : base(dict) {}
+}

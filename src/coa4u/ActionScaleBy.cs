@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace coa4u
+{
+    public class ActionScaleBy : ActionInterval
+    {
+        protected Vector3 delta;
+        protected Vector3 path;
+		
+        public ActionScaleBy() : base(0) 
+        {
+        }
+
+        public ActionScaleBy(Vector3 targetDelta, float targetDuration) : base(targetDuration) 
+        {
+            this.delta = targetDelta;
+        }
+
+        public ActionScaleBy(Vector2 targetValue, float targetDuration) : this((Vector3)targetValue, targetDuration)
+        {
+        }
+
+        public override void LoadFromDictionary(Dictionary<string, object> dictionary, bool mirrored = false)
+        {
+            float duration = (float)(double)dictionary[ActionsConstants.kActionDuration];
+            float sx = (float)(double)dictionary[ActionsConstants.kActionSX];
+            float sy = (float)(double)dictionary[ActionsConstants.kActionSY];
+            Vector3 deltaTarget = new Vector3(FIXEDMIRROR(mirrored, sx),sy, 0);
+            this.delta = deltaTarget;
+            this.locks = Axises.z;
+            this.duration = duration;
+        }
+
+        public override ActionInstant Clone()
+        {
+            return new ActionScaleBy(delta, duration);
+        }
+
+        public override ActionInstant Reverse()
+        {
+            return new ActionScaleBy(delta * -1, duration);
+        }
+
+        public override void Start()
+        {
+            base.Start();
+			
+			Vector3 target = transform.localScale;
+			
+            if(RectTransform != null) {
+				target = RectTransform.localScale;
+				target.x *= delta.x;
+				target.y *= delta.y;
+				target.z *= delta.z;
+                path = target - RectTransform.localScale;
+            }
+			else {
+				target.x *= delta.x;
+				target.y *= delta.y;
+				target.z *= delta.z;
+                path = target - transform.localScale;
+			}
+        }
+
+        public override void Step(float dt)
+        {
+			float step = dt / duration;
+
+			Vector3 newDelta = path * step;
+            if(RectTransform != null) {
+                RectTransform.localScale += newDelta;;
+            }
+			else {
+				transform.localScale += newDelta;
+			}
+        }
+
+        public override void Stop()
+		{
+            base.Stop();
+        }
+    }
+}
