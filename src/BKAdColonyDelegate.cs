@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BFObjectExtensions;
 
 public class BKAdColonyDelegate : BFSingleton<BKAdColonyDelegate>
 {

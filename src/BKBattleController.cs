@@ -169,6 +169,7 @@ public class BKBattleController : BFSingleton<BKBattleController>, AnimationPerf
 
     public void FinishedLoadingBattleLayer()
     {
+        Player.Team.DefaultKitten = Player.DefaultKitten;
         DeployKitten(Player.Team.DefaultKitten);   
     }
 

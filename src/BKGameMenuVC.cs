@@ -1,4 +1,5 @@
 using UnityEngine;
+using coa4u;
 
 public class BKGameMenuVC : BFUIViewController
 {

@@ -20,7 +20,7 @@ public class BKStatsBoostPU : BKPowerUp
     
     public override uint ProcessEvent(BKPowerUps.BKPowerUpEventType evnt, BKKitten sender, uint value)
     {
-        if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_damage)
+        if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_hitEnemy)
         {
             // Check if the attack is coming from Bread
             BKKitten activeKitten = BKPlayer.Instance.ActiveKitten;
@@ -85,7 +85,7 @@ public class BKStealHPPU : BKPowerUp
 
     public override uint ProcessEvent(BKPowerUps.BKPowerUpEventType evnt, BKKitten sender, uint value)
     {
-        if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_damage)
+        if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_hitEnemy)
         {
             // Check if the attack is coming from Bread
             BKKitten activeKitten = BKPlayer.Instance.ActiveKitten;

@@ -6,6 +6,7 @@
  * assigns.
  */
 using UnityEngine;
+using BFStringExtensions;
 using UnityEngine.UI;
 using coa4u;
 

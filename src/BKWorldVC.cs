@@ -1,5 +1,6 @@
 using coa4u;
 using UnityEngine;
+using BFObjectExtensions;
 
 
 public class BKWorldVC : BFUIViewController

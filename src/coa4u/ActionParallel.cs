@@ -14,7 +14,7 @@ namespace coa4u
             this.actions = new ActionInstant[] { action1, action2 };
         }
 
-        public ActionParallel(ActionInstant[] actionsList) : base(0)
+        public ActionParallel(params ActionInstant[] actionsList) : base(0)
         {
             this.actions = actionsList;
         }

@@ -14,7 +14,7 @@ namespace coa4u
             this.actions = new ActionInstant[] { action1, action2 };
         }
 
-        public ActionSequence(ActionInstant[] actionsList) : base(0)
+        public ActionSequence(params ActionInstant[] actionsList) : base(0)
         {
             this.actions = actionsList;
         }

@@ -1,0 +1,5 @@
+// Receives the begin and end of every named animation that BFActions plays.
+public interface AnimationPerformer {
+	void AnimationBegin();
+	void AnimationEnd();
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+
+// A product of the maker's store: read from an entry of the product catalogue (StoreProducts), or
+// made from a billing item. Entry keys: "id", "type" (the resource it gives, or "cat"), "amount",
+// "title", "price", "priceString" and, for a product that gives a game object, "gameObjectCode"
+// (the code of its definition).
+public class BFUnibillStoreProduct {
+	private const string kProductIdKey = "id";
+	private const string kProductTypeKey = "type";
+	private const string kProductAmountKey = "amount";
+	private const string kProductTitleKey = "title";
+	private const string kProductPriceKey = "price";
+	private const string kProductPriceStringKey = "priceString";
+	private const string kProductGameObjectCodeKey = "gameObjectCode";
+
+	public BFUnibillStoreProduct(Dictionary<string, object> dict) {
+		ProductId = (string)dict[kProductIdKey];
+		ProductType = (string)dict[kProductTypeKey];
+		ProductAmount = Convert.ToInt32(dict[kProductAmountKey]);
+		Title = (string)dict[kProductTitleKey];
+		Price = Convert.ToDecimal(dict[kProductPriceKey]);
+		PriceString = (string)dict[kProductPriceStringKey];
+		if (dict.ContainsKey(kProductGameObjectCodeKey)) {
+			IsGameObjectProduct = true;
+			GameObjectCode = Convert.ToUInt32(dict[kProductGameObjectCodeKey]);
+		}
+	}
+
+	public BFUnibillStoreProduct(PurchasableItem item) {
+		UnibillItem = item;
+		ProductId = item.Id;
+	}
+
+	public PurchasableItem UnibillItem { get; set; }
+
+	public string ProductId { get; private set; }
+
+	public string ProductType { get; private set; }
+
+	public int ProductAmount { get; private set; }
+
+	public string Title { get; private set; }
+
+	public decimal Price { get; private set; }
+
+	public string PriceString { get; private set; }
+
+	public bool IsGameObjectProduct { get; private set; }
+
+	public uint GameObjectCode { get; private set; }
+}

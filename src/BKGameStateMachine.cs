@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+using MiniJSON;
+
+// The battle's state machine. Its table comes from BattleStateMachineJson:
+// {"initial": state, "states": {state: {transition: next state}}}. Each change of state is
+// handed to BKBattleController, which runs the Handle_<state> method of the new state.
+public class BKGameStateMachine {
+
+	public const string KInitialStateKey = "initial";
+	public const string KStatesKey = "states";
+
+	private Dictionary<string, object> States { get; set; }
+
+	public string State { get; private set; }
+
+	public BKGameStateMachine() {
+		TextAsset file = (TextAsset)Resources.Load(BKConstants.KBattleStateMachineFileNameWithNoExt, typeof(TextAsset));
+		Dictionary<string, object> json = Json.Deserialize(file.text) as Dictionary<string, object>;
+		States = json[KStatesKey] as Dictionary<string, object>;
+		State = (string)json[KInitialStateKey];
+	}
+
+	// A transition the current state does not have leaves the state as it is.
+	public void UpdateStateWithTransition(string transition) {
+		Dictionary<string, object> transitions = States[State] as Dictionary<string, object>;
+		if (!transitions.ContainsKey(transition)) {
+			BFDebug.LogWarning("Battle state " + State + " has no transition " + transition);
+			return;
+		}
+
+		// The state is set before the handler runs: a handler may send the next transition itself.
+		State = (string)transitions[transition];
+		BFSingleton<BKBattleController>.Instance.HandleStateMachineChange(State);
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace BFStringExtensions {
+
+	public static class StringExtensions {
+
+		// Lower-case hex of the SHA1 of the string's UTF-8 bytes.
+		public static string CalculateSHA1(this string s) {
+			byte[] hash;
+			using (SHA1 sha1 = SHA1.Create()) {
+				hash = sha1.ComputeHash(Encoding.UTF8.GetBytes(s));
+			}
+			StringBuilder sb = new StringBuilder(hash.Length * 2);
+			foreach (byte b in hash) {
+				sb.Append(b.ToString("x2"));
+			}
+			return sb.ToString();
+		}
+
+		public static string Base64Encode(this string s) {
+			return Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
+		}
+
+		public static string Base64Decode(this string s) {
+			return Encoding.UTF8.GetString(Convert.FromBase64String(s));
+		}
+
+		public static byte[] ToUTF8Bytes(this string s) {
+			return Encoding.UTF8.GetBytes(s);
+		}
+
+		public static string FromUTF8Bytes(this string s, byte[] bytes) {
+			return s + Encoding.UTF8.GetString(bytes);
+		}
+
+		// Appends the seconds as HH:MM:SS: 3725 gives "01:02:05".
+		public static string FormatSecondsAsHHMMSS(this string s, uint seconds) {
+			uint hours = seconds / 3600;
+			uint minutes = (seconds % 3600) / 60;
+			uint secs = seconds % 60;
+			return s + string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, secs);
+		}
+	}
+}

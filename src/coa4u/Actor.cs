@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using coa4u;
+
+// A component that runs coa4u actions on its RectTransform and Graphic, one frame step per Update.
+public class Actor : MonoBehaviour {
+
+	private List<ActionInstant> Actions = new List<ActionInstant>();
+
+	public RectTransform RectTransform {
+		get { return transform as RectTransform; }
+	}
+
+	public virtual Graphic GraphicForActions {
+		get { return GetComponent<Graphic>(); }
+	}
+
+	public void AttachAction(ActionInstant action) {
+		action.SetActor(this);
+		action.Start();
+		if(action.running) {
+			Actions.Add(action);
+		}
+	}
+
+	public void StopAllActions() {
+		List<ActionInstant> actions = new List<ActionInstant>(Actions);
+		Actions.Clear();
+		foreach(ActionInstant action in actions) {
+			if(action.running) {
+				action.Stop();
+			}
+		}
+	}
+
+	public void SetTimeScale(float ts) {
+		foreach(ActionInstant action in Actions) {
+			ActionInterval interval = action as ActionInterval;
+			if(interval != null) {
+				interval.SetTimeScale(ts);
+			}
+		}
+	}
+
+	protected void Update() {
+		if(Actions.Count == 0) {
+			return;
+		}
+		float dt = Time.deltaTime;
+		// The actions' callbacks may stop, attach or destroy on this actor while we step.
+		List<ActionInstant> actions = new List<ActionInstant>(Actions);
+		foreach(ActionInstant action in actions) {
+			if(action.running) {
+				action.StepTimer(dt);
+			}
+			if(!action.running) {
+				Actions.Remove(action);
+			}
+		}
+	}
+}
