@@ -1,9 +1,11 @@
-// Network reachability. There is no network on this build, so it is never available.
+using System.Net.NetworkInformation;
+
+// Network reachability: whether the device has a network connection up.
 public static class BFNetwork {
 
 	public static bool IsInternetAvailable {
 		get {
-			return false;
+			return NetworkInterface.GetIsNetworkAvailable();
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class StartTests {
@@ -35,5 +36,20 @@ public class StartTests {
 		Assert.Equal(Language.Get("kCorruptedPlayerDataFoundMessage"), popup.Message);
 		Assert.NotNull(GameHarness.Screen<BKFTCharacterSelectionVC>());
 		Assert.Equal(550, GameHarness.Player.Resources.Resource("meowbux"));
+	}
+
+	[Fact]
+	public void PausingTheApplicationMidBattleOpensThePauseMenu() {
+		GameHarness.Start();
+		GameHarness.Player.SelectMaleCharacter();
+		GameHarness.Player.FinishInitialTeamSelection();
+		GameHarness.Player.EnterBattle();
+		BFSingleton<BKScenesController>.Instance.OpenBattleScene();
+		GameHarness.Run(5f);
+		Assert.NotNull(GameHarness.Screen<BKBattleUIController>());
+
+		EngineLoop.SetApplicationPaused(true);
+		GameHarness.Run(0.5f);
+		Assert.NotNull(GameHarness.Top<BKPauseMenuVC>());
 	}
 }
