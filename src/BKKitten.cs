@@ -518,7 +518,7 @@ public class BKKitten : BFGameObject
 	{
 		get
 		{
-			return (uint)BKConstants.KAttackBasicMultiplier * AttackDamage;
+			return (uint)(BKConstants.KAttackBasicMultiplier * AttackDamage);
 		}
 	}
 
@@ -526,7 +526,7 @@ public class BKKitten : BFGameObject
 	{
 		get
 		{
-			return (uint)BKConstants.KAttackMediumMultiplier * AttackDamage;
+			return (uint)(BKConstants.KAttackMediumMultiplier * AttackDamage);
 		}
 	}
 
@@ -549,7 +549,7 @@ public class BKKitten : BFGameObject
 	{
 		get
 		{
-			return (uint)BKConstants.KAttackStrongMultiplier * AttackDamage;
+			return (uint)(BKConstants.KAttackStrongMultiplier * AttackDamage);
 		}
 	}
 
@@ -572,7 +572,7 @@ public class BKKitten : BFGameObject
 	{
 		get
 		{
-			return (uint)BKConstants.KAttackSpecialMultiplier * AttackDamage;
+			return (uint)(BKConstants.KAttackSpecialMultiplier * AttackDamage);
 		}
 	}
 
