@@ -78,6 +78,14 @@ public static class GameHarness {
 		get { return BFSingleton<BKPlayer>.Instance; }
 	}
 
+	// The state of the battle in progress (its state machine is private to BKBattle).
+	public static string BattleState {
+		get {
+			var machine = typeof(BKBattle).GetProperty("StateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Player.CurrentBattle);
+			return ((BKGameStateMachine)machine).State;
+		}
+	}
+
 	// Singletons, static events and the engine's state live in statics: a new start begins from none.
 	static void ClearStaticState() {
 		EngineLoop.Reset();
