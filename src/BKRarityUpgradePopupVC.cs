@@ -1,8 +1,8 @@
 /*
  * Level-up notice for a kitten's rarity. Start shows attack, health and speed as the value minus
  * one becoming the current value, for example attack 12 reads "Attack:11 -> 12". It also shows the
- * rarity change chosen from the kitten's current rarity type. Kitten must be set before Start, and
- * any rarity type without a case leaves the rarity label as it was.
+ * rarity change that led to the kitten's current (already upgraded) rarity type. Kitten must be set
+ * before Start.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,7 +40,7 @@ public class BKRarityUpgradePopupVC : BFUIViewController
 
         switch (Kitten.Rarity.RarityType)
         {
-            case BKKittenRarity.BKKittenRarityType.KBKKittenRarity_common:
+            case BKKittenRarity.BKKittenRarityType.KBKKittenRarity_uncommon:
                 this.RarityLabel.text = string.Format("{0} -> {1}", Language.Get("kRarityCommon"), Language.Get("kRarityUncommon"));
                 break;
             case BKKittenRarity.BKKittenRarityType.KBKKittenRarity_rare:
