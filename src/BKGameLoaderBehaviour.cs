@@ -34,9 +34,12 @@ public class BKGameLoaderBehaviour : BFMonobehaviorSingleton<BKGameLoaderBehavio
 	}
 
 	void OnApplicationPause(bool paused) {
-		var battleLayer = BFSingleton<BKScenesController>.Instance.BattleLayer;
-		if (paused && battleLayer != null) {
-			battleLayer.ApplicationWillResignActive();
+		if (paused) {
+			var battleLayer = BFSingleton<BKScenesController>.Instance.BattleLayer;
+			if (battleLayer != null) {
+				battleLayer.ApplicationWillResignActive();
+			}
+			BFSingleton<BKGameLoader>.Instance.SaveGame();
 		}
 	}
 }
