@@ -11,10 +11,7 @@ public class BFUIButton : Actor {
 	private Button TheButton {
 		get {
 			if(_Button == null) {
-				_Button = GetComponent<Button>();
-				if(_Button == null) {
-					_Button = gameObject.AddComponent<Button>();
-				}
+				_Button = OwnComponent<Button>();
 			}
 			return _Button;
 		}
@@ -23,10 +20,7 @@ public class BFUIButton : Actor {
 	private Image TheImage {
 		get {
 			if(_Image == null) {
-				_Image = GetComponent<Image>();
-				if(_Image == null) {
-					_Image = gameObject.AddComponent<Image>();
-				}
+				_Image = OwnComponent<Image>();
 			}
 			return _Image;
 		}
@@ -64,28 +58,9 @@ public class BFUIButton : Actor {
 		set { Label.text = value; }
 	}
 
-	public bool Visible {
-		get { return gameObject.activeSelf; }
-		set { gameObject.SetActive(value); }
-	}
-
 	public bool IsEnabled {
 		get { return TheButton.interactable; }
 		set { TheButton.interactable = value; }
-	}
-
-	public Color Color {
-		get { return TheImage.color; }
-		set { TheImage.color = value; }
-	}
-
-	public float Opacity {
-		get { return TheImage.color.a; }
-		set {
-			Color color = TheImage.color;
-			color.a = value;
-			TheImage.color = color;
-		}
 	}
 
 	public void ReloadWithName(string imageName) {

@@ -10,10 +10,7 @@ public class BFUILabel : Actor {
 	private UnityEngine.UI.Text Label {
 		get {
 			if(_Label == null) {
-				_Label = GetComponent<UnityEngine.UI.Text>();
-				if(_Label == null) {
-					_Label = gameObject.AddComponent<UnityEngine.UI.Text>();
-				}
+				_Label = OwnComponent<UnityEngine.UI.Text>();
 			}
 			return _Label;
 		}
@@ -43,30 +40,6 @@ public class BFUILabel : Actor {
 	public string Text {
 		get { return Label.text; }
 		set { Label.text = value; }
-	}
-
-	public bool Visible {
-		get { return gameObject.activeSelf; }
-		set { gameObject.SetActive(value); }
-	}
-
-	public Color Color {
-		get { return Label.color; }
-		set { Label.color = value; }
-	}
-
-	public float Opacity {
-		get { return Label.color.a; }
-		set {
-			Color color = Label.color;
-			color.a = value;
-			Label.color = color;
-		}
-	}
-
-	public Vector2 Position {
-		get { return RectTransform.anchoredPosition; }
-		set { RectTransform.anchoredPosition = value; }
 	}
 
 	public void SetShadowColor(Color color) {

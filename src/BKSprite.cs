@@ -10,10 +10,7 @@ public class BKSprite : Actor {
 	private Image TheImage {
 		get {
 			if(_Image == null) {
-				_Image = GetComponent<Image>();
-				if(_Image == null) {
-					_Image = gameObject.AddComponent<Image>();
-				}
+				_Image = OwnComponent<Image>();
 			}
 			return _Image;
 		}
@@ -33,30 +30,6 @@ public class BKSprite : Actor {
 
 	public override Graphic GraphicForActions {
 		get { return TheImage; }
-	}
-
-	public bool Visible {
-		get { return gameObject.activeSelf; }
-		set { gameObject.SetActive(value); }
-	}
-
-	public Color Color {
-		get { return TheImage.color; }
-		set { TheImage.color = value; }
-	}
-
-	public float Opacity {
-		get { return TheImage.color.a; }
-		set {
-			Color color = TheImage.color;
-			color.a = value;
-			TheImage.color = color;
-		}
-	}
-
-	public Vector2 Position {
-		get { return RectTransform.anchoredPosition; }
-		set { RectTransform.anchoredPosition = value; }
 	}
 
 	public float ScaleX {

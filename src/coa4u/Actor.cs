@@ -16,6 +16,41 @@ public class Actor : MonoBehaviour {
 		get { return GetComponent<Graphic>(); }
 	}
 
+	// The widgets' shared state: shown or hidden, the colour and opacity of their graphic, and the
+	// anchored position.
+	public bool Visible {
+		get { return gameObject.activeSelf; }
+		set { gameObject.SetActive(value); }
+	}
+
+	public Color Color {
+		get { return GraphicForActions.color; }
+		set { GraphicForActions.color = value; }
+	}
+
+	public float Opacity {
+		get { return GraphicForActions.color.a; }
+		set {
+			Color color = GraphicForActions.color;
+			color.a = value;
+			GraphicForActions.color = color;
+		}
+	}
+
+	public Vector2 Position {
+		get { return RectTransform.anchoredPosition; }
+		set { RectTransform.anchoredPosition = value; }
+	}
+
+	// A widget brings its own graphic: the component of type T on this object, added when missing.
+	protected T OwnComponent<T>() where T : Component {
+		T component = GetComponent<T>();
+		if(component == null) {
+			component = gameObject.AddComponent<T>();
+		}
+		return component;
+	}
+
 	public void AttachAction(ActionInstant action) {
 		action.SetActor(this);
 		action.Start();
