@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,19 +8,14 @@ public class BattleTests {
 
 	static BKBattle Battle { get { return Player.CurrentBattle; } }
 
-	static string State() {
-		var machine = typeof(BKBattle).GetProperty("StateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Battle);
-		return ((BKGameStateMachine)machine).State;
-	}
-
 	static bool PlayersTurn() {
-		return Battle != null && State() == "playerTurn" && GameHarness.Top<BKBattleUIController>() != null;
+		return Battle != null && GameHarness.BattleState == "playerTurn" && GameHarness.Top<BKBattleUIController>() != null;
 	}
 
 	// Runs frames until done, tapping tutorial bubbles away as a player does.
 	static void RunUntil(Func<bool> done, float seconds = 20f) {
 		for (float time = 0; !done(); time += GameHarness.Frame) {
-			Assert.True(time < seconds, "stalled in " + (Battle == null ? "no battle" : State()));
+			Assert.True(time < seconds, "stalled in " + (Battle == null ? "no battle" : GameHarness.BattleState));
 			var bubble = GameHarness.Top<BKTutorialVC>();
 			if (bubble != null) {
 				bubble.LeavePause();
@@ -112,8 +106,8 @@ public class BattleTests {
 		Assert.Equal(2u, Battle.Stars);
 		Assert.False(GameHarness.Top<BKKittenSelectionVC>().ButtonClose.interactable);
 		GameHarness.Top<BKKittenSelectionVC>().Kitten2Selected();
-		RunUntil(() => State() != "showingIntroAnim" && State() != "openKittenSelection");
-		Assert.Equal("playerTurn", State());
+		RunUntil(() => GameHarness.BattleState != "showingIntroAnim" && GameHarness.BattleState != "openKittenSelection");
+		Assert.Equal("playerTurn", GameHarness.BattleState);
 		Assert.Same(second, Battle.PlayerTeam.CurrentKitten);
 
 		second.HitPoints = 1;
@@ -175,8 +169,8 @@ public class BattleTests {
 		ui.OpenSquad();
 		GameHarness.Run(0.2f);
 		GameHarness.Top<BKKittenSelectionVC>().Kitten2Selected();
-		RunUntil(() => State() != "showingIntroAnim" && State() != "openKittenSelection");
-		Assert.Equal("showingEnemyAttackAnim", State());
+		RunUntil(() => GameHarness.BattleState != "showingIntroAnim" && GameHarness.BattleState != "openKittenSelection");
+		Assert.Equal("showingEnemyAttackAnim", GameHarness.BattleState);
 		RunUntil(PlayersTurn);
 		Assert.True(second.HitPoints < second.MaxHitPoints);
 
@@ -191,7 +185,7 @@ public class BattleTests {
 
 		Player.EnterBattle();
 		BFSingleton<BKScenesController>.Instance.OpenBattleScene();
-		RunUntil(() => State() == "showingIntroAnim");
+		RunUntil(() => GameHarness.BattleState == "showingIntroAnim");
 		Assert.Same(second, Battle.PlayerTeam.CurrentKitten);
 	}
 

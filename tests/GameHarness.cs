@@ -20,10 +20,23 @@ public static class GameHarness {
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test-").FullName;
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
 		ClearStaticState();
+		UnityEngine.Random.InitState(0);
 		EngineLoop.LoadSceneObject("GameLoader", typeof(BKGameLoaderBehaviour));
 		EngineLoop.LoadSceneObject("EventsTracker", typeof(BKEventsTracker));
 		EngineLoop.LoadSceneObject("Screenshot", typeof(BKScreenshot));
 		Run(0.5f);
+	}
+
+	// A player past the first-time screens (a character chosen, the team screen closed), started
+	// again: the region screen of region 1.
+	public static BKRegionVC StartPastFirstTimeScreens() {
+		Start();
+		Top<BKFTCharacterSelectionVC>().SelectFemale();
+		Run(0.5f);
+		Top<BKChooseTeamVC>().Close();
+		Run(0.5f);
+		Restart();
+		return Top<BKRegionVC>();
 	}
 
 	public static void Restart() {

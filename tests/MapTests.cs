@@ -4,17 +4,6 @@ using Xunit;
 
 public class MapTests {
 
-	// A player past the first-time screens, started again as the host does: the region screen of region 1.
-	static BKRegionVC StartPastFirstTimeScreens() {
-		GameHarness.Start();
-		GameHarness.Top<BKFTCharacterSelectionVC>().SelectFemale();
-		GameHarness.Run(0.5f);
-		GameHarness.Top<BKChooseTeamVC>().Close();
-		GameHarness.Run(0.5f);
-		GameHarness.Restart();
-		return GameHarness.Top<BKRegionVC>();
-	}
-
 	static BFUIButton[] Nodes() {
 		return GameHarness.Field<BKSprite>(GameHarness.Screen<BKRegionVC>(), "Background").GetComponentsInChildren<BFUIButton>();
 	}
@@ -36,7 +25,7 @@ public class MapTests {
 
 	[Fact]
 	public void RegionNodesLevelStartWorldMapAndTravelEncounters() {
-		var region = StartPastFirstTimeScreens();
+		var region = GameHarness.StartPastFirstTimeScreens();
 		Assert.NotNull(region);
 		var nodes = Nodes();
 		Assert.Equal(3, nodes.Length);
@@ -108,7 +97,7 @@ public class MapTests {
 
 	[Fact]
 	public void LastNodeNeedsTheRegionsKittensAndEliteAllowsThreePlaysAWindow() {
-		StartPastFirstTimeScreens();
+		GameHarness.StartPastFirstTimeScreens();
 		var player = GameHarness.Player;
 		foreach (uint code in new uint[] { 2, 3, 4, 5, 6, 25 }) {
 			player.UnlockLocation(Location(code));

@@ -4,17 +4,6 @@ using Xunit;
 
 public class MenusTests {
 
-	// A new player picks a character and a team, then comes back to the region screen.
-	static BKRegionVC StartOnRegion() {
-		GameHarness.Start();
-		GameHarness.Top<BKFTCharacterSelectionVC>().SelectFemale();
-		GameHarness.Run(0.5f);
-		GameHarness.Top<BKChooseTeamVC>().Close();
-		GameHarness.Run(0.5f);
-		GameHarness.Restart();
-		return GameHarness.Top<BKRegionVC>();
-	}
-
 	// Taps the tutorial's texts away, each once it is fully shown.
 	static void DismissTutorials() {
 		GameHarness.Run(0.5f);
@@ -50,7 +39,7 @@ public class MenusTests {
 
 	[Fact]
 	public void GameMenuSettingsAndPauseMenuWorkAsAPlayerReachesThem() {
-		var region = StartOnRegion();
+		var region = GameHarness.StartPastFirstTimeScreens();
 		var menu = OpenMenu();
 		Assert.Single(GameHarness.Screens);
 		menu.OpenBakery();
@@ -111,7 +100,7 @@ public class MenusTests {
 
 	[Fact]
 	public void PauseBeforeThePlayersTurnOnlyResumesAndEscapeWithoutFoodAsksForFood() {
-		var battle = EnterBattle(StartOnRegion());
+		var battle = EnterBattle(GameHarness.StartPastFirstTimeScreens());
 		battle.PauseGame();
 		GameHarness.Run(0.5f);
 		var pause = GameHarness.Top<BKPauseMenuVC>();
@@ -135,7 +124,7 @@ public class MenusTests {
 
 	[Fact]
 	public void LanguageChoiceReopensSettingsAndEndingShowsOnceRegion12IsCompleted() {
-		StartOnRegion();
+		GameHarness.StartPastFirstTimeScreens();
 		var settings = OpenSettings();
 		Assert.False(GameHarness.Field<GameObject>(settings, "EndingBtn").activeSelf);
 		GameHarness.Field<Kender.uGUI.ComboBox>(settings, "ComboBox").SelectItem(1);
