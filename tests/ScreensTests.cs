@@ -25,6 +25,11 @@ public class ScreensTests {
 				enter => Scenes.OpenPauseMenu(false, null, enter),
 				enter => Scenes.OpenStore(BKStoreVC.BKStoreSection.kStoreSectionFood, null, enter),
 				enter => Scenes.OpenSettings(null, enter),
+				enter => Scenes.ShowOkCancelPopup("title", "message", null, null, null, enter),
+				enter => Scenes.OpenKittenRenamePopup(GameHarness.Player.KittensArray[0], null, enter),
+				enter => Scenes.OpenRarityUpgradePopupWithKitten(GameHarness.Player.KittensArray[0], null, enter),
+				enter => Scenes.OpenTreatRegionPopupWithKitten(GameHarness.Player.KittensArray[0], null, enter),
+				enter => Scenes.ShowBoostExpired(null, enter),
 			};
 			foreach (var open in openers) {
 				var below = BFSingleton<BFViewManager>.Instance.TopViewController;
