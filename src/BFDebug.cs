@@ -10,9 +10,7 @@ public static class BFDebug {
 	// Prints the method that called it.
 	public static void Trace() {
 		System.Reflection.MethodBase method = new StackFrame(1).GetMethod();
-		if (method != null) {
-			UnityEngine.Debug.Log("[Trace] " + method.DeclaringType.Name + "." + method.Name);
-		}
+		UnityEngine.Debug.Log("[Trace] " + method.DeclaringType.Name + "." + method.Name);
 	}
 
 	// Keeps the compiler quiet about a variable that is not used.

@@ -4,15 +4,12 @@ using System;
 // object's own fields plus the code of its definition under "def-code".
 public abstract class BFGameObject {
 
-	public const string KDefinitionCodeKey = "def-code";
-
 	public BFGameObject(BFGameObjectDef def) {
 		Definition = def;
 	}
 
 	public BFGameObject(JSON dict) {
-		uint code = (uint)dict.ToInt(KDefinitionCodeKey);
-		Definition = BFSingleton<BFGameObjectDefinitions>.Instance.DefinitionWithCode(DefinitionClass, code);
+		Definition = BFSingleton<BFGameObjectDefinitions>.Instance.DefinitionWithCode(DefinitionClass, (uint)dict.ToInt("def-code"));
 	}
 
 	public BFGameObjectDef Definition { get; private set; }
@@ -20,13 +17,11 @@ public abstract class BFGameObject {
 	// The class of definition this object is made from.
 	public abstract Type DefinitionClass { get; }
 
-	public virtual JSON ConcreteSerialize() {
-		return new JSON();
-	}
+	public abstract JSON ConcreteSerialize();
 
 	public JSON Serialize() {
 		JSON json = ConcreteSerialize();
-		json[KDefinitionCodeKey] = Definition.Code;
+		json["def-code"] = Definition.Code;
 		return json;
 	}
 }

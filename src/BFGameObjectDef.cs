@@ -1,13 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 
 // Base of every definition read from the definitions file. A definition is known by its class and
 // its code; the lookups go to the definitions loaded by BFGameObjectDefinitions.
 public class BFGameObjectDef {
 
-	public const string KCodeKey = "code";
-
 	public BFGameObjectDef(JSON dict) {
-		Code = (uint)dict.ToInt(KCodeKey);
+		Code = (uint)dict.ToInt("code");
 	}
 
 	public uint Code { get; private set; }
@@ -23,10 +22,6 @@ public class BFGameObjectDef {
 
 	// Every definition of the class, in file order, in a new list.
 	public static List<T> AllDefinitions<T>() where T : BFGameObjectDef {
-		List<T> result = new List<T>();
-		foreach (BFGameObjectDef def in BFSingleton<BFGameObjectDefinitions>.Instance.AllDefinitions(typeof(T))) {
-			result.Add((T)def);
-		}
-		return result;
+		return BFSingleton<BFGameObjectDefinitions>.Instance.AllDefinitions(typeof(T)).Cast<T>().ToList();
 	}
 }

@@ -1,5 +1,6 @@
 // Namespaces of the maker's libraries that some files import with `using` but take nothing from.
-// C# needs each to exist; the internal class in each only makes it exist.
+// C# needs each to exist; the internal class in each only makes it exist (BFLib.Json.Wrapper makes
+// BFLib.Json too).
 
 namespace BFSerialization {
 	internal class BFSerializationNamespace {
@@ -8,16 +9,6 @@ namespace BFSerialization {
 
 namespace BFLocalization {
 	internal class BFLocalizationNamespace {
-	}
-}
-
-namespace BFLib {
-	internal class BFLibNamespace {
-	}
-}
-
-namespace BFLib.Json {
-	internal class BFLibJsonNamespace {
 	}
 }
 

@@ -8,10 +8,9 @@ public class BFResourceManager {
 	// name, new value, old value.
 	public event Action<string, int, int> OnResourceChanged;
 
-	private Dictionary<string, int> Values;
+	private Dictionary<string, int> Values = new Dictionary<string, int>();
 
 	public BFResourceManager(JSON json) {
-		Values = new Dictionary<string, int>();
 		foreach (string name in json.fields.Keys) {
 			Values[name] = json.ToInt(name);
 		}
@@ -20,18 +19,15 @@ public class BFResourceManager {
 	// 0 for a resource never set.
 	public int Resource(string name) {
 		int value;
-		if (Values.TryGetValue(name, out value)) {
-			return value;
-		}
-		return 0;
+		Values.TryGetValue(name, out value);
+		return value;
 	}
 
 	public void AddValue(int value, string name) {
 		int oldValue = Resource(name);
-		int newValue = oldValue + value;
-		Values[name] = newValue;
+		Values[name] = oldValue + value;
 		if (OnResourceChanged != null) {
-			OnResourceChanged(name, newValue, oldValue);
+			OnResourceChanged(name, oldValue + value, oldValue);
 		}
 	}
 

@@ -5,59 +5,49 @@ using UnityEngine;
 // prints its name. The volumes are kept in PlayerPrefs.
 public class BFSoundPlayer : BFSingleton<BFSoundPlayer> {
 
-	public const string KMusicFolder = "Sounds/Music/";
-	public const string KSoundsFolder = "Sounds/Effects/";
-	public const string KMusicVolumeKey = "kMusicVolume";
-	public const string KSoundVolumeKey = "kSoundVolume";
-
-	public string CurrentMusicName { get; private set; }
-	public AudioClip CurrentMusic { get; private set; }
-	public bool IsMusicPaused { get; private set; }
-	public string LastSoundName { get; private set; }
-
-	private string SavedMusicName { get; set; }
+	private string CurrentMusicName;
+	private string SavedMusicName;
 
 	public float MusicVolume {
 		get {
-			return PlayerPrefs.GetFloat(KMusicVolumeKey, 1f);
+			return PlayerPrefs.GetFloat("kMusicVolume", 1f);
 		}
 		set {
-			PlayerPrefs.SetFloat(KMusicVolumeKey, value);
+			PlayerPrefs.SetFloat("kMusicVolume", value);
 			PlayerPrefs.Save();
 		}
 	}
 
 	public float SoundVolume {
 		get {
-			return PlayerPrefs.GetFloat(KSoundVolumeKey, 1f);
+			return PlayerPrefs.GetFloat("kSoundVolume", 1f);
 		}
 		set {
-			PlayerPrefs.SetFloat(KSoundVolumeKey, value);
+			PlayerPrefs.SetFloat("kSoundVolume", value);
 			PlayerPrefs.Save();
 		}
 	}
 
 	// Replaces the music that is playing.
 	public void PlayMusicWithName(string name) {
-		CurrentMusic = (AudioClip)Resources.Load(KMusicFolder + name, typeof(AudioClip));
+		Resources.Load("Sounds/Music/" + name, typeof(AudioClip));
 		CurrentMusicName = name;
-		IsMusicPaused = false;
 		Debug.Log("***Sound*** music " + name + " at volume " + MusicVolume);
 	}
 
 	public void PlaySoundWithName(string name) {
-		AudioClip clip = (AudioClip)Resources.Load(KSoundsFolder + name, typeof(AudioClip));
-		BFDebug.NotUsed(clip);
-		LastSoundName = name;
+		Resources.Load("Sounds/Effects/" + name, typeof(AudioClip));
 		Debug.Log("***Sound*** sound " + name + " at volume " + SoundVolume);
 	}
 
+	// Nothing plays here, so pausing, resuming and stopping have nothing to act on.
 	public void PauseMusic() {
-		IsMusicPaused = true;
 	}
 
 	public void ResumeMusic() {
-		IsMusicPaused = false;
+	}
+
+	public void StopSound() {
 	}
 
 	// Remembers the music that is playing, for PlaySavedSong.
@@ -69,10 +59,5 @@ public class BFSoundPlayer : BFSingleton<BFSoundPlayer> {
 		if (SavedMusicName != null) {
 			PlayMusicWithName(SavedMusicName);
 		}
-	}
-
-	// Stops the sound effects that are playing.
-	public void StopSound() {
-		LastSoundName = null;
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
+using BFObjectExtensions;
 
 // The maker's store over the billing service (Unibill). Its products come from the product
 // catalogue (Resources/StoreProducts, a JSON list of product entries), each made by
@@ -9,8 +10,7 @@ using MiniJSON;
 // the products it knows are completed with its item, the others marked unavailable. A purchase is
 // made with a new developer payload, which the answer must carry back to be accepted. Subclasses
 // keep the payloads (Generate/VerifyDeveloperPayload) and finish a purchase once it is credited.
-public class BFStore<T> where T : BFUnibillStoreProduct {
-	private const string kProductsFileName = "StoreProducts";
+public abstract class BFStore<T> where T : BFUnibillStoreProduct {
 
 	public event Action OnStoreDidConnect;
 	public event Action<T> OnStoreWillBuyProduct;
@@ -21,12 +21,8 @@ public class BFStore<T> where T : BFUnibillStoreProduct {
 	public event Action OnStoreDidNotRestoreTransactions;
 
 	public BFStore() {
-		Products = new List<T>();
-		TextAsset catalogue = (TextAsset)Resources.Load(kProductsFileName, typeof(TextAsset));
-		List<object> entries = (List<object>)Json.Deserialize(catalogue.text);
-		foreach (object entry in entries) {
-			Products.Add(CreateProductFromDictionary((Dictionary<string, object>)entry));
-		}
+		TextAsset catalogue = (TextAsset)Resources.Load("StoreProducts", typeof(TextAsset));
+		Products = ((List<object>)Json.Deserialize(catalogue.text)).ConvertAll(entry => CreateProductFromDictionary((Dictionary<string, object>)entry));
 	}
 
 	public List<T> Products { get; private set; }
@@ -34,11 +30,7 @@ public class BFStore<T> where T : BFUnibillStoreProduct {
 	public bool IsOnline { get; private set; }
 
 	public void Connect() {
-		string[] productIds = new string[Products.Count];
-		for (int i = 0; i < Products.Count; i++) {
-			productIds[i] = Products[i].ProductId;
-		}
-		Unibiller.Initialise(productIds, HandleBillerReady);
+		Unibiller.Initialise(Products.ConvertAll(product => product.ProductId).ToArray(), HandleBillerReady);
 	}
 
 	private void HandleBillerReady(bool success) {
@@ -51,35 +43,25 @@ public class BFStore<T> where T : BFUnibillStoreProduct {
 				MarkProductAsUnavailable(product);
 			}
 		}
-		if (OnStoreDidConnect != null) {
-			OnStoreDidConnect();
-		}
+		this.Notify(OnStoreDidConnect);
 	}
 
 	public T ProductWithId(string productId) {
-		foreach (T product in Products) {
-			if (product.ProductId.Equals(productId)) {
-				return product;
-			}
-		}
-		return null;
+		return Products.Find(product => product.ProductId == productId);
 	}
 
 	public void BuyProduct(string productId) {
 		T product = ProductWithId(productId);
-		if (OnStoreWillBuyProduct != null) {
-			OnStoreWillBuyProduct(product);
-		}
-		string payload = GenerateNewDeveloperPayload(productId);
-		Unibiller.InitiatePurchase(product.UnibillItem, payload, HandlePurchaseComplete, HandlePurchaseFailed, HandlePurchaseCancelled);
+		this.Notify(OnStoreWillBuyProduct, product);
+		Unibiller.InitiatePurchase(product.UnibillItem, GenerateNewDeveloperPayload(productId), HandlePurchaseComplete, HandlePurchaseFailed, HandlePurchaseCancelled);
 	}
 
 	private void HandlePurchaseComplete(PurchasableItem item, string transactionId, string payload) {
-		T product = ProductWithId(item.Id);
 		if (!VerifyDeveloperPayload(payload)) {
 			HandlePurchaseFailed(item);
 			return;
 		}
+		T product = ProductWithId(item.Id);
 		CompleteProductUsingUnibillInfo(product, item);
 		if (OnStoreDidCompletePurchase != null) {
 			OnStoreDidCompletePurchase(product, transactionId);
@@ -87,17 +69,11 @@ public class BFStore<T> where T : BFUnibillStoreProduct {
 	}
 
 	private void HandlePurchaseFailed(PurchasableItem item) {
-		T product = ProductWithId(item.Id);
-		if (OnStoreDidFailPurchase != null) {
-			OnStoreDidFailPurchase(product);
-		}
+		this.Notify(OnStoreDidFailPurchase, ProductWithId(item.Id));
 	}
 
 	private void HandlePurchaseCancelled(PurchasableItem item) {
-		T product = ProductWithId(item.Id);
-		if (OnStoreDidCancelPurchase != null) {
-			OnStoreDidCancelPurchase(product);
-		}
+		this.Notify(OnStoreDidCancelPurchase, ProductWithId(item.Id));
 	}
 
 	public void RestoreTransactions() {
@@ -105,36 +81,18 @@ public class BFStore<T> where T : BFUnibillStoreProduct {
 	}
 
 	private void HandleTransactionsRestored(bool success) {
-		if (success) {
-			if (OnStoreDidRestoreTransactions != null) {
-				OnStoreDidRestoreTransactions();
-			}
-		} else {
-			if (OnStoreDidNotRestoreTransactions != null) {
-				OnStoreDidNotRestoreTransactions();
-			}
-		}
+		this.Notify(success ? OnStoreDidRestoreTransactions : OnStoreDidNotRestoreTransactions);
 	}
 
-	public virtual void FinishPurchaseForProductWithId(string productId) {
-	}
+	public abstract void FinishPurchaseForProductWithId(string productId);
 
-	protected virtual T CreateProductFromDictionary(Dictionary<string, object> dict) {
-		return (T)Activator.CreateInstance(typeof(T), dict);
-	}
+	protected abstract T CreateProductFromDictionary(Dictionary<string, object> dict);
 
-	protected virtual void MarkProductAsUnavailable(T product) {
-	}
+	protected abstract void MarkProductAsUnavailable(T product);
 
-	protected virtual void CompleteProductUsingUnibillInfo(T product, PurchasableItem purchasableItem) {
-		product.UnibillItem = purchasableItem;
-	}
+	protected abstract void CompleteProductUsingUnibillInfo(T product, PurchasableItem purchasableItem);
 
-	protected virtual string GenerateNewDeveloperPayload(string productId) {
-		return Guid.NewGuid().ToString();
-	}
+	protected abstract string GenerateNewDeveloperPayload(string productId);
 
-	protected virtual bool VerifyDeveloperPayload(string payload) {
-		return true;
-	}
+	protected abstract bool VerifyDeveloperPayload(string payload);
 }

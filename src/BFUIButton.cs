@@ -4,27 +4,7 @@ using UnityEngine.UI;
 // A button widget: a Button with its Image and a caption, driven by actions.
 public class BFUIButton : Actor {
 
-	private Button _Button;
-	private Image _Image;
 	private UnityEngine.UI.Text _Label;
-
-	private Button TheButton {
-		get {
-			if(_Button == null) {
-				_Button = OwnComponent<Button>();
-			}
-			return _Button;
-		}
-	}
-
-	private Image TheImage {
-		get {
-			if(_Image == null) {
-				_Image = OwnComponent<Image>();
-			}
-			return _Image;
-		}
-	}
 
 	private UnityEngine.UI.Text Label {
 		get {
@@ -41,16 +21,16 @@ public class BFUIButton : Actor {
 	}
 
 	void Awake() {
-		_Image = TheImage;
-		_Button = TheButton;
+		OwnComponent<Image>();
+		OwnComponent<Button>();
 	}
 
 	public override Graphic GraphicForActions {
-		get { return TheImage; }
+		get { return OwnComponent<Image>(); }
 	}
 
 	public Button.ButtonClickedEvent onClick {
-		get { return TheButton.onClick; }
+		get { return OwnComponent<Button>().onClick; }
 	}
 
 	public string Text {
@@ -59,13 +39,13 @@ public class BFUIButton : Actor {
 	}
 
 	public bool IsEnabled {
-		get { return TheButton.interactable; }
-		set { TheButton.interactable = value; }
+		get { return OwnComponent<Button>().interactable; }
+		set { OwnComponent<Button>().interactable = value; }
 	}
 
 	public void ReloadWithName(string imageName) {
 		BFAssetBundleLoader loader = new BFAssetBundleLoader();
 		loader.LoadBundleFromDisk<Sprite>(imageName);
-		TheImage.sprite = (Sprite)loader.Obj;
+		OwnComponent<Image>().sprite = (Sprite)loader.Obj;
 	}
 }

@@ -4,20 +4,12 @@ using UnityEngine.UI;
 // A text widget driven by actions.
 public class BFUILabel : Actor {
 
-	private UnityEngine.UI.Text _Label;
-	private Color ShadowColor;
-
 	private UnityEngine.UI.Text Label {
-		get {
-			if(_Label == null) {
-				_Label = OwnComponent<UnityEngine.UI.Text>();
-			}
-			return _Label;
-		}
+		get { return OwnComponent<UnityEngine.UI.Text>(); }
 	}
 
 	void Awake() {
-		_Label = Label;
+		OwnComponent<UnityEngine.UI.Text>();
 	}
 
 	public static BFUILabel LabelWithText(string text, int fontSize, TextAnchor alignment) {
@@ -29,6 +21,7 @@ public class BFUILabel : Actor {
 		return label;
 	}
 
+	// The fonts are not here: every label has the default one.
 	public static BFUILabel LabelWithFontAndText(string fontName, string text, int fontSize, TextAnchor alignment) {
 		return LabelWithText(text, fontSize, alignment);
 	}
@@ -42,7 +35,7 @@ public class BFUILabel : Actor {
 		set { Label.text = value; }
 	}
 
+	// Nothing is drawn here, so a shadow has nothing to show.
 	public void SetShadowColor(Color color) {
-		ShadowColor = color;
 	}
 }

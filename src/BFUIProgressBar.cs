@@ -1,50 +1,26 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// A bar that shows a progress from 0 to 1; AnimateProgress runs it from one value to another.
+// A bar that shows a progress from 0 to 1 on the Image beside it; AnimateProgress runs it from one
+// value to another in a second.
 public class BFUIProgressBar : MonoBehaviour {
 
-	private const float kAnimationDuration = 1f;
-
-	private Image _Image;
 	private float _CurrentProgress;
-	private bool IsAnimating;
 	private float AnimationFrom;
 	private float AnimationTo;
-	private float AnimationTime;
-
-	private Image TheImage {
-		get {
-			if(_Image == null) {
-				_Image = GetComponent<Image>();
-				if(_Image == null) {
-					_Image = gameObject.AddComponent<Image>();
-				}
-			}
-			return _Image;
-		}
-	}
-
-	void Awake() {
-		_Image = TheImage;
-	}
+	private float AnimationTime = 1;
 
 	void Update() {
-		if(!IsAnimating) {
-			return;
-		}
-		AnimationTime += Time.deltaTime;
-		float t = Mathf.Min(AnimationTime / kAnimationDuration, 1f);
-		_CurrentProgress = AnimationFrom + (AnimationTo - AnimationFrom) * t;
-		if(t >= 1f) {
-			IsAnimating = false;
+		if(AnimationTime < 1) {
+			AnimationTime += Time.deltaTime;
+			_CurrentProgress = Mathf.Lerp(AnimationFrom, AnimationTo, AnimationTime);
 		}
 	}
 
 	public float CurrentProgress {
 		get { return _CurrentProgress; }
 		set {
-			IsAnimating = false;
+			AnimationTime = 1;
 			_CurrentProgress = value;
 		}
 	}
@@ -59,11 +35,19 @@ public class BFUIProgressBar : MonoBehaviour {
 		set { TheImage.color = value; }
 	}
 
+	private Image TheImage {
+		get {
+			Image image = GetComponent<Image>();
+			if(image == null) {
+				image = gameObject.AddComponent<Image>();
+			}
+			return image;
+		}
+	}
+
 	public void AnimateProgress(float from, float to) {
-		_CurrentProgress = from;
-		AnimationFrom = from;
+		_CurrentProgress = AnimationFrom = from;
 		AnimationTo = to;
 		AnimationTime = 0;
-		IsAnimating = true;
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BFObjectExtensions;
 
 // Base of every screen. The opener sets the enter and close blocks before Start.
 public class BFUIViewController : MonoBehaviour {
@@ -8,16 +9,12 @@ public class BFUIViewController : MonoBehaviour {
 	public Action OnEnterAction { get; set; }
 
 	protected virtual void Start() {
-		if(OnEnterAction != null) {
-			OnEnterAction();
-		}
+		this.Execute(OnEnterAction);
 	}
 
 	// Removes this screen (not the top one: it may have opened another first), then runs the close block.
 	public virtual void Close() {
 		BFSingleton<BFViewManager>.Instance.RemoveViewController(gameObject);
-		if(OnCloseAction != null) {
-			OnCloseAction();
-		}
+		this.Execute(OnCloseAction);
 	}
 }

@@ -6,24 +6,17 @@ using System.Collections.Generic;
 // "title", "price", "priceString" and, for a product that gives a game object, "gameObjectCode"
 // (the code of its definition).
 public class BFUnibillStoreProduct {
-	private const string kProductIdKey = "id";
-	private const string kProductTypeKey = "type";
-	private const string kProductAmountKey = "amount";
-	private const string kProductTitleKey = "title";
-	private const string kProductPriceKey = "price";
-	private const string kProductPriceStringKey = "priceString";
-	private const string kProductGameObjectCodeKey = "gameObjectCode";
 
 	public BFUnibillStoreProduct(Dictionary<string, object> dict) {
-		ProductId = (string)dict[kProductIdKey];
-		ProductType = (string)dict[kProductTypeKey];
-		ProductAmount = Convert.ToInt32(dict[kProductAmountKey]);
-		Title = (string)dict[kProductTitleKey];
-		Price = Convert.ToDecimal(dict[kProductPriceKey]);
-		PriceString = (string)dict[kProductPriceStringKey];
-		if (dict.ContainsKey(kProductGameObjectCodeKey)) {
+		ProductId = (string)dict["id"];
+		ProductType = (string)dict["type"];
+		ProductAmount = Convert.ToInt32(dict["amount"]);
+		Title = (string)dict["title"];
+		Price = Convert.ToDecimal(dict["price"]);
+		PriceString = (string)dict["priceString"];
+		if (dict.ContainsKey("gameObjectCode")) {
 			IsGameObjectProduct = true;
-			GameObjectCode = Convert.ToUInt32(dict[kProductGameObjectCodeKey]);
+			GameObjectCode = Convert.ToUInt32(dict["gameObjectCode"]);
 		}
 	}
 

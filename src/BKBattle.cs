@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using BFObjectExtensions;
 
@@ -14,27 +15,6 @@ public class BKBattle {
 		kBKBattleAttackType_special
 	}
 
-	// States where the battle decides which way a transition goes.
-	public const string KStateShowingIntroAnim = "showingIntroAnim";
-	public const string KStateShowingPlayerAttackAnim = "showingPlayerAttackAnim";
-	public const string KStateShowingEnemyAttackAnim = "showingEnemyAttackAnim";
-	public const string KStateShowingPlayerDeathAnim = "showingPlayerDeathAnim";
-	public const string KStateShowingCaptureInfo = "showingCaptureInfo";
-	public const string KStateShowingCaptureSucceedAnim = "showingCaptureSucceedAnim";
-
-	// Transitions sent by the code, and those the battle sends in their place.
-	public const string KTransitionAnimEnd = "animEnd";
-	public const string KTransitionConfirm = "confirm";
-	public const string KTransitionPurchase = "purchase";
-	public const string KTransitionSwapKitten = "swapKitten";
-	public const string KTransitionAttack = "attack";
-	public const string KTransitionOpponentFainted = "opponentFainted";
-	public const string KTransitionTeamFainted = "teamFainted";
-	public const string KTransitionEnemyStarts = "enemyStarts";
-	public const string KTransitionCaptureFails = "captureFails";
-
-	public const uint KMaxStars = 3;
-
 	public event Action OnStarsChanged;
 
 	public BKBattle(BKLocationDef location, bool isRandom, bool isElite) {
@@ -42,7 +22,7 @@ public class BKBattle {
 		IsRandom = isRandom;
 		IsElite = isElite;
 		IsPlayerTurn = true;
-		Stars = KMaxStars;
+		Stars = 3;
 
 		BKEncounterDef encounter = EncounterFor(location, isRandom);
 		Boss = encounter.Boss;
@@ -81,29 +61,15 @@ public class BKBattle {
 	// The fixed encounter (random-prob 1) for a plain or elite battle, the other one for a random
 	// battle, as the level start popup and the region screen pick them.
 	BKEncounterDef EncounterFor(BKLocationDef location, bool isRandom) {
-		BKEncounterDef encounter = null;
-		foreach (BKEncounterDef e in BFGameObjectDef.AllDefinitions<BKEncounterDef>()) {
-			if (e.Location == location) {
-				if (isRandom) {
-					if (e.RandomProb != 1 && encounter == null) {
-						encounter = e;
-					}
-				}
-				else if (e.RandomProb > 0.999f) {
-					encounter = e;
-				}
-			}
-		}
-		return encounter;
+		List<BKEncounterDef> encounters = BFGameObjectDef.AllDefinitions<BKEncounterDef>().FindAll(e => e.Location == location);
+		return isRandom ? encounters.Find(e => e.RandomProb != 1) : encounters.FindLast(e => e.RandomProb > 0.999f);
 	}
-
-	#region Properties
 
 	BKGameStateMachine StateMachine { get; set; }
 
 	public BKLocationDef Location { get; private set; }
 
-	public bool IsRandom { get; private set; }
+	bool IsRandom { get; set; }
 
 	public bool IsElite { get; private set; }
 
@@ -148,10 +114,6 @@ public class BKBattle {
 	// A kitten sent in by the player's choice, not after a faint: the enemy then takes the turn.
 	bool KittenSwapped { get; set; }
 
-	#endregion
-
-	#region State machine
-
 	public void UpdateStateWithTransition(string transition) {
 		StateMachine.UpdateStateWithTransition(TransitionForBattle(transition));
 	}
@@ -160,33 +122,33 @@ public class BKBattle {
 	string TransitionForBattle(string transition) {
 		string state = StateMachine.State;
 
-		if (transition == KTransitionSwapKitten) {
+		if (transition == "swapKitten") {
 			KittenSwapped = true;
 		}
-		else if (transition == KTransitionAnimEnd) {
-			if ((state == KStateShowingPlayerAttackAnim || state == KStateShowingEnemyAttackAnim) && OpponentKitten.HitPoints == 0) {
+		else if (transition == "animEnd") {
+			if ((state == "showingPlayerAttackAnim" || state == "showingEnemyAttackAnim") && OpponentKitten.HitPoints == 0) {
 				if (IsPlayerTurn) {
 					Rewards = new BKRewards(this);
 				}
-				return KTransitionOpponentFainted;
+				return "opponentFainted";
 			}
-			if (state == KStateShowingPlayerDeathAnim && !PlayerTeam.HasAliveKitten) {
-				return KTransitionTeamFainted;
+			if (state == "showingPlayerDeathAnim" && !PlayerTeam.HasAliveKitten) {
+				return "teamFainted";
 			}
-			if (state == KStateShowingIntroAnim && !PlayerStartsAfterIntro()) {
-				return KTransitionEnemyStarts;
+			if (state == "showingIntroAnim" && !PlayerStartsAfterIntro()) {
+				return "enemyStarts";
 			}
-			if (state == KStateShowingCaptureSucceedAnim) {
+			if (state == "showingCaptureSucceedAnim") {
 				BKPlayer.Instance.AddKitten(OpponentKitten);
 			}
 		}
-		else if (state == KStateShowingCaptureInfo && (transition == KTransitionConfirm || transition == KTransitionPurchase)) {
+		else if (state == "showingCaptureInfo" && (transition == "confirm" || transition == "purchase")) {
 			// A purchase always captures; capture bread captures with the kitten's capture chance.
 			if (!HasPlayerPurchasedKitten) {
 				HasPlayerCapturedKitten = UnityEngine.Random.Range(0, 100) < OpponentKitten.CaptureChance;
 			}
 			if (!HasPlayerCapturedKitten) {
-				return KTransitionCaptureFails;
+				return "captureFails";
 			}
 			Rewards = new BKRewards(this);
 		}
@@ -203,10 +165,6 @@ public class BKBattle {
 		return !KittenSwapped;
 	}
 
-	#endregion
-
-	#region Turns
-
 	public void BeginPlayerTurn() {
 		IsPlayerTurn = true;
 	}
@@ -220,35 +178,26 @@ public class BKBattle {
 		if (ActiveKitten.Energy == BKBattleUIController.kBKMaxEnergy) {
 			return BKBattleAttackType.kBKBattleAttackType_special;
 		}
-		switch (UnityEngine.Random.Range(0, 3)) {
-			case 0:
-				return BKBattleAttackType.kBKBattleAttackType_basic;
-			case 1:
-				return BKBattleAttackType.kBKBattleAttackType_medium;
-			default:
-				return BKBattleAttackType.kBKBattleAttackType_strong;
-		}
+		return (BKBattleAttackType)UnityEngine.Random.Range(0, 3);
 	}
 
 	// Every attack but the special fills one point of energy; the special spends it all.
 	public void BasicAttack() {
 		ActiveKitten.AddEnergy(1);
-		UpdateStateWithTransition(KTransitionAttack);
+		UpdateStateWithTransition("attack");
 	}
 
 	public void MediumAttack() {
-		ActiveKitten.AddEnergy(1);
-		UpdateStateWithTransition(KTransitionAttack);
+		BasicAttack();
 	}
 
 	public void StrongAttack() {
-		ActiveKitten.AddEnergy(1);
-		UpdateStateWithTransition(KTransitionAttack);
+		BasicAttack();
 	}
 
 	public void SpecialAttack() {
 		ActiveKitten.UseEnergy(BKBattleUIController.kBKMaxEnergy);
-		UpdateStateWithTransition(KTransitionAttack);
+		UpdateStateWithTransition("attack");
 	}
 
 	// The damage goes through the power-ups (hitEnemy event) and is taken by the opponent.
@@ -264,10 +213,6 @@ public class BKBattle {
 			this.Notify(OnStarsChanged);
 		}
 	}
-
-	#endregion
-
-	#region Rewards
 
 	// Grants what the win screen shows, and for a battle fought at its location (not a random
 	// one on the way) records the stars, unlocks the next location and marks a boss beaten.
@@ -298,6 +243,4 @@ public class BKBattle {
 			}
 		}
 	}
-
-	#endregion
 }

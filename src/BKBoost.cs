@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// The boosts sold in the store for Meowbux. A boost lasts Time seconds: an XP boost doubles the
+// The boosts sold in the store for 50 Meowbux. A boost lasts an hour: an XP boost doubles the
 // experience won in battle, a loot boost the drops. The first one is the boost the tutorial gives.
 public class BKBoost {
 
@@ -11,26 +11,16 @@ public class BKBoost {
 		KBKBoostTypeLoot
 	}
 
+	// Seconds.
 	public const uint KBoostTime = 3600;
-	public const uint KBoostPrice = 50;
 
-	private static List<BKBoost> _AllBoosts;
+	public static readonly List<BKBoost> AllBoosts = new List<BKBoost> {
+		new BKBoost(BKBoostType.KBKBoostTypeXP, "kBoostXPDesc", "icon_boost_xp"),
+		new BKBoost(BKBoostType.KBKBoostTypeLoot, "kBoostLootDesc", "icon_boost_loot")
+	};
 
-	public static List<BKBoost> AllBoosts {
-		get {
-			if (_AllBoosts == null) {
-				_AllBoosts = new List<BKBoost>();
-				_AllBoosts.Add(new BKBoost(BKBoostType.KBKBoostTypeXP, KBoostPrice, KBoostTime, "kBoostXPDesc", "icon_boost_xp"));
-				_AllBoosts.Add(new BKBoost(BKBoostType.KBKBoostTypeLoot, KBoostPrice, KBoostTime, "kBoostLootDesc", "icon_boost_loot"));
-			}
-			return _AllBoosts;
-		}
-	}
-
-	public BKBoost(BKBoostType type, uint price, uint time, string textKey, string iconName) {
+	BKBoost(BKBoostType type, string textKey, string iconName) {
 		TypeOfBoost = type;
-		Price = price;
-		Time = time;
 		TextKey = textKey;
 		IconName = iconName;
 	}
@@ -39,9 +29,13 @@ public class BKBoost {
 
 	public BKBoostType TypeOfBoost { get; private set; }
 
-	public uint Price { get; private set; }
+	public uint Price {
+		get { return 50; }
+	}
 
-	public uint Time { get; private set; }
+	public uint Time {
+		get { return KBoostTime; }
+	}
 
 	public string IconName { get; private set; }
 
@@ -50,6 +44,6 @@ public class BKBoost {
 	}
 
 	public string DescriptionText {
-		get { return Language.Get(TextKey); }
+		get { return Name; }
 	}
 }

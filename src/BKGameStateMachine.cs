@@ -7,23 +7,20 @@ using MiniJSON;
 // handed to BKBattleController, which runs the Handle_<state> method of the new state.
 public class BKGameStateMachine {
 
-	public const string KInitialStateKey = "initial";
-	public const string KStatesKey = "states";
-
-	private Dictionary<string, object> States { get; set; }
+	private Dictionary<string, object> States;
 
 	public string State { get; private set; }
 
 	public BKGameStateMachine() {
 		TextAsset file = (TextAsset)Resources.Load(BKConstants.KBattleStateMachineFileNameWithNoExt, typeof(TextAsset));
-		Dictionary<string, object> json = Json.Deserialize(file.text) as Dictionary<string, object>;
-		States = json[KStatesKey] as Dictionary<string, object>;
-		State = (string)json[KInitialStateKey];
+		Dictionary<string, object> json = (Dictionary<string, object>)Json.Deserialize(file.text);
+		States = (Dictionary<string, object>)json["states"];
+		State = (string)json["initial"];
 	}
 
 	// A transition the current state does not have leaves the state as it is.
 	public void UpdateStateWithTransition(string transition) {
-		Dictionary<string, object> transitions = States[State] as Dictionary<string, object>;
+		Dictionary<string, object> transitions = (Dictionary<string, object>)States[State];
 		if (!transitions.ContainsKey(transition)) {
 			BFDebug.LogWarning("Battle state " + State + " has no transition " + transition);
 			return;

@@ -5,31 +5,19 @@ using UnityEngine.UI;
 // The game's image widget: an Image whose sprite is loaded by name from the art, driven by actions.
 public class BKSprite : Actor {
 
-	private Image _Image;
-
-	private Image TheImage {
-		get {
-			if(_Image == null) {
-				_Image = OwnComponent<Image>();
-			}
-			return _Image;
-		}
-	}
-
 	void Awake() {
-		_Image = TheImage;
+		OwnComponent<Image>();
 	}
 
 	public static BKSprite SpriteWithName(string imageName, Color color) {
-		GameObject go = new GameObject(imageName);
-		BKSprite sprite = go.AddComponent<BKSprite>();
+		BKSprite sprite = new GameObject(imageName).AddComponent<BKSprite>();
 		sprite.ReloadWithName(imageName);
 		sprite.Color = color;
 		return sprite;
 	}
 
 	public override Graphic GraphicForActions {
-		get { return TheImage; }
+		get { return OwnComponent<Image>(); }
 	}
 
 	public float ScaleX {
@@ -45,7 +33,7 @@ public class BKSprite : Actor {
 	public void ReloadWithName(string imageName, Action onLoaded = null) {
 		BFAssetBundleLoader loader = new BFAssetBundleLoader();
 		loader.LoadBundleFromDisk<Sprite>(imageName);
-		TheImage.sprite = (Sprite)loader.Obj;
+		OwnComponent<Image>().sprite = (Sprite)loader.Obj;
 		if(onLoaded != null) {
 			onLoaded();
 		}

@@ -17,7 +17,7 @@ public class BKSpriteAnimator : MonoBehaviour {
 	}
 
 	void Update() {
-		if(FrameNames == null || FrameNames.Length == 0) {
+		if(FrameNames == null) {
 			return;
 		}
 		FrameTime += Time.deltaTime;

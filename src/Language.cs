@@ -1,30 +1,20 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // The game's texts. Each shipped language is a strings file Resources/Languages/<code>.json holding
-// one JSON object of key to text; the chosen language is kept in PlayerPrefs.
+// one JSON object of key to text; the chosen language is kept in PlayerPrefs. English is the one
+// shipped.
 public static class Language {
-
-	public const string KLanguagesFolder = "Languages/";
-	public const string KLanguagePrefsKey = "kLanguageCode";
-	public const string KDefaultLanguage = "en";
 
 	private static readonly string[] Languages = { "en" };
 
-	private static string LoadedLanguage;
 	private static JSON Strings;
 
 	// The text for the key in the current language; the key itself when there is none.
 	public static string Get(string key) {
-		string language = CurrentLanguage();
-		if (Strings == null || LoadedLanguage != language) {
-			LoadStrings(language);
+		if (Strings == null) {
+			LoadStrings();
 		}
-		string text = Strings.ToString(key);
-		if (text == null) {
-			return key;
-		}
-		return text;
+		return Strings.ToString(key) ?? key;
 	}
 
 	public static string[] GetLanguages() {
@@ -32,36 +22,21 @@ public static class Language {
 	}
 
 	public static string CurrentLanguage() {
-		string language = PlayerPrefs.GetString(KLanguagePrefsKey, KDefaultLanguage);
-		if (System.Array.IndexOf(Languages, language) < 0) {
-			return KDefaultLanguage;
-		}
-		return language;
+		return PlayerPrefs.GetString("kLanguageCode", "en");
 	}
 
 	public static string LanguageCodeToName(string languageCode) {
-		switch (languageCode) {
-		case "en":
-			return "English";
-		default:
-			return languageCode;
-		}
+		return languageCode == "en" ? "English" : languageCode;
 	}
 
 	public static void SwitchLanguage(string languageCode) {
-		PlayerPrefs.SetString(KLanguagePrefsKey, languageCode);
+		PlayerPrefs.SetString("kLanguageCode", languageCode);
 		PlayerPrefs.Save();
-		LoadStrings(CurrentLanguage());
+		LoadStrings();
 	}
 
-	private static void LoadStrings(string language) {
-		TextAsset asset = (TextAsset)Resources.Load(KLanguagesFolder + language, typeof(TextAsset));
-		if (asset == null) {
-			Debug.LogError("***Language*** strings file not found: " + language);
-			Strings = new JSON();
-		} else {
-			Strings = new JSON(asset.text);
-		}
-		LoadedLanguage = language;
+	private static void LoadStrings() {
+		TextAsset asset = (TextAsset)Resources.Load("Languages/" + CurrentLanguage(), typeof(TextAsset));
+		Strings = new JSON(asset.text);
 	}
 }

@@ -8,23 +8,15 @@ namespace BFStringExtensions {
 
 		// Lower-case hex of the SHA1 of the string's UTF-8 bytes.
 		public static string CalculateSHA1(this string s) {
-			byte[] hash;
-			using (SHA1 sha1 = SHA1.Create()) {
-				hash = sha1.ComputeHash(Encoding.UTF8.GetBytes(s));
-			}
-			StringBuilder sb = new StringBuilder(hash.Length * 2);
-			foreach (byte b in hash) {
-				sb.Append(b.ToString("x2"));
-			}
-			return sb.ToString();
+			return Convert.ToHexStringLower(SHA1.HashData(s.ToUTF8Bytes()));
 		}
 
 		public static string Base64Encode(this string s) {
-			return Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
+			return Convert.ToBase64String(s.ToUTF8Bytes());
 		}
 
 		public static string Base64Decode(this string s) {
-			return Encoding.UTF8.GetString(Convert.FromBase64String(s));
+			return "".FromUTF8Bytes(Convert.FromBase64String(s));
 		}
 
 		public static byte[] ToUTF8Bytes(this string s) {
@@ -37,10 +29,7 @@ namespace BFStringExtensions {
 
 		// Appends the seconds as HH:MM:SS: 3725 gives "01:02:05".
 		public static string FormatSecondsAsHHMMSS(this string s, uint seconds) {
-			uint hours = seconds / 3600;
-			uint minutes = (seconds % 3600) / 60;
-			uint secs = seconds % 60;
-			return s + string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, secs);
+			return s + string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
 		}
 	}
 }

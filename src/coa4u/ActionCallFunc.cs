@@ -3,16 +3,12 @@ using System;
 namespace coa4u {
 	// Calls a function with its receiver when it starts.
 	public class ActionCallFunc<T> : ActionInstant {
-		protected T receiver;
-		protected Action<T> func;
+		private T receiver;
+		private Action<T> func;
 
 		public ActionCallFunc(T targetReceiver, Action<T> targetFunc) {
 			receiver = targetReceiver;
 			func = targetFunc;
-		}
-
-		public override ActionInstant Clone() {
-			return new ActionCallFunc<T>(receiver, func);
 		}
 
 		public override void Start() {

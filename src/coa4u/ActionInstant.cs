@@ -10,14 +10,11 @@ namespace coa4u {
 		protected Transform transform;
 		protected RectTransform RectTransform;
 		protected Graphic TargetGraphic;
-		protected Axises locks = Axises.free;
+		protected Axises locks;
 
 		public float duration { get; protected set; }
 		public bool running { get; protected set; }
 		public float dtr { get; protected set; }
-
-		public ActionInstant() {
-		}
 
 		public virtual bool IsFinite {
 			get { return true; }
@@ -31,7 +28,7 @@ namespace coa4u {
 			return Clone();
 		}
 
-		public virtual void SetActor(Actor actor) {
+		public void SetActor(Actor actor) {
 			target = actor;
 			transform = actor.transform;
 			RectTransform = actor.RectTransform;
@@ -52,7 +49,7 @@ namespace coa4u {
 		public virtual void Step(float dt) {
 		}
 
-		public virtual void LoadFromDictionary(Dictionary<string, object> dictionary, bool mirrored = false) {
+		public virtual void LoadFromDictionary(Dictionary<string, object> dictionary, bool mirrored) {
 		}
 
 		// Builds an action from an entry of the animations file: "actionName" is the class name in coa4u.
@@ -82,8 +79,7 @@ namespace coa4u {
 		// The animations file uses a 480x320 screen with the origin at the bottom left;
 		// the canvas has its origin at the centre. Mirrored animations are flipped horizontally.
 		protected float FIXEDABSOLUTECOORD(bool mirrored, float x) {
-			float centred = x - 240f;
-			return mirrored ? -centred : centred;
+			return FIXEDMIRROR(mirrored, x - 240f);
 		}
 
 		protected float FIXEDABSOLUTECOORD_Y(float y) {

@@ -29,7 +29,7 @@ namespace coa4u {
 			}
 		}
 
-		public virtual void SetTimeScale(float ts) {
+		public void SetTimeScale(float ts) {
 			timeScale = ts;
 		}
 	}

@@ -60,13 +60,10 @@ public class Actor : MonoBehaviour {
 	}
 
 	public void StopAllActions() {
-		List<ActionInstant> actions = new List<ActionInstant>(Actions);
-		Actions.Clear();
-		foreach(ActionInstant action in actions) {
-			if(action.running) {
-				action.Stop();
-			}
+		foreach(ActionInstant action in Actions) {
+			action.Stop();
 		}
+		Actions.Clear();
 	}
 
 	public void SetTimeScale(float ts) {
@@ -78,20 +75,13 @@ public class Actor : MonoBehaviour {
 		}
 	}
 
-	protected void Update() {
-		if(Actions.Count == 0) {
-			return;
-		}
-		float dt = Time.deltaTime;
-		// The actions' callbacks may stop, attach or destroy on this actor while we step.
-		List<ActionInstant> actions = new List<ActionInstant>(Actions);
-		foreach(ActionInstant action in actions) {
+	// The actions' callbacks may stop, attach or destroy on this actor while we step.
+	void Update() {
+		foreach(ActionInstant action in Actions.ToArray()) {
 			if(action.running) {
-				action.StepTimer(dt);
-			}
-			if(!action.running) {
-				Actions.Remove(action);
+				action.StepTimer(Time.deltaTime);
 			}
 		}
+		Actions.RemoveAll(action => !action.running);
 	}
 }
