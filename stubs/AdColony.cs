@@ -1,17 +1,12 @@
 // Stands in for the legacy AdColony Unity plugin (global namespace). The video ad service can't be
 // had here: no video is ever available in any zone, so nothing is offered and no event is raised.
-using UnityEngine;
+using System;
 
-public class AdColony : MonoBehaviour {
-	public delegate void AdAvailabilityChangeDelegate(bool available, string zoneId);
-	public delegate void V4VCResultDelegate(bool success, string name, int amount);
-	public delegate void VideoStartedDelegate();
-	public delegate void VideoFinishedDelegate(bool adShown);
-
-	public static AdAvailabilityChangeDelegate OnAdAvailabilityChange;
-	public static V4VCResultDelegate OnV4VCResult;
-	public static VideoStartedDelegate OnVideoStarted;
-	public static VideoFinishedDelegate OnVideoFinished;
+public static class AdColony {
+	public static Action<bool, string> OnAdAvailabilityChange;
+	public static Action<bool, string, int> OnV4VCResult;
+	public static Action OnVideoStarted;
+	public static Action<bool> OnVideoFinished;
 
 	public static void Configure(string appVersion, string appId, params string[] zoneIds) {
 	}

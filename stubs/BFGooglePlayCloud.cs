@@ -4,22 +4,9 @@
 // and the playing time of saved games is never fetched (no callback), as nothing can be fetched
 // without signing in.
 using System;
-using UnityEngine;
 
 public interface IBFSocialCloudDelegate {
-	string SaveGameDescription { get; }
-	string SaveOrLoadPromptTitle { get; }
-	string SaveGamePromptTitle { get; }
-	string LoadGamePromptTitle { get; }
-	uint NumberOfSavesToShow { get; }
-	string AutosaveFilename { get; set; }
-	byte[] DataToSave { get; }
-	Texture2D SaveGameScreenshotTexture { get; }
-	TimeSpan TotalPlayingTime { get; }
-
 	void HandleFailure();
-	void SaveSucceeded(string filename);
-	void LoadSucceeded(string filename, byte[] data);
 }
 
 public interface IBFGooglePlaySocialCloudDelegate : IBFSocialCloudDelegate {
@@ -37,7 +24,7 @@ public class BFGooglePlayCloud {
 		}
 	}
 
-	private IBFSocialCloudDelegate CloudDelegate { get; set; }
+	private IBFSocialCloudDelegate CloudDelegate;
 
 	public bool IsAuthenticated {
 		get { return false; }

@@ -6,6 +6,5 @@ public static class BFTextureScale {
 
 	public static void Bilinear(Texture2D tex, int newWidth, int newHeight) {
 		tex.Resize(newWidth, newHeight);
-		tex.Apply();
 	}
 }

@@ -2,7 +2,6 @@
 // here: no ad is ever cached, so every has* answers false, and a request to cache or show an ad
 // answers through the SDK's own failure event (didFailToLoad*) with NoAdFound.
 using System;
-using UnityEngine;
 
 namespace ChartboostSDK {
 
@@ -14,64 +13,31 @@ namespace ChartboostSDK {
 	}
 
 	public class CBLocation {
-		private string name;
-
-		private CBLocation(string name) {
-			this.name = name;
-		}
-
 		public static CBLocation Default {
-			get { return locationFromName("Default"); }
+			get { return new CBLocation(); }
 		}
 
 		public static CBLocation locationFromName(string name) {
-			return new CBLocation(name);
-		}
-
-		public override string ToString() {
-			return name;
+			return new CBLocation();
 		}
 	}
 
-	public class Chartboost : MonoBehaviour {
-		public static event Action<CBLocation> didDisplayInterstitial;
-		public static event Action<CBLocation> didCacheInterstitial;
-		public static event Action<CBLocation> didDismissInterstitial;
-		public static event Action<CBLocation> didCloseInterstitial;
-		public static event Action<CBLocation> didClickInterstitial;
-		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;
-		public static event Func<CBLocation, bool> shouldDisplayInterstitial;
-
-		public static event Action<CBLocation> didDisplayMoreApps;
-		public static event Action<CBLocation> didCacheMoreApps;
-		public static event Action<CBLocation> didDismissMoreApps;
-		public static event Action<CBLocation> didCloseMoreApps;
-		public static event Action<CBLocation> didClickMoreApps;
-		public static event Action<CBLocation, CBImpressionError> didFailToLoadMoreApps;
-		public static event Func<CBLocation, bool> shouldDisplayMoreApps;
-
-		public static event Action<CBLocation> didDisplayRewardedVideo;
-		public static event Action<CBLocation> didCacheRewardedVideo;
-		public static event Action<CBLocation> didDismissRewardedVideo;
-		public static event Action<CBLocation> didCloseRewardedVideo;
-		public static event Action<CBLocation> didClickRewardedVideo;
+	public static class Chartboost {
+		public static event Action<CBLocation> didDisplayInterstitial, didCacheInterstitial, didDismissInterstitial, didCloseInterstitial, didClickInterstitial;
+		public static event Action<CBLocation> didDisplayMoreApps, didCacheMoreApps, didDismissMoreApps, didCloseMoreApps, didClickMoreApps;
+		public static event Action<CBLocation> didDisplayRewardedVideo, didCacheRewardedVideo, didDismissRewardedVideo, didCloseRewardedVideo, didClickRewardedVideo;
+		public static event Action<CBLocation> didCacheInPlay, willDisplayVideo;
+		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial, didFailToLoadMoreApps, didFailToLoadRewardedVideo, didFailToLoadInPlay;
+		public static event Func<CBLocation, bool> shouldDisplayInterstitial, shouldDisplayMoreApps, shouldDisplayRewardedVideo;
 		public static event Action<CBLocation, int> didCompleteRewardedVideo;
-		public static event Action<CBLocation, CBImpressionError> didFailToLoadRewardedVideo;
-		public static event Func<CBLocation, bool> shouldDisplayRewardedVideo;
-
-		public static event Action<CBLocation> didCacheInPlay;
-		public static event Action<CBLocation, CBImpressionError> didFailToLoadInPlay;
-		public static event Action didPauseClickForConfirmation;
-		public static event Action<CBLocation> willDisplayVideo;
 		public static event Action<CBLocation, CBClickError> didFailToRecordClick;
+		public static event Action didPauseClickForConfirmation;
 
 		public static void setAutoCacheAds(bool autoCacheAds) {
 		}
 
 		public static void cacheInterstitial(CBLocation location) {
-			if (didFailToLoadInterstitial != null) {
-				didFailToLoadInterstitial(location, CBImpressionError.NoAdFound);
-			}
+			didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);
 		}
 
 		public static bool hasInterstitial(CBLocation location) {
@@ -83,9 +49,7 @@ namespace ChartboostSDK {
 		}
 
 		public static void cacheMoreApps(CBLocation location) {
-			if (didFailToLoadMoreApps != null) {
-				didFailToLoadMoreApps(location, CBImpressionError.NoAdFound);
-			}
+			didFailToLoadMoreApps?.Invoke(location, CBImpressionError.NoAdFound);
 		}
 
 		public static bool hasMoreApps(CBLocation location) {
@@ -97,9 +61,7 @@ namespace ChartboostSDK {
 		}
 
 		public static void cacheRewardedVideo(CBLocation location) {
-			if (didFailToLoadRewardedVideo != null) {
-				didFailToLoadRewardedVideo(location, CBImpressionError.NoAdFound);
-			}
+			didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
 		}
 
 		public static bool hasRewardedVideo(CBLocation location) {

@@ -10,9 +10,6 @@ namespace MiniJSON {
 	public static class Json {
 
 		public static object Deserialize(string json) {
-			if (json == null) {
-				return null;
-			}
 			using (JsonDocument document = JsonDocument.Parse(json)) {
 				return ValueOf(document.RootElement);
 			}
@@ -35,16 +32,14 @@ namespace MiniJSON {
 				case JsonValueKind.String:
 					return element.GetString();
 				case JsonValueKind.Number:
-					string raw = element.GetRawText();
 					long integer;
-					if (raw.IndexOfAny(new char[] { '.', 'e', 'E' }) == -1 && element.TryGetInt64(out integer)) {
+					if (element.TryGetInt64(out integer)) {
 						return integer;
 					}
 					return element.GetDouble();
 				case JsonValueKind.True:
-					return true;
 				case JsonValueKind.False:
-					return false;
+					return element.GetBoolean();
 				default:
 					return null;
 			}

@@ -14,8 +14,8 @@ namespace Tacticsoft {
 	}
 
 	public class TableViewCell : MonoBehaviour {
-		public virtual string reuseIdentifier {
-			get { return this.GetType().Name; }
+		public string reuseIdentifier {
+			get { return GetType().Name; }
 		}
 	}
 
@@ -26,7 +26,6 @@ namespace Tacticsoft {
 		private Dictionary<string, List<TableViewCell>> m_reusableCells = new Dictionary<string, List<TableViewCell>>();
 
 		public ITableViewDataSource dataSource {
-			get { return m_dataSource; }
 			set {
 				m_dataSource = value;
 				m_requiresReload = true;

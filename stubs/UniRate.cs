@@ -2,18 +2,8 @@
 // a logged event and a request to rate are printed to the console instead.
 using UnityEngine;
 
-public class UniRate : MonoBehaviour {
-	private static UniRate _instance;
-
-	public static UniRate Instance {
-		get {
-			if (_instance == null) {
-				GameObject go = new GameObject("UniRate");
-				_instance = go.AddComponent<UniRate>();
-			}
-			return _instance;
-		}
-	}
+public class UniRate {
+	public static UniRate Instance { get; } = new UniRate();
 
 	public void LogEvent(bool canPromptForRating) {
 		Debug.Log("UniRate: event logged, can prompt for rating: " + canPromptForRating);

@@ -10,13 +10,12 @@ public class PurchasableItem {
 		Id = id;
 	}
 
-	public string Id { get; private set; }
+	public string Id { get; }
 }
 
 public enum PurchaseOutcome {
 	Paid,
-	Failed,
-	Cancelled
+	Failed
 }
 
 public static class Unibiller {
@@ -34,22 +33,13 @@ public static class Unibiller {
 	}
 
 	public static PurchasableItem GetPurchasableItemById(string productId) {
-		PurchasableItem item = null;
-		Items.TryGetValue(productId, out item);
-		return item;
+		return Items.GetValueOrDefault(productId);
 	}
 
 	// onPurchaseComplete receives the item, the transaction id and the developer payload of the receipt.
 	public static void InitiatePurchase(PurchasableItem item, string developerPayload, Action<PurchasableItem, string, string> onPurchaseComplete, Action<PurchasableItem> onPurchaseFailed, Action<PurchasableItem> onPurchaseCancelled) {
-		PurchaseOutcome outcome = PurchaseOutcome.Failed;
-		if (PurchaseAnswer != null) {
-			outcome = PurchaseAnswer(item, developerPayload);
-		}
-
-		if (outcome == PurchaseOutcome.Paid) {
+		if (PurchaseAnswer != null && PurchaseAnswer(item, developerPayload) == PurchaseOutcome.Paid) {
 			onPurchaseComplete(item, Guid.NewGuid().ToString(), developerPayload);
-		} else if (outcome == PurchaseOutcome.Cancelled) {
-			onPurchaseCancelled(item);
 		} else {
 			onPurchaseFailed(item);
 		}

@@ -29,9 +29,7 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float time { get { return (float)EngineLoop.time; } }
 		public static float deltaTime { get { return EngineLoop.deltaTime; } }
-		public static int frameCount { get { return EngineLoop.frameCount; } }
 	}
 
 	public static class Debug {

@@ -1,58 +1,34 @@
-// Stands in for the Unity engine's asset types: UnityEngine.TextAsset (text read from
-// src/Resources), Texture and Texture2D (a plain size, blank pixels: ReadPixels reads nothing,
-// EncodeToPNG writes a real PNG of the blank pixels, LoadImage reads the size from a PNG header),
-// Sprite, AudioClip and Font (blank placeholders: the art, sounds and fonts are not here).
+// Stands in for the Unity engine's asset types: UnityEngine.TextAsset (text read from src/Resources),
+// Texture2D (a plain size, blank pixels: ReadPixels reads nothing, EncodeToPNG writes a real PNG of
+// the blank pixels, LoadImage reads the size from a PNG header), Sprite and AudioClip (blank
+// placeholders: the art and sounds are not here).
 using System;
+using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
+using System.Text;
 
 namespace UnityEngine {
 	public class TextAsset : Object {
-		string textValue = "";
-
-		public TextAsset() {
-		}
-
 		internal TextAsset(string text) {
-			textValue = text;
+			this.text = text;
 		}
 
-		public string text { get { return textValue; } }
-
-		public override string ToString() {
-			return textValue;
-		}
+		public string text { get; }
 	}
 
-	public class Texture : Object {
-		int widthValue;
+	public sealed class Texture2D : Object {
 		int heightValue;
 
-		public virtual int width {
-			get { return widthValue; }
-			set { widthValue = value; }
-		}
-
-		public virtual int height {
-			get { return heightValue; }
-			set { heightValue = value; }
-		}
-	}
-
-	public sealed class Texture2D : Texture {
-		// A blank placeholder (Resources.Load, prefab placeholders).
-		internal Texture2D() : this(2, 2) {
-		}
-
 		public Texture2D(int width, int height) {
-			this.width = width;
-			this.height = height;
+			Resize(width, height);
 		}
 
-		public bool Resize(int width, int height) {
+		public int width { get; private set; }
+
+		public void Resize(int width, int height) {
 			this.width = width;
-			this.height = height;
-			return true;
+			heightValue = height;
 		}
 
 		public void Apply() {
@@ -64,90 +40,49 @@ namespace UnityEngine {
 
 		// An 8-bit RGBA PNG of the (blank, transparent) pixels.
 		public byte[] EncodeToPNG() {
-			int w = width;
-			int h = height;
-			byte[] raw = new byte[h * (w * 4 + 1)];
-			byte[] compressed;
-			using (MemoryStream ms = new MemoryStream()) {
-				using (ZLibStream z = new ZLibStream(ms, CompressionLevel.Optimal, true)) {
-					z.Write(raw, 0, raw.Length);
-				}
-				compressed = ms.ToArray();
+			MemoryStream pixels = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Optimal)) {
+				z.Write(new byte[heightValue * (width * 4 + 1)]);
 			}
-			using (MemoryStream png = new MemoryStream()) {
-				png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-				byte[] header = new byte[13];
-				WriteBigEndian(header, 0, (uint)w);
-				WriteBigEndian(header, 4, (uint)h);
-				header[8] = 8;
-				header[9] = 6;
-				WriteChunk(png, "IHDR", header);
-				WriteChunk(png, "IDAT", compressed);
-				WriteChunk(png, "IEND", new byte[0]);
-				return png.ToArray();
-			}
+			byte[] header = new byte[13];
+			BinaryPrimitives.WriteInt32BigEndian(header, width);
+			BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), heightValue);
+			header[8] = 8;
+			header[9] = 6;
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			WriteChunk(png, "IHDR", header);
+			WriteChunk(png, "IDAT", pixels.ToArray());
+			WriteChunk(png, "IEND", new byte[0]);
+			return png.ToArray();
 		}
 
 		// Takes the size from the PNG header; the pixels stay blank.
-		public bool LoadImage(byte[] data) {
-			if (data == null || data.Length < 24 || data[0] != 137 || data[1] != 80 || data[2] != 78 || data[3] != 71) {
-				return false;
-			}
-			width = (int)ReadBigEndian(data, 16);
-			height = (int)ReadBigEndian(data, 20);
-			return true;
+		public void LoadImage(byte[] data) {
+			Resize(BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(20)));
 		}
 
+		// Length, type, data and the CRC-32 of type and data.
 		static void WriteChunk(Stream s, string type, byte[] data) {
-			byte[] length = new byte[4];
-			WriteBigEndian(length, 0, (uint)data.Length);
-			s.Write(length, 0, 4);
-			byte[] typeAndData = new byte[4 + data.Length];
-			for (int i = 0; i < 4; i++) {
-				typeAndData[i] = (byte)type[i];
-			}
-			Array.Copy(data, 0, typeAndData, 4, data.Length);
-			s.Write(typeAndData, 0, typeAndData.Length);
-			byte[] crc = new byte[4];
-			WriteBigEndian(crc, 0, Crc32(typeAndData));
-			s.Write(crc, 0, 4);
-		}
-
-		static uint Crc32(byte[] bytes) {
+			byte[] chunk = new byte[data.Length + 12];
+			BinaryPrimitives.WriteInt32BigEndian(chunk, data.Length);
+			Encoding.ASCII.GetBytes(type, 0, 4, chunk, 4);
+			data.CopyTo(chunk, 8);
 			uint crc = 0xFFFFFFFFu;
-			foreach (byte b in bytes) {
-				crc ^= b;
+			for (int i = 4; i < data.Length + 8; i++) {
+				crc ^= chunk[i];
 				for (int k = 0; k < 8; k++) {
 					crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
 				}
 			}
-			return crc ^ 0xFFFFFFFFu;
-		}
-
-		static void WriteBigEndian(byte[] buffer, int offset, uint value) {
-			buffer[offset] = (byte)(value >> 24);
-			buffer[offset + 1] = (byte)(value >> 16);
-			buffer[offset + 2] = (byte)(value >> 8);
-			buffer[offset + 3] = (byte)value;
-		}
-
-		static uint ReadBigEndian(byte[] buffer, int offset) {
-			return ((uint)buffer[offset] << 24) | ((uint)buffer[offset + 1] << 16) | ((uint)buffer[offset + 2] << 8) | buffer[offset + 3];
+			BinaryPrimitives.WriteUInt32BigEndian(chunk.AsSpan(data.Length + 8), ~crc);
+			s.Write(chunk);
 		}
 	}
 
 	public sealed class Sprite : Object {
-		internal Sprite() {
-		}
 	}
 
 	public sealed class AudioClip : Object {
-		internal AudioClip() {
-		}
-	}
-
-	public sealed class Font : Object {
-		internal Font() {
-		}
 	}
 }

@@ -1,7 +1,6 @@
 // Stands in for UnityEngine.Component, Behaviour and MonoBehaviour of the Unity engine: parts of a
 // GameObject; a MonoBehaviour gets the engine's messages (Awake, Start, Update, OnDestroy,
 // OnApplicationPause) from EngineLoop and runs coroutines and Invoke calls.
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -24,43 +23,17 @@ namespace UnityEngine {
 			return gameObjectValue.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type) {
-			return gameObjectValue.GetComponent(type);
-		}
-
 		public T GetComponentInChildren<T>() {
 			return gameObjectValue.GetComponentInChildren<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive) {
-			return gameObjectValue.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>() {
 			return gameObjectValue.GetComponentsInChildren<T>();
 		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) {
-			return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		// What Instantiate copies of an engine component's own state; references go through remap
-		// (objects of the cloned hierarchy become their clones).
-		internal virtual void CopyStateFrom(Component original, Func<Object, Object> remap) {
-		}
 	}
 
 	public class Behaviour : Component {
-		bool enabledValue = true;
-
-		public bool enabled {
-			get { return enabledValue; }
-			set { enabledValue = value; }
-		}
-
-		public bool isActiveAndEnabled {
-			get { return enabledValue && gameObjectValue.activeInHierarchy; }
-		}
+		public bool enabled { get; set; } = true;
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -71,12 +44,7 @@ namespace UnityEngine {
 		}
 
 		public Coroutine StartCoroutine(string methodName) {
-			MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, 0);
-			if (method == null) {
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			IEnumerator routine = method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null) as IEnumerator;
+			IEnumerator routine = (IEnumerator)EngineLoop.FindMethod(GetType(), methodName).Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
 			return EngineLoop.StartCoroutine(this, routine, methodName);
 		}
 
@@ -94,11 +62,7 @@ namespace UnityEngine {
 		}
 
 		public void CancelInvoke() {
-			EngineLoop.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName) {
-			EngineLoop.CancelInvokes(this, methodName);
+			EngineLoop.CancelInvokes(this);
 		}
 	}
 }

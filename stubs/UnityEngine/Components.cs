@@ -4,17 +4,11 @@
 using System;
 
 namespace UnityEngine {
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute {
-		public SerializeField() {
-		}
 	}
 
 	public sealed class Camera : Behaviour {
 		static Camera mainCamera;
-
-		public Camera() {
-		}
 
 		public static Camera main {
 			get {
@@ -31,37 +25,12 @@ namespace UnityEngine {
 	}
 
 	public sealed class Canvas : Behaviour {
-		public Canvas() {
-		}
-
 		public Camera worldCamera { get; set; }
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			worldCamera = (Camera)remap(((Canvas)original).worldCamera);
-		}
 	}
 
 	public sealed class CanvasGroup : Behaviour {
-		float alphaValue = 1f;
-		bool interactableValue = true;
+		public float alpha { get; set; } = 1f;
 
-		public CanvasGroup() {
-		}
-
-		public float alpha {
-			get { return alphaValue; }
-			set { alphaValue = Mathf.Clamp01(value); }
-		}
-
-		public bool interactable {
-			get { return interactableValue; }
-			set { interactableValue = value; }
-		}
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			CanvasGroup g = (CanvasGroup)original;
-			alphaValue = g.alphaValue;
-			interactableValue = g.interactableValue;
-		}
+		public bool interactable { get; set; } = true;
 	}
 }

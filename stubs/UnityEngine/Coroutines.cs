@@ -1,12 +1,9 @@
-// Stands in for the Unity engine's coroutine types: UnityEngine.YieldInstruction, Coroutine,
-// WaitForSeconds and WaitForEndOfFrame; EngineLoop runs them.
+// Stands in for the Unity engine's coroutine types: UnityEngine.Coroutine, WaitForSeconds and
+// WaitForEndOfFrame; EngineLoop runs them.
 using System.Collections;
 
 namespace UnityEngine {
-	public class YieldInstruction {
-	}
-
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;
@@ -14,13 +11,9 @@ namespace UnityEngine {
 		internal object yielded;
 		internal int yieldFrame;
 		internal double resumeTime;
-		internal Coroutine child;
-
-		internal Coroutine() {
-		}
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 
 		public WaitForSeconds(float seconds) {
@@ -28,8 +21,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction {
-		public WaitForEndOfFrame() {
-		}
+	public sealed class WaitForEndOfFrame {
 	}
 }

@@ -18,11 +18,11 @@ namespace UnityEngine {
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<InvokeCall> invokes = new List<InvokeCall>();
 		static List<Object> pendingDestroys = new List<Object>();
-		static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
 
-		internal static double time;
+		static double time;
 		internal static float deltaTime;
-		internal static int frameCount;
+		static int frameCount;
 
 		class InvokeCall {
 			public MonoBehaviour owner;
@@ -38,16 +38,13 @@ namespace UnityEngine {
 			time += seconds;
 
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
-				if (!mb.destroyed && mb.awakened && !mb.started && mb.awakeFrame < frameCount && mb.enabled && mb.gameObject.activeInHierarchy) {
+				if (mb.awakened && !mb.started && mb.awakeFrame < frameCount && mb.enabled && mb.gameObject.activeInHierarchy) {
 					mb.started = true;
-					IEnumerator routine = CallMessage(mb, "Start") as IEnumerator;
-					if (routine != null) {
-						StartCoroutine(mb, routine, null);
-					}
+					CallMessage(mb, "Start");
 				}
 			}
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
-				if (!mb.destroyed && mb.started && mb.enabled && mb.gameObject.activeInHierarchy) {
+				if (mb.started && mb.enabled && mb.gameObject.activeInHierarchy) {
 					CallMessage(mb, "Update");
 				}
 			}
@@ -61,26 +58,13 @@ namespace UnityEngine {
 				} else {
 					invokes.Remove(call);
 				}
-				MethodInfo method = FindMethod(call.owner.GetType(), call.methodName, 0);
-				if (method == null) {
-					Debug.LogError("Trying to Invoke method: " + call.owner.GetType().Name + "." + call.methodName + " couldn't be called.");
-					continue;
-				}
-				Call(call.owner, method, null);
+				CallMessage(call.owner, call.methodName);
 			}
 
 			foreach (Coroutine co in coroutines.ToArray()) {
-				if (co.done || co.yielded is WaitForEndOfFrame || co.yieldFrame >= frameCount) {
-					continue;
+				if (!co.done && !(co.yielded is WaitForEndOfFrame) && co.yieldFrame < frameCount && IsDue(co.resumeTime)) {
+					Step(co);
 				}
-				WaitForSeconds wait = co.yielded as WaitForSeconds;
-				if (wait != null && !IsDue(co.resumeTime)) {
-					continue;
-				}
-				if (co.child != null && !co.child.done) {
-					continue;
-				}
-				Step(co);
 			}
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (!co.done && co.yielded is WaitForEndOfFrame) {
@@ -125,12 +109,9 @@ namespace UnityEngine {
 		// Sends OnApplicationPause(paused) to every behaviour of the active objects that has one.
 		public static void SetApplicationPaused(bool paused) {
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
-				if (mb.destroyed || !mb.awakened || !mb.gameObject.activeInHierarchy) {
-					continue;
-				}
-				MethodInfo method = FindMethod(mb.GetType(), "OnApplicationPause", 1);
-				if (method != null) {
-					Call(mb, method, new object[] { paused });
+				MethodInfo method = FindMethod(mb.GetType(), "OnApplicationPause", typeof(bool));
+				if (mb.awakened && mb.gameObject.activeInHierarchy && method != null) {
+					Call(mb, method, paused);
 				}
 			}
 		}
@@ -160,11 +141,11 @@ namespace UnityEngine {
 
 		// Awake on every component not yet awakened in the active part of this hierarchy.
 		internal static void AwakeHierarchy(GameObject go) {
-			if (go.destroyed || !go.activeInHierarchy) {
+			if (!go.activeInHierarchy) {
 				return;
 			}
 			foreach (Component c in go.components.ToArray()) {
-				if (!c.awakened && !c.destroyed) {
+				if (!c.awakened) {
 					AwakeComponent(c);
 				}
 			}
@@ -174,15 +155,9 @@ namespace UnityEngine {
 		}
 
 		internal static void AwakeComponent(Component c) {
-			if (c.awakened) {
-				return;
-			}
 			c.awakened = true;
 			c.awakeFrame = frameCount;
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) {
-				CallMessage(mb, "Awake");
-			}
+			CallMessage(c, "Awake");
 		}
 
 		// The hierarchy under go became active (components not yet awakened get Awake) or inactive
@@ -190,58 +165,42 @@ namespace UnityEngine {
 		internal static void ActivationChanged(GameObject go, bool active) {
 			if (active) {
 				AwakeHierarchy(go);
-			} else {
-				StopHierarchyCoroutines(go);
+				return;
 			}
-		}
-
-		static void StopHierarchyCoroutines(GameObject go) {
-			foreach (Component c in go.components) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null) {
-					StopCoroutines(mb, null);
+			foreach (GameObject g in Hierarchy(go)) {
+				foreach (Component c in g.components) {
+					StopCoroutines(c, null);
 				}
-			}
-			foreach (Transform child in go.transform.children) {
-				StopHierarchyCoroutines(child.gameObject);
 			}
 		}
 
 		// ---- messages ----
 
-		internal static MethodInfo FindMethod(Type type, string name, int parameterCount) {
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + parameterCount;
+		// The instance method of this name and these parameter types, public or not, declared in the
+		// type or a base type.
+		internal static MethodInfo FindMethod(Type type, string name, params Type[] parameters) {
 			MethodInfo found;
-			if (methodCache.TryGetValue(key, out found)) {
-				return found;
-			}
-			found = null;
-			for (Type t = type; t != null && found == null; t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition) {
-						found = m;
-						break;
-					}
+			if (!methodCache.TryGetValue((type, name, parameters.Length), out found)) {
+				for (Type t = type; t != null && found == null; t = t.BaseType) {
+					found = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
 				}
+				methodCache[(type, name, parameters.Length)] = found;
 			}
-			methodCache[key] = found;
 			return found;
 		}
 
-		static object CallMessage(MonoBehaviour mb, string name) {
-			MethodInfo method = FindMethod(mb.GetType(), name, 0);
-			if (method == null) {
-				return null;
+		static void CallMessage(Component c, string name) {
+			MethodInfo method = FindMethod(c.GetType(), name);
+			if (method != null) {
+				Call(c, method);
 			}
-			return Call(mb, method, null);
 		}
 
-		static object Call(MonoBehaviour mb, MethodInfo method, object[] args) {
+		static void Call(Component c, MethodInfo method, params object[] args) {
 			try {
-				return method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
+				method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
 			} catch (Exception e) {
 				Debug.LogException(e);
-				return null;
 			}
 		}
 
@@ -249,9 +208,6 @@ namespace UnityEngine {
 
 		// Runs the routine at once up to its first yield.
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
-			if (routine == null) {
-				return null;
-			}
 			if (!owner.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -265,9 +221,8 @@ namespace UnityEngine {
 			return co;
 		}
 
+		// Resumes the routine up to its next yield; WaitForSeconds sets when it resumes next.
 		static void Step(Coroutine co) {
-			co.child = null;
-			co.yielded = null;
 			bool more;
 			try {
 				more = co.routine.MoveNext();
@@ -275,39 +230,21 @@ namespace UnityEngine {
 				Debug.LogException(e);
 				more = false;
 			}
-			if (co.done) {
-				return;
-			}
 			if (!more) {
-				Finish(co);
+				co.done = true;
+				coroutines.Remove(co);
 				return;
 			}
-			object y = co.routine.Current;
-			co.yielded = y;
+			co.yielded = co.routine.Current;
 			co.yieldFrame = frameCount;
-			WaitForSeconds wait = y as WaitForSeconds;
+			WaitForSeconds wait = co.yielded as WaitForSeconds;
 			if (wait != null) {
 				co.resumeTime = time + wait.seconds;
-			} else if (y is IEnumerator) {
-				co.child = StartCoroutine(co.owner, (IEnumerator)y, null);
-			} else if (y is Coroutine) {
-				co.child = (Coroutine)y;
-			}
-		}
-
-		// A finished coroutine resumes at once the coroutines that wait for it.
-		static void Finish(Coroutine co) {
-			co.done = true;
-			coroutines.Remove(co);
-			foreach (Coroutine waiting in coroutines.ToArray()) {
-				if (waiting.child == co && !waiting.done) {
-					Step(waiting);
-				}
 			}
 		}
 
 		// Stops the owner's coroutines started with this method name (all of them when null).
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName) {
+		internal static void StopCoroutines(Component owner, string methodName) {
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (ReferenceEquals(co.owner, owner) && (methodName == null || co.methodName == methodName)) {
 					co.done = true;
@@ -327,9 +264,8 @@ namespace UnityEngine {
 			invokes.Add(call);
 		}
 
-		// Cancels the owner's calls of this method (all of them when null).
-		internal static void CancelInvokes(MonoBehaviour owner, string methodName) {
-			invokes.RemoveAll(c => ReferenceEquals(c.owner, owner) && (methodName == null || c.methodName == methodName));
+		internal static void CancelInvokes(Component owner) {
+			invokes.RemoveAll(c => ReferenceEquals(c.owner, owner));
 		}
 
 		// ---- Destroy ----
@@ -341,69 +277,60 @@ namespace UnityEngine {
 		}
 
 		// OnDestroy for the awakened behaviours, then the object (a GameObject with its children, or a
-		// component taken off its GameObject) is == null.
+		// component taken off its GameObject) is == null; its behaviours get no more messages, their
+		// coroutines and Invoke calls stop.
 		static void DestroyNow(Object obj) {
 			if (obj.destroyed) {
 				return;
 			}
-			GameObject go = obj as GameObject;
-			if (go != null) {
-				List<GameObject> all = new List<GameObject>();
-				CollectHierarchy(go, all);
-				foreach (GameObject g in all) {
-					foreach (Component c in g.components.ToArray()) {
-						MonoBehaviour mb = c as MonoBehaviour;
-						if (mb != null && mb.awakened && !mb.destroyed) {
-							CallMessage(mb, "OnDestroy");
-						}
-					}
-				}
-				Transform parent = go.transform.parentValue;
-				if (!ReferenceEquals(parent, null)) {
-					parent.children.Remove(go.transform);
-					go.transform.parentValue = null;
-				}
-				foreach (GameObject g in all) {
-					foreach (Component c in g.components) {
-						Forget(c);
-					}
-					g.destroyed = true;
-					objects.Remove(g);
-				}
-				return;
-			}
 			Component component = obj as Component;
-			if (component == null) {
-				obj.destroyed = true;
+			if (component != null) {
+				CallOnDestroy(component);
+				component.gameObject.components.Remove(component);
+				Forget(component);
 				return;
 			}
-			if (component is Transform) {
-				Debug.LogError("Destroying the transform component is not allowed.");
-				return;
+			GameObject go = (GameObject)obj;
+			List<GameObject> all = Hierarchy(go);
+			foreach (GameObject g in all) {
+				foreach (Component c in g.components.ToArray()) {
+					CallOnDestroy(c);
+				}
 			}
-			MonoBehaviour behaviour = component as MonoBehaviour;
-			if (behaviour != null && behaviour.awakened) {
-				CallMessage(behaviour, "OnDestroy");
+			Transform parent = go.transform.parentValue;
+			if (!ReferenceEquals(parent, null)) {
+				parent.children.Remove(go.transform);
+				go.transform.parentValue = null;
 			}
-			component.gameObject.components.Remove(component);
-			Forget(component);
+			foreach (GameObject g in all) {
+				foreach (Component c in g.components) {
+					Forget(c);
+				}
+				g.destroyed = true;
+				objects.Remove(g);
+			}
+		}
+
+		static void CallOnDestroy(Component c) {
+			if (c.awakened) {
+				CallMessage(c, "OnDestroy");
+			}
 		}
 
 		static void Forget(Component c) {
 			c.destroyed = true;
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) {
-				behaviours.Remove(mb);
-				StopCoroutines(mb, null);
-				CancelInvokes(mb, null);
-			}
+			behaviours.Remove(c as MonoBehaviour);
+			StopCoroutines(c, null);
+			CancelInvokes(c);
 		}
 
-		static void CollectHierarchy(GameObject go, List<GameObject> all) {
-			all.Add(go);
+		// The GameObject and all the GameObjects under it, depth first.
+		static List<GameObject> Hierarchy(GameObject go) {
+			List<GameObject> all = new List<GameObject> { go };
 			foreach (Transform child in go.transform.children) {
-				CollectHierarchy(child.gameObject, all);
+				all.AddRange(Hierarchy(child.gameObject));
 			}
+			return all;
 		}
 	}
 }

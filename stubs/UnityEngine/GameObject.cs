@@ -11,9 +11,6 @@ namespace UnityEngine {
 		internal bool isAsset;
 		RectTransform transformValue;
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) {
 			this.name = name;
 			isAsset = EngineLoop.buildingAssets > 0;
@@ -58,20 +55,12 @@ namespace UnityEngine {
 		}
 
 		public T AddComponent<T>() where T : Component {
-			return (T)AddComponent(typeof(T));
-		}
-
-		public Component AddComponent(Type componentType) {
-			return AddComponentInternal(componentType, true);
+			return (T)AddComponentInternal(typeof(T), true);
 		}
 
 		internal Component AddComponentInternal(Type componentType, bool sendAwake) {
 			if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) {
 				return transformValue;
-			}
-			if (componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType)) {
-				Debug.LogError("AddComponent asking for invalid type " + componentType.Name);
-				return null;
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObjectValue = this;
@@ -98,56 +87,30 @@ namespace UnityEngine {
 			return null;
 		}
 
+		// The first of GetComponentsInChildren.
 		public T GetComponentInChildren<T>() {
-			return GetComponentInChildren<T>(false);
+			T[] found = GetComponentsInChildren<T>();
+			return found.Length > 0 ? found[0] : default(T);
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive) {
-			if (!includeInactive && !activeInHierarchy && !isAsset) {
-				return default(T);
-			}
-			return (T)(object)FindInChildren(typeof(T), includeInactive);
-		}
-
-		Component FindInChildren(Type type, bool includeInactive) {
-			Component c = GetComponent(type);
-			if (c != null) {
-				return c;
-			}
-			foreach (Transform child in transformValue.children.ToArray()) {
-				GameObject go = child.gameObject;
-				if (!includeInactive && !go.activeSelfValue) {
-					continue;
-				}
-				c = go.FindInChildren(type, includeInactive);
-				if (c != null) {
-					return c;
-				}
-			}
-			return null;
-		}
-
+		// On this GameObject and the active ones under it, depth first (an inactive one finds none).
 		public T[] GetComponentsInChildren<T>() {
-			return GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) {
 			List<T> found = new List<T>();
-			if (includeInactive || activeInHierarchy || isAsset) {
-				CollectInChildren(includeInactive, found);
+			if (activeInHierarchy || isAsset) {
+				CollectInChildren(found);
 			}
 			return found.ToArray();
 		}
 
-		void CollectInChildren<T>(bool includeInactive, List<T> found) {
+		void CollectInChildren<T>(List<T> found) {
 			foreach (Component c in components) {
-				if (c is T) {
-					found.Add((T)(object)c);
+				if (c is T t) {
+					found.Add(t);
 				}
 			}
-			foreach (Transform child in transformValue.children.ToArray()) {
-				if (includeInactive || child.gameObject.activeSelfValue) {
-					child.gameObject.CollectInChildren(includeInactive, found);
+			foreach (Transform child in transformValue.children) {
+				if (child.gameObject.activeSelfValue) {
+					child.gameObject.CollectInChildren(found);
 				}
 			}
 		}

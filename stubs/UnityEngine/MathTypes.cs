@@ -31,9 +31,6 @@ namespace UnityEngine {
 
 		public static Quaternion Inverse(Quaternion q) {
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			if (n == 0f) {
-				return identity;
-			}
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
@@ -57,9 +54,6 @@ namespace UnityEngine {
 					ay = sx > 0 ? Math.Atan2(m01, m00) : Math.Atan2(-m01, m00);
 				}
 				return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
-			}
-			set {
-				this = Euler(value);
 			}
 		}
 
@@ -92,8 +86,6 @@ namespace UnityEngine {
 				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
-
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	public struct Color {
@@ -141,8 +133,6 @@ namespace UnityEngine {
 				}
 			}
 		}
-
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Color32 {
@@ -166,25 +156,17 @@ namespace UnityEngine {
 	}
 
 	public struct Rect {
-		float xValue;
-		float yValue;
-		float widthValue;
-		float heightValue;
+		public float x;
+		public float y;
+		public float width;
+		public float height;
 
 		public Rect(float x, float y, float width, float height) {
-			xValue = x;
-			yValue = y;
-			widthValue = width;
-			heightValue = height;
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
 		}
-
-		public float x { get { return xValue; } set { xValue = value; } }
-		public float y { get { return yValue; } set { yValue = value; } }
-		public float width { get { return widthValue; } set { widthValue = value; } }
-		public float height { get { return heightValue; } set { heightValue = value; } }
-		public Vector2 size { get { return new Vector2(widthValue, heightValue); } }
-
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", xValue, yValue, widthValue, heightValue); }
 	}
 
 	public static class Mathf {
@@ -194,43 +176,11 @@ namespace UnityEngine {
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		// Halves to the even number, as the engine rounds.
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
-		public static float Clamp(float value, float min, float max) {
-			if (value < min) {
-				value = min;
-			} else if (value > max) {
-				value = max;
-			}
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max) {
-			if (value < min) {
-				value = min;
-			} else if (value > max) {
-				value = max;
-			}
-			return value;
-		}
-
-		public static float Clamp01(float value) {
-			return Clamp(value, 0f, 1f);
-		}
-
-		public static float Lerp(float a, float b, float t) {
-			return a + (b - a) * Clamp01(t);
-		}
-
-		public static bool Approximately(float a, float b) {
-			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-		}
+		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public static class Random {

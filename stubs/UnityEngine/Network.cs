@@ -4,7 +4,7 @@
 using System;
 
 namespace UnityEngine {
-	public sealed class WWW : IDisposable {
+	public sealed class WWW {
 		public WWW(string url) {
 		}
 
@@ -12,7 +12,6 @@ namespace UnityEngine {
 			return new WWW(url);
 		}
 
-		public bool isDone { get { return true; } }
 		public string error { get { return "no network"; } }
 		public AssetBundle assetBundle { get { return null; } }
 
@@ -21,14 +20,11 @@ namespace UnityEngine {
 	}
 
 	public static class Caching {
-		public static bool enabled { get { return false; } set { } }
+		public static bool enabled { get { return false; } }
 		public static bool ready { get { return true; } }
 	}
 
 	public sealed class AssetBundle : Object {
-		AssetBundle() {
-		}
-
 		public Object LoadAsset(string name, Type type) {
 			return null;
 		}

@@ -60,19 +60,11 @@ namespace UnityEngine {
 		}
 
 		public static int GetInt(string key, int defaultValue) {
-			object v;
-			if (Values.TryGetValue(key, out v) && v is int) {
-				return (int)v;
-			}
-			return defaultValue;
+			return Values.GetValueOrDefault(key) is int v ? v : defaultValue;
 		}
 
 		public static float GetFloat(string key, float defaultValue) {
-			object v;
-			if (Values.TryGetValue(key, out v) && v is float) {
-				return (float)v;
-			}
-			return defaultValue;
+			return Values.GetValueOrDefault(key) is float v ? v : defaultValue;
 		}
 
 		public static string GetString(string key) {
@@ -80,11 +72,7 @@ namespace UnityEngine {
 		}
 
 		public static string GetString(string key, string defaultValue) {
-			object v;
-			if (Values.TryGetValue(key, out v) && v is string) {
-				return (string)v;
-			}
-			return defaultValue;
+			return Values.GetValueOrDefault(key) is string v ? v : defaultValue;
 		}
 
 		public static bool HasKey(string key) {

@@ -1,143 +1,64 @@
-// Stands in for the Unity engine's uGUI components (UnityEngine.UI, UnityEngine.EventSystems) as
-// plain state, nothing drawn: Graphic (color), Image (sprite), Text (text), Selectable
-// (interactable), Button (onClick: onClick.Invoke() is a tap), Toggle (isOn), Slider (value).
+// Stands in for the Unity engine's uGUI components (UnityEngine.UI) as plain state, nothing drawn:
+// Graphic (color), Image (sprite), Text (text), Selectable (interactable), Button (onClick:
+// onClick.Invoke() is a tap), Toggle (isOn), Slider (value).
 using System;
-using UnityEngine.Events;
-
-namespace UnityEngine.EventSystems {
-	public abstract class UIBehaviour : MonoBehaviour {
-		protected UIBehaviour() {
-		}
-
-		public virtual bool IsActive() {
-			return isActiveAndEnabled;
-		}
-	}
-}
 
 namespace UnityEngine.UI {
-	using UnityEngine.EventSystems;
-
-	public abstract class Graphic : UIBehaviour {
-		Color colorValue = Color.white;
-
-		public virtual Color color {
-			get { return colorValue; }
-			set { colorValue = value; }
-		}
+	public abstract class Graphic : MonoBehaviour {
+		public Color color { get; set; } = Color.white;
 
 		public RectTransform rectTransform {
 			get { return (RectTransform)transform; }
 		}
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			colorValue = ((Graphic)original).colorValue;
-		}
 	}
 
-	public abstract class MaskableGraphic : Graphic {
-	}
-
-	public class Image : MaskableGraphic {
+	public class Image : Graphic {
 		public Sprite sprite { get; set; }
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			base.CopyStateFrom(original, remap);
-			sprite = ((Image)original).sprite;
-		}
 	}
 
-	public class Text : MaskableGraphic {
-		string textValue = "";
-		int fontSizeValue = 14;
+	public class Text : Graphic {
+		public string text { get; set; } = "";
 
-		public virtual string text {
-			get { return textValue; }
-			set { textValue = value; }
-		}
-
-		public int fontSize {
-			get { return fontSizeValue; }
-			set { fontSizeValue = value; }
-		}
+		public int fontSize { get; set; }
 
 		public TextAnchor alignment { get; set; }
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			base.CopyStateFrom(original, remap);
-			Text t = (Text)original;
-			textValue = t.textValue;
-			fontSizeValue = t.fontSizeValue;
-			alignment = t.alignment;
-		}
 	}
 
-	public class Selectable : UIBehaviour {
-		bool interactableValue = true;
-		Graphic targetGraphic;
+	public class Selectable : MonoBehaviour {
+		public bool interactable { get; set; } = true;
 
-		public bool interactable {
-			get { return interactableValue; }
-			set { interactableValue = value; }
-		}
-
-		// The Image it shows: by default the one on its own GameObject.
+		// The Image it shows: the Graphic on its own GameObject, if that is an Image.
 		public Image image {
-			get {
-				if (targetGraphic == null) {
-					targetGraphic = GetComponent<Graphic>();
-				}
-				return targetGraphic as Image;
-			}
-			set { targetGraphic = value; }
+			get { return GetComponent<Graphic>() as Image; }
 		}
 
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			Selectable s = (Selectable)original;
-			interactableValue = s.interactableValue;
-			targetGraphic = (Graphic)remap(s.targetGraphic);
+		public bool IsActive() {
+			return enabled && gameObject.activeInHierarchy;
 		}
 	}
 
 	public class Button : Selectable {
-		[Serializable]
-		public class ButtonClickedEvent : UnityEvent {
+		// The tap's listeners, called in the order they were added.
+		public class ButtonClickedEvent {
+			Action listeners;
+
+			public void AddListener(Action call) {
+				listeners += call;
+			}
+
+			public void Invoke() {
+				listeners?.Invoke();
+			}
 		}
 
-		ButtonClickedEvent onClickValue = new ButtonClickedEvent();
-
-		public ButtonClickedEvent onClick {
-			get { return onClickValue; }
-			set { onClickValue = value; }
-		}
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 	}
 
 	public class Toggle : Selectable {
-		bool isOnValue = true;
-
-		public bool isOn {
-			get { return isOnValue; }
-			set { isOnValue = value; }
-		}
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			base.CopyStateFrom(original, remap);
-			isOnValue = ((Toggle)original).isOnValue;
-		}
+		public bool isOn { get; set; }
 	}
 
-	// A slider over the default range, 0 to 1.
 	public class Slider : Selectable {
-		float valueValue;
-
-		public virtual float value {
-			get { return valueValue; }
-			set { valueValue = Mathf.Clamp01(value); }
-		}
-
-		internal override void CopyStateFrom(Component original, Func<Object, Object> remap) {
-			base.CopyStateFrom(original, remap);
-			valueValue = ((Slider)original).valueValue;
-		}
+		public float value { get; set; }
 	}
 }
