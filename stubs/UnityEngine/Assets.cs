@@ -17,14 +17,16 @@ namespace UnityEngine {
 		public string text { get; }
 	}
 
-	public sealed class Texture2D : Object {
+	public class Texture : Object {
+		public int width { get; set; }
+	}
+
+	public sealed class Texture2D : Texture {
 		int heightValue;
 
 		public Texture2D(int width, int height) {
 			Resize(width, height);
 		}
-
-		public int width { get; private set; }
 
 		public void Resize(int width, int height) {
 			this.width = width;

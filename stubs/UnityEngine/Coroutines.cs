@@ -1,9 +1,12 @@
-// Stands in for the Unity engine's coroutine types: UnityEngine.Coroutine, WaitForSeconds and
-// WaitForEndOfFrame; EngineLoop runs them.
+// Stands in for the Unity engine's coroutine types: UnityEngine.YieldInstruction, Coroutine,
+// WaitForSeconds and WaitForEndOfFrame; EngineLoop runs them.
 using System.Collections;
 
 namespace UnityEngine {
-	public sealed class Coroutine {
+	public class YieldInstruction {
+	}
+
+	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;
@@ -13,7 +16,7 @@ namespace UnityEngine {
 		internal double resumeTime;
 	}
 
-	public sealed class WaitForSeconds {
+	public sealed class WaitForSeconds : YieldInstruction {
 		internal float seconds;
 
 		public WaitForSeconds(float seconds) {
@@ -21,6 +24,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class WaitForEndOfFrame {
+	public sealed class WaitForEndOfFrame : YieldInstruction {
 	}
 }

@@ -62,7 +62,8 @@ namespace UnityEngine {
 			}
 
 			foreach (Coroutine co in coroutines.ToArray()) {
-				if (!co.done && !(co.yielded is WaitForEndOfFrame) && co.yieldFrame < frameCount && IsDue(co.resumeTime)) {
+				Coroutine child = co.yielded as Coroutine;
+				if (!co.done && !(co.yielded is WaitForEndOfFrame) && (child == null || child.done) && co.yieldFrame < frameCount && IsDue(co.resumeTime)) {
 					Step(co);
 				}
 			}
@@ -221,7 +222,8 @@ namespace UnityEngine {
 			return co;
 		}
 
-		// Resumes the routine up to its next yield; WaitForSeconds sets when it resumes next.
+		// Resumes the routine up to its next yield; WaitForSeconds sets when it resumes next, and a
+		// child coroutine must be done first.
 		static void Step(Coroutine co) {
 			bool more;
 			try {
@@ -237,6 +239,11 @@ namespace UnityEngine {
 			}
 			co.yielded = co.routine.Current;
 			co.yieldFrame = frameCount;
+			// A nested IEnumerator runs as a child coroutine that this one waits for.
+			IEnumerator nested = co.yielded as IEnumerator;
+			if (nested != null) {
+				co.yielded = StartCoroutine(co.owner, nested, null);
+			}
 			WaitForSeconds wait = co.yielded as WaitForSeconds;
 			if (wait != null) {
 				co.resumeTime = time + wait.seconds;

@@ -1,10 +1,11 @@
 // Stands in for the Unity engine's uGUI components (UnityEngine.UI) as plain state, nothing drawn:
 // Graphic (color), Image (sprite), Text (text), Selectable (interactable), Button (onClick:
 // onClick.Invoke() is a tap), Toggle (isOn), Slider (value).
-using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
-	public abstract class Graphic : MonoBehaviour {
+	public abstract class Graphic : UIBehaviour {
 		public Color color { get; set; } = Color.white;
 
 		public RectTransform rectTransform {
@@ -12,11 +13,14 @@ namespace UnityEngine.UI {
 		}
 	}
 
-	public class Image : Graphic {
+	public abstract class MaskableGraphic : Graphic {
+	}
+
+	public class Image : MaskableGraphic {
 		public Sprite sprite { get; set; }
 	}
 
-	public class Text : Graphic {
+	public class Text : MaskableGraphic {
 		public string text { get; set; } = "";
 
 		public int fontSize { get; set; }
@@ -24,31 +28,18 @@ namespace UnityEngine.UI {
 		public TextAnchor alignment { get; set; }
 	}
 
-	public class Selectable : MonoBehaviour {
+	public class Selectable : UIBehaviour {
 		public bool interactable { get; set; } = true;
 
 		// The Image it shows: the Graphic on its own GameObject, if that is an Image.
 		public Image image {
 			get { return GetComponent<Graphic>() as Image; }
 		}
-
-		public bool IsActive() {
-			return enabled && gameObject.activeInHierarchy;
-		}
 	}
 
 	public class Button : Selectable {
 		// The tap's listeners, called in the order they were added.
-		public class ButtonClickedEvent {
-			Action listeners;
-
-			public void AddListener(Action call) {
-				listeners += call;
-			}
-
-			public void Invoke() {
-				listeners?.Invoke();
-			}
+		public class ButtonClickedEvent : UnityEvent {
 		}
 
 		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
