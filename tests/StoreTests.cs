@@ -113,7 +113,15 @@ public class StoreTests {
 
 	[Fact]
 	public void APaidVIPSubscriptionBanksADayThatTheHudPaysOut() {
-		var hud = StartOnRegion();
+		// In the HUD's first second, before its first CheckVIP, a player without VIP days sees no VIP button.
+		GameHarness.Start();
+		Tap(GameHarness.Top<BKFTCharacterSelectionVC>().SelectMale);
+		Tap(GameHarness.Top<BKChooseTeamVC>().Close);
+		var hud = GameHarness.Screen<BKRegionVC>().PlayerHUD;
+		var vipButton = GameHarness.Field<Button>(hud, "VIPButton").gameObject;
+		Assert.False(vipButton.activeSelf);
+		CloseTutorials();
+		Tap(GameHarness.Top<BKLevelStartPopupVC>().Cancel);
 		Unibiller.PurchaseAnswer = (item, payload) => PurchaseOutcome.Paid;
 		Tap(hud.OpenStoreForMeowBux);
 		var store = GameHarness.Top<BKStoreVC>();
@@ -122,7 +130,6 @@ public class StoreTests {
 		Tap(vipCell.BuyItem);
 		Tap(store.Close);
 		GameHarness.Run(1f);
-		var vipButton = GameHarness.Field<Button>(hud, "VIPButton").gameObject;
 		Assert.True(vipButton.activeSelf);
 		Assert.Equal(550u, Player.MeowBux);
 
