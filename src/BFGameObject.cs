@@ -2,13 +2,15 @@ using System;
 
 // Base of the player's objects that are made from a definition (kittens, breads). Saved as the
 // object's own fields plus the code of its definition under "def-code".
-public abstract class BFGameObject {
-
-	public BFGameObject(BFGameObjectDef def) {
+public abstract class BFGameObject
+{
+	public BFGameObject(BFGameObjectDef def)
+	{
 		Definition = def;
 	}
 
-	public BFGameObject(JSON dict) {
+	public BFGameObject(JSON dict)
+	{
 		Definition = BFSingleton<BFGameObjectDefinitions>.Instance.DefinitionWithCode(DefinitionClass, (uint)dict.ToInt("def-code"));
 	}
 
@@ -19,7 +21,8 @@ public abstract class BFGameObject {
 
 	public abstract JSON ConcreteSerialize();
 
-	public JSON Serialize() {
+	public JSON Serialize()
+	{
 		JSON json = ConcreteSerialize();
 		json["def-code"] = Definition.Code;
 		return json;

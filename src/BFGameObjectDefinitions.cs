@@ -6,18 +6,21 @@ using UnityEngine;
 // File layout: {"groups": [{"class": "BKRegionDef", "items": [{"code": 1, ...}, ...]}, ...]}, one group
 // a class. Groups are built in file order, each item with `new <class>(JSON)`, and every definition is
 // registered as soon as it is built, because constructors look up the definitions they refer to.
-public class BFGameObjectDefinitions : BFSingleton<BFGameObjectDefinitions> {
-
+public class BFGameObjectDefinitions : BFSingleton<BFGameObjectDefinitions>
+{
 	private Dictionary<Type, Dictionary<uint, BFGameObjectDef>> Definitions = new Dictionary<Type, Dictionary<uint, BFGameObjectDef>>();
 
-	public void LoadFromFile(string fileName) {
+	public void LoadFromFile(string fileName)
+	{
 		Definitions.Clear();
 		TextAsset asset = (TextAsset)Resources.Load(fileName, typeof(TextAsset));
-		foreach (JSON group in new JSON(asset.text).ToArray<JSON>("groups")) {
+		foreach (JSON group in new JSON(asset.text).ToArray<JSON>("groups"))
+		{
 			Type type = Type.GetType(group.ToString("class"));
 			Dictionary<uint, BFGameObjectDef> byCode = new Dictionary<uint, BFGameObjectDef>();
 			Definitions[type] = byCode;
-			foreach (JSON item in group.ToArray<JSON>("items")) {
+			foreach (JSON item in group.ToArray<JSON>("items"))
+			{
 				BFGameObjectDef def = (BFGameObjectDef)Activator.CreateInstance(type, item);
 				byCode[def.Code] = def;
 			}
@@ -25,17 +28,20 @@ public class BFGameObjectDefinitions : BFSingleton<BFGameObjectDefinitions> {
 	}
 
 	// null when absent.
-	public BFGameObjectDef DefinitionWithCode(Type type, uint code) {
+	public BFGameObjectDef DefinitionWithCode(Type type, uint code)
+	{
 		Dictionary<uint, BFGameObjectDef> byCode;
 		BFGameObjectDef def = null;
-		if (Definitions.TryGetValue(type, out byCode)) {
+		if (Definitions.TryGetValue(type, out byCode))
+		{
 			byCode.TryGetValue(code, out def);
 		}
 		return def;
 	}
 
 	// In file order.
-	public IEnumerable<BFGameObjectDef> AllDefinitions(Type type) {
+	public IEnumerable<BFGameObjectDef> AllDefinitions(Type type)
+	{
 		return Definitions[type].Values;
 	}
 }

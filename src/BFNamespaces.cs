@@ -2,17 +2,23 @@
 // C# needs each to exist; the internal class in each only makes it exist (BFLib.Json.Wrapper makes
 // BFLib.Json too).
 
-namespace BFSerialization {
-	internal class BFSerializationNamespace {
+namespace BFSerialization
+{
+	internal class BFSerializationNamespace
+	{
 	}
 }
 
-namespace BFLocalization {
-	internal class BFLocalizationNamespace {
+namespace BFLocalization
+{
+	internal class BFLocalizationNamespace
+	{
 	}
 }
 
-namespace BFLib.Json.Wrapper {
-	internal class BFLibJsonWrapperNamespace {
+namespace BFLib.Json.Wrapper
+{
+	internal class BFLibJsonWrapperNamespace
+	{
 	}
 }

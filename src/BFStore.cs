@@ -10,8 +10,8 @@ using BFObjectExtensions;
 // the products it knows are completed with its item, the others marked unavailable. A purchase is
 // made with a new developer payload, which the answer must carry back to be accepted. Subclasses
 // keep the payloads (Generate/VerifyDeveloperPayload) and finish a purchase once it is credited.
-public abstract class BFStore<T> where T : BFUnibillStoreProduct {
-
+public abstract class BFStore<T> where T : BFUnibillStoreProduct
+{
 	public event Action OnStoreDidConnect;
 	public event Action<T> OnStoreWillBuyProduct;
 	public event Action<T> OnStoreDidCancelPurchase;
@@ -20,7 +20,8 @@ public abstract class BFStore<T> where T : BFUnibillStoreProduct {
 	public event Action OnStoreDidRestoreTransactions;
 	public event Action OnStoreDidNotRestoreTransactions;
 
-	public BFStore() {
+	public BFStore()
+	{
 		TextAsset catalogue = (TextAsset)Resources.Load("StoreProducts", typeof(TextAsset));
 		Products = ((List<object>)Json.Deserialize(catalogue.text)).ConvertAll(entry => CreateProductFromDictionary((Dictionary<string, object>)entry));
 	}
@@ -29,58 +30,73 @@ public abstract class BFStore<T> where T : BFUnibillStoreProduct {
 
 	public bool IsOnline { get; private set; }
 
-	public void Connect() {
+	public void Connect()
+	{
 		Unibiller.Initialise(Products.ConvertAll(product => product.ProductId).ToArray(), HandleBillerReady);
 	}
 
-	private void HandleBillerReady(bool success) {
+	private void HandleBillerReady(bool success)
+	{
 		IsOnline = success;
-		foreach (T product in Products) {
+		foreach (T product in Products)
+		{
 			PurchasableItem item = success ? Unibiller.GetPurchasableItemById(product.ProductId) : null;
-			if (item != null) {
+			if (item != null)
+			{
 				CompleteProductUsingUnibillInfo(product, item);
-			} else {
+			}
+			else
+			{
 				MarkProductAsUnavailable(product);
 			}
 		}
 		this.Notify(OnStoreDidConnect);
 	}
 
-	public T ProductWithId(string productId) {
+	public T ProductWithId(string productId)
+	{
 		return Products.Find(product => product.ProductId == productId);
 	}
 
-	public void BuyProduct(string productId) {
+	public void BuyProduct(string productId)
+	{
 		T product = ProductWithId(productId);
 		this.Notify(OnStoreWillBuyProduct, product);
 		Unibiller.InitiatePurchase(product.UnibillItem, GenerateNewDeveloperPayload(productId), HandlePurchaseComplete, HandlePurchaseFailed, HandlePurchaseCancelled);
 	}
 
-	private void HandlePurchaseComplete(PurchasableItem item, string transactionId, string payload) {
-		if (!VerifyDeveloperPayload(payload)) {
+	private void HandlePurchaseComplete(PurchasableItem item, string transactionId, string payload)
+	{
+		if (!VerifyDeveloperPayload(payload))
+		{
 			HandlePurchaseFailed(item);
 			return;
 		}
 		T product = ProductWithId(item.Id);
 		CompleteProductUsingUnibillInfo(product, item);
-		if (OnStoreDidCompletePurchase != null) {
+		if (OnStoreDidCompletePurchase != null)
+		{
 			OnStoreDidCompletePurchase(product, transactionId);
 		}
 	}
 
-	private void HandlePurchaseFailed(PurchasableItem item) {
+	private void HandlePurchaseFailed(PurchasableItem item)
+	{
 		this.Notify(OnStoreDidFailPurchase, ProductWithId(item.Id));
 	}
 
-	private void HandlePurchaseCancelled(PurchasableItem item) {
+	private void HandlePurchaseCancelled(PurchasableItem item)
+	{
 		this.Notify(OnStoreDidCancelPurchase, ProductWithId(item.Id));
 	}
 
-	public void RestoreTransactions() {
+	public void RestoreTransactions()
+	{
 		Unibiller.RestoreTransactions(HandleTransactionsRestored);
 	}
 
-	private void HandleTransactionsRestored(bool success) {
+	private void HandleTransactionsRestored(bool success)
+	{
 		this.Notify(success ? OnStoreDidRestoreTransactions : OnStoreDidNotRestoreTransactions);
 	}
 

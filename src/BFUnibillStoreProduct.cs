@@ -5,22 +5,25 @@ using System.Collections.Generic;
 // made from a billing item. Entry keys: "id", "type" (the resource it gives, or "cat"), "amount",
 // "title", "price", "priceString" and, for a product that gives a game object, "gameObjectCode"
 // (the code of its definition).
-public class BFUnibillStoreProduct {
-
-	public BFUnibillStoreProduct(Dictionary<string, object> dict) {
+public class BFUnibillStoreProduct
+{
+	public BFUnibillStoreProduct(Dictionary<string, object> dict)
+	{
 		ProductId = (string)dict["id"];
 		ProductType = (string)dict["type"];
 		ProductAmount = Convert.ToInt32(dict["amount"]);
 		Title = (string)dict["title"];
 		Price = Convert.ToDecimal(dict["price"]);
 		PriceString = (string)dict["priceString"];
-		if (dict.ContainsKey("gameObjectCode")) {
+		if (dict.ContainsKey("gameObjectCode"))
+		{
 			IsGameObjectProduct = true;
 			GameObjectCode = Convert.ToUInt32(dict["gameObjectCode"]);
 		}
 	}
 
-	public BFUnibillStoreProduct(PurchasableItem item) {
+	public BFUnibillStoreProduct(PurchasableItem item)
+	{
 		UnibillItem = item;
 		ProductId = item.Id;
 	}

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 
 // The boosts sold in the store for 50 Meowbux. A boost lasts an hour: an XP boost doubles the
 // experience won in battle, a loot boost the drops. The first one is the boost the tutorial gives.
-public class BKBoost {
-
+public class BKBoost
+{
 	// Saved as its integer: 0 is no boost.
-	public enum BKBoostType {
+	public enum BKBoostType
+	{
 		KBKBoostTypeNone = 0,
 		KBKBoostTypeXP,
 		KBKBoostTypeLoot
@@ -14,12 +15,14 @@ public class BKBoost {
 	// Seconds.
 	public const uint KBoostTime = 3600;
 
-	public static readonly List<BKBoost> AllBoosts = new List<BKBoost> {
+	public static readonly List<BKBoost> AllBoosts = new List<BKBoost>
+	{
 		new BKBoost(BKBoostType.KBKBoostTypeXP, "kBoostXPDesc", "icon_boost_xp"),
 		new BKBoost(BKBoostType.KBKBoostTypeLoot, "kBoostLootDesc", "icon_boost_loot")
 	};
 
-	BKBoost(BKBoostType type, string textKey, string iconName) {
+	BKBoost(BKBoostType type, string textKey, string iconName)
+	{
 		TypeOfBoost = type;
 		TextKey = textKey;
 		IconName = iconName;
@@ -29,21 +32,25 @@ public class BKBoost {
 
 	public BKBoostType TypeOfBoost { get; private set; }
 
-	public uint Price {
+	public uint Price
+	{
 		get { return 50; }
 	}
 
-	public uint Time {
+	public uint Time
+	{
 		get { return KBoostTime; }
 	}
 
 	public string IconName { get; private set; }
 
-	public string Name {
+	public string Name
+	{
 		get { return Language.Get(TextKey); }
 	}
 
-	public string DescriptionText {
+	public string DescriptionText
+	{
 		get { return Name; }
 	}
 }

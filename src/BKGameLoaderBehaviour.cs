@@ -1,11 +1,12 @@
 using UnityEngine;
 
 // The start: held by the first scene beside BKEventsTracker and BKScreenshot.
-public class BKGameLoaderBehaviour : BFMonobehaviorSingleton<BKGameLoaderBehaviour> {
-
+public class BKGameLoaderBehaviour : BFMonobehaviorSingleton<BKGameLoaderBehaviour>
+{
 	bool MustShowCorruptedPlayerDataPopup { get; set; }
 
-	protected override void Start() {
+	protected override void Start()
+	{
 		base.Start();
 
 		BFSingleton<BKEventsDispatcher>.Instance.Initialize();
@@ -21,22 +22,28 @@ public class BKGameLoaderBehaviour : BFMonobehaviorSingleton<BKGameLoaderBehavio
 		BFSingleton<BKScenesController>.Instance.OpenInitialScene();
 	}
 
-	void HandleGameDataVerificationFailed() {
+	void HandleGameDataVerificationFailed()
+	{
 		MustShowCorruptedPlayerDataPopup = true;
 		BFSingleton<BKGameLoader>.Instance.InitAndLoadGame(true);
 	}
 
-	public void HandleInitialSceneOpened() {
-		if (MustShowCorruptedPlayerDataPopup) {
+	public void HandleInitialSceneOpened()
+	{
+		if (MustShowCorruptedPlayerDataPopup)
+		{
 			MustShowCorruptedPlayerDataPopup = false;
 			BFSingleton<BKScenesController>.Instance.OpenCorruptedPlayerDataFoundPopup();
 		}
 	}
 
-	void OnApplicationPause(bool paused) {
-		if (paused) {
+	void OnApplicationPause(bool paused)
+	{
+		if (paused)
+		{
 			var battleLayer = BFSingleton<BKScenesController>.Instance.BattleLayer;
-			if (battleLayer != null) {
+			if (battleLayer != null)
+			{
 				battleLayer.ApplicationWillResignActive();
 			}
 			BFSingleton<BKGameLoader>.Instance.SaveGame();

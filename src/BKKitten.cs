@@ -518,7 +518,7 @@ public class BKKitten : BFGameObject
 	{
 		get
 		{
-			return (uint)(BKConstants.KAttackBasicMultiplier * AttackDamage);
+			return (uint)BKConstants.KAttackBasicMultiplier * AttackDamage;
 		}
 	}
 

@@ -2,7 +2,7 @@
  * Level-up notice for a kitten's rarity. Start shows attack, health and speed as the value minus
  * one becoming the current value, for example attack 12 reads "Attack:11 -> 12". It also shows the
  * rarity change that led to the kitten's current (already upgraded) rarity type. Kitten must be set
- * before Start.
+ * before Start, and any rarity type without a case, now common, leaves the rarity label as it was.
  */
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,9 +5,10 @@ using UnityEngine;
 // of a knock-out; an enemy below the team's level drops less (KDropLevelDiffRate per level).
 // An XP boost doubles the experience, a loot boost the drops (its extra flour is FlourBonus).
 // An elite battle gives a treat of the region's colour.
-public class BKRewards {
-
-	public BKRewards(BKBattle battle) {
+public class BKRewards
+{
+	public BKRewards(BKBattle battle)
+	{
 		BKPlayer player = BKPlayer.Instance;
 		BKTeam team = battle.PlayerTeam;
 		BKKitten enemy = battle.EnemyTeam.CurrentKitten;
@@ -21,18 +22,21 @@ public class BKRewards {
 		Kitten3XP = ExperienceFor(team.KittenAtIndex(2), enemy) * multiplier;
 
 		float dropFactor = Mathf.Clamp01(1.0f + BKConstants.KDropLevelDiffRate * ((int)enemy.Level - (int)team.MaxKittenLevel));
-		if (battle.HasPlayerCapturedKitten) {
+		if (battle.HasPlayerCapturedKitten)
+		{
 			Flour = Drop(BKConstants.KDropCaptureFlourRate * dropFactor, BKConstants.KDropCaptureFlourQtty);
 			Food = Drop(BKConstants.KDropCaptureFoodRate * dropFactor, BKConstants.KDropCaptureFoodQtty);
 			Meowbux = Drop(BKConstants.KDropCaptureMeowbuxRate * dropFactor, BKConstants.KDropCaptureMeowbuxQtty);
 		}
-		else {
+		else
+		{
 			Flour = Drop(BKConstants.KDropKOFlourRate * dropFactor, BKConstants.KDropKOFlourQtty);
 			Food = Drop(BKConstants.KDropKOFoodRate * dropFactor, BKConstants.KDropKOFoodQtty);
 			Meowbux = Drop(BKConstants.KDropKOMeowbuxRate * dropFactor, BKConstants.KDropKOMeowbuxQtty);
 		}
 
-		if (lootBoost) {
+		if (lootBoost)
+		{
 			FlourBonus = Flour;
 			Flour += FlourBonus;
 			Food *= 2;
@@ -41,18 +45,23 @@ public class BKRewards {
 
 		// Treats by region, as the level start popup shows them: 1-3 blue, 4-6 purple, 7-9 red,
 		// then orange.
-		if (battle.IsElite) {
+		if (battle.IsElite)
+		{
 			uint regionCode = battle.Location.Region.Code;
-			if (regionCode < 4) {
+			if (regionCode < 4)
+			{
 				Treat1Reward = 1;
 			}
-			else if (regionCode < 7) {
+			else if (regionCode < 7)
+			{
 				Treat2Reward = 1;
 			}
-			else if (regionCode < 10) {
+			else if (regionCode < 10)
+			{
 				Treat3Reward = 1;
 			}
-			else {
+			else
+			{
 				Treat4Reward = 1;
 			}
 		}
@@ -72,15 +81,19 @@ public class BKRewards {
 	public uint Treat3Reward { get; private set; }
 	public uint Treat4Reward { get; private set; }
 
-	uint ExperienceFor(BKKitten kitten, BKKitten enemy) {
-		if (kitten == null) {
+	uint ExperienceFor(BKKitten kitten, BKKitten enemy)
+	{
+		if (kitten == null)
+		{
 			return 0;
 		}
 		return kitten.ExperienceFromBeating(enemy);
 	}
 
-	uint Drop(float rate, int quantity) {
-		if (UnityEngine.Random.Range(0f, 1f) < rate) {
+	uint Drop(float rate, int quantity)
+	{
+		if (UnityEngine.Random.Range(0f, 1f) < rate)
+		{
 			return (uint)quantity;
 		}
 		return 0;

@@ -1,4 +1,5 @@
 // The maker's shared time constants.
-public static class Constants {
+public static class Constants
+{
 	public const int kSecondsInHour = 3600;
 }

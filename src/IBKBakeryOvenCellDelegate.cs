@@ -1,5 +1,6 @@
 // What an oven cell of the bakery asks of its screen.
-public interface IBKBakeryOvenCellDelegate {
+public interface IBKBakeryOvenCellDelegate
+{
 	void AddOven();
 	void CookOn(BKOven oven);
 }

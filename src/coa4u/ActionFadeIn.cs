@@ -1,6 +1,9 @@
-namespace coa4u {
-	public class ActionFadeIn : ActionFadeTo {
-		public ActionFadeIn(float targetDuration) : base(1, targetDuration) {
-		}
-	}
+namespace coa4u
+{
+    public class ActionFadeIn : ActionFadeTo
+    {
+        public ActionFadeIn(float targetDuration) : base(1, targetDuration)
+        {
+        }
+    }
 }

@@ -1,6 +1,9 @@
-namespace coa4u {
-	public class ActionFadeOut : ActionFadeTo {
-		public ActionFadeOut(float targetDuration) : base(0, targetDuration) {
-		}
-	}
+namespace coa4u
+{
+    public class ActionFadeOut : ActionFadeTo
+    {
+        public ActionFadeOut(float targetDuration) : base(0, targetDuration)
+        {
+        }
+    }
 }
