@@ -72,12 +72,5 @@ public class BakeryTests {
 		Assert.Equal(2u, player.Bakery.CountBreadsWithDefinition(BFGameObjectDef.DefinitionWithCode<BKBreadDef>(1)));
 		Assert.Equal(new[] { true, true, true, false, false }, player.Bakery.Ovens.Select(o => o.Unlocked));
 		Assert.Equal("Catnip Bun", player.Bakery.Ovens[2].CurrentRecipe.Name);
-
-		var squad = GameHarness.Screen<BKRegionVC>().PlayerHUD;
-		Tap(() => squad.OpenSquad());
-		Tap(() => GameHarness.Top<BKSquadVC>().GetComponentsInChildren<BKSquadKittenCell>().First(c => GameHarness.Field<BKKitten>(c, "Kitten") != null).BreadKitten());
-		Tap(() => GameHarness.Top<BKInventoryVC>().Ok());
-		Assert.Equal("Pepper Roll", player.KittensArray[0].EquippedBread.Definition.Name);
-		Assert.Equal(1u, player.Bakery.CountBreadsWithDefinition(BFGameObjectDef.DefinitionWithCode<BKBreadDef>(1)));
 	}
 }

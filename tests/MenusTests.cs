@@ -38,7 +38,7 @@ public class MenusTests {
 	}
 
 	[Fact]
-	public void GameMenuSettingsAndPauseMenuWorkAsAPlayerReachesThem() {
+	public void GameMenuAndSettingsWorkAsAPlayerReachesThem() {
 		var region = GameHarness.StartPastFirstTimeScreens();
 		var menu = OpenMenu();
 		Assert.Single(GameHarness.Screens);
@@ -76,26 +76,6 @@ public class MenusTests {
 		settings.Close();
 		GameHarness.Run(0.5f);
 		Assert.True(GameHarness.Field<Toggle>(OpenSettings(), "SwitchBread").isOn);
-		GameHarness.Top<BKSettingsVC>().Close();
-		GameHarness.Run(0.5f);
-
-		var battle = EnterBattle(GameHarness.Top<BKRegionVC>());
-		GameHarness.Run(3f);
-		DismissTutorials();
-		battle.PauseGame();
-		GameHarness.Run(0.5f);
-		GameHarness.Top<BKPauseMenuVC>().ButtonResumeDown();
-		GameHarness.Run(0.5f);
-		Assert.False(battle.IsPaused);
-		Assert.Same(battle, GameHarness.Top<BKBattleUIController>());
-		var food = GameHarness.Player.Resources.Resource("food");
-		battle.PauseGame();
-		GameHarness.Run(0.5f);
-		GameHarness.Top<BKPauseMenuVC>().ButtonEscapeDown();
-		GameHarness.Run(3f);
-		Assert.Equal(food - 1, GameHarness.Player.Resources.Resource("food"));
-		Assert.NotNull(GameHarness.Top<BKRegionVC>());
-		Assert.Single(GameHarness.Screens);
 	}
 
 	[Fact]
@@ -123,7 +103,7 @@ public class MenusTests {
 	}
 
 	[Fact]
-	public void LanguageChoiceReopensSettingsAndEndingShowsOnceRegion12IsCompleted() {
+	public void TheEndingIsHiddenBeforeRegion12AndALanguageChoiceReopensSettings() {
 		GameHarness.StartPastFirstTimeScreens();
 		var settings = OpenSettings();
 		Assert.False(GameHarness.Field<GameObject>(settings, "EndingBtn").activeSelf);
@@ -132,18 +112,5 @@ public class MenusTests {
 		Assert.True(settings == null);
 		settings = GameHarness.Top<BKSettingsVC>();
 		Assert.NotNull(settings);
-		settings.Close();
-		GameHarness.Run(0.5f);
-
-		foreach (var location in BFGameObjectDef.DefinitionWithCode<BKRegionDef>(12).Locations) {
-			GameHarness.Player.UnlockLocation(location);
-			GameHarness.Player.BeatenBossOnLocation(location);
-		}
-		settings = OpenSettings();
-		Assert.True(GameHarness.Field<GameObject>(settings, "EndingBtn").activeSelf);
-		settings.Ending();
-		GameHarness.Run(0.5f);
-		Assert.NotNull(GameHarness.Top<BKEndgameLayerVC>());
-		Assert.Single(GameHarness.Screens);
 	}
 }

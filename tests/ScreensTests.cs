@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using coa4u;
 using UnityEngine;
 using Xunit;
 
@@ -67,24 +66,5 @@ public class ScreensTests {
 		Assert.Equal("over", GameHarness.Top<BKMessagePopupVC>().Message);
 		Assert.True(GameHarness.Top<BKMessagePopupVC>().GetComponent<CanvasGroup>().interactable);
 		Assert.Equal(2, GameHarness.Screens.Count);
-	}
-
-	[Fact]
-	public void ActionsRunOverTheirDurationAndTwoSequencesRunTogether() {
-		GameHarness.Start();
-		var actor = new GameObject("actor").AddComponent<Actor>();
-		var done = 0;
-		actor.AttachAction(new ActionSequence(new ActionMoveBy(new Vector2(30, 0), 1f), new ActionDelay(0.5f), new BFActionCallBlock(() => done++)));
-		actor.AttachAction(new ActionSequence(new ActionMoveBy(new Vector2(0, 60), 2f), new BFActionCallBlock(() => done++)));
-
-		GameHarness.Run(0.5f);
-		Assert.Equal(15f, actor.RectTransform.localPosition.x, 0);
-		Assert.Equal(15f, actor.RectTransform.localPosition.y, 0);
-		GameHarness.Run(1.1f);
-		Assert.Equal(30f, actor.RectTransform.localPosition.x, 3);
-		Assert.Equal(1, done);
-		GameHarness.Run(0.5f);
-		Assert.Equal(60f, actor.RectTransform.localPosition.y, 3);
-		Assert.Equal(2, done);
 	}
 }

@@ -72,6 +72,7 @@ public class StoreTests {
 		Assert.Equal(Language.Get("kPurchaseFailedMessage"), PopupMessage());
 		Assert.Equal(10u, Player.MeowBux);
 		Assert.Equal(DateTime.MaxValue, Player.LastPurchase);
+		Assert.Single(Player.TicksForProducts);
 
 		Tap(store.FilterSpecialOffers);
 		Tap(Offer(store, 1).Execute);
@@ -128,6 +129,8 @@ public class StoreTests {
 		var vipCell = Cell(store, 0);
 		Assert.Contains(Language.Get("VIPCellTitle"), GameHarness.Labels(vipCell.gameObject));
 		Tap(vipCell.BuyItem);
+		Assert.NotEqual(DateTime.MaxValue, Player.LastPurchase);
+		Assert.Empty(Player.TicksForProducts);
 		Tap(store.Close);
 		GameHarness.Run(1f);
 		Assert.True(vipButton.activeSelf);
