@@ -20,14 +20,17 @@ public class StoreTests {
 		}
 	}
 
-	// Past the first-time screens and the first tutorial texts, on region 1 with its HUD.
+	// Past the first-time screens and the first tutorial texts, on region 1 with its HUD. In the HUD's
+	// first second, before its first CheckVIP, a player without VIP days sees no VIP button.
 	static BKPlayerHud StartOnRegion() {
 		GameHarness.Start();
 		Tap(GameHarness.Top<BKFTCharacterSelectionVC>().SelectMale);
 		Tap(GameHarness.Top<BKChooseTeamVC>().Close);
+		var hud = GameHarness.Screen<BKRegionVC>().PlayerHUD;
+		Assert.False(GameHarness.Field<Button>(hud, "VIPButton").gameObject.activeSelf);
 		CloseTutorials();
 		Tap(GameHarness.Top<BKLevelStartPopupVC>().Cancel);
-		return GameHarness.Screen<BKRegionVC>().PlayerHUD;
+		return hud;
 	}
 
 	static BKStoreCell Cell(BKStoreVC store, int row) {
@@ -114,15 +117,8 @@ public class StoreTests {
 
 	[Fact]
 	public void APaidVIPSubscriptionBanksADayThatTheHudPaysOut() {
-		// In the HUD's first second, before its first CheckVIP, a player without VIP days sees no VIP button.
-		GameHarness.Start();
-		Tap(GameHarness.Top<BKFTCharacterSelectionVC>().SelectMale);
-		Tap(GameHarness.Top<BKChooseTeamVC>().Close);
-		var hud = GameHarness.Screen<BKRegionVC>().PlayerHUD;
+		var hud = StartOnRegion();
 		var vipButton = GameHarness.Field<Button>(hud, "VIPButton").gameObject;
-		Assert.False(vipButton.activeSelf);
-		CloseTutorials();
-		Tap(GameHarness.Top<BKLevelStartPopupVC>().Cancel);
 		Unibiller.PurchaseAnswer = (item, payload) => PurchaseOutcome.Paid;
 		Tap(hud.OpenStoreForMeowBux);
 		var store = GameHarness.Top<BKStoreVC>();
