@@ -63,7 +63,7 @@ public class BFViewManager : BFSingleton<BFViewManager>
 	
 	public bool IsTopViewControllerOfType( Type vcClass )
 	{
-		return UIViewControllers[UIViewControllers.Count -1].GetComponent( vcClass ) != null;
+		return UIViewControllers.Count > 0 && UIViewControllers[UIViewControllers.Count -1].GetComponent( vcClass ) != null;
 	}	
 
 	public void CloseAll()

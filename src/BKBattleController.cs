@@ -409,8 +409,8 @@ public class BKBattleController : BFSingleton<BKBattleController>, AnimationPerf
 
     public void Handle_playerEscaped()
     {
-        LeaveBattleAndGoToRegion();
         BKPlayer.Instance.Escapes += 1;
+        LeaveBattleAndGoToRegion();
     }
 
     #endregion

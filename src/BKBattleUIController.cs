@@ -931,7 +931,7 @@ public class BKBattleUIController : BFUIViewController
 
         var destroyIntroBackground = new coa4u.BFActionCallBlock<BKSprite>(BattleIntroBG, bg =>
             {
-                Destroy(bg);
+                Destroy(bg.gameObject);
                 BFSingleton<BKBattleController>.Instance.FinishedLoadingBattleLayer();
             });
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class BKCaptureBoostPU : BKPowerUp {
 
 	public BKCaptureBoostPU(string parms) : base(parms) {
-		CaptureBonus = 0.0001f + float.Parse (parms);
+		CaptureBonus = 0.0001f + float.Parse (parms, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	private float CaptureBonus { get; set; }

@@ -117,10 +117,13 @@ public class BKChartboostDelegate : BFSingleton<BKChartboostDelegate> {
 	public void ShowInterstitialForLocation(string location, System.Action dismissBLock = null){
 		InterstitialDismissedBlock = dismissBLock;
 		
-		CBLocation cbLocation = CBLocation.locationFromName("Default");
+		CBLocation cbLocation = CBLocation.locationFromName(location);
 		
 		if(Chartboost.hasInterstitial(cbLocation)){
 			Chartboost.showInterstitial(cbLocation);
+		} else if(dismissBLock != null){
+			InterstitialDismissedBlock = null;
+			dismissBLock();
 		}
 		Chartboost.cacheInterstitial(cbLocation);
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class BKCritBoostPU : BKPowerUp {
 
 	public BKCritBoostPU(string parms) : base(parms) {
-		CritBonus = 0.0001f + float.Parse (parms);
+		CritBonus = 0.0001f + float.Parse (parms, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	private float CritBonus { get; set; }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class BKDamageBoostPU : BKPowerUp {
 
 	public BKDamageBoostPU(string parms) : base(parms) {
-		DamageBonus = 0.0001f + float.Parse (parms);
+		DamageBonus = 0.0001f + float.Parse (parms, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	private float DamageBonus { get; set; }

@@ -301,7 +301,6 @@ public class BKGoogleCloudDelegate : BFSingleton<BKGoogleCloudDelegate>, IBFSoci
 				
 				BKScenesController.Instance.CloseActivityIndicator();
 				
-				this.Execute(onFailure);
 				BKScenesController.Instance.ShowPopup(Language.Get("kCloudTitle"), Language.Get("kCloudSaveSuccessMessage"), onSuccess);
 			};
 

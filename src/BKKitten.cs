@@ -89,8 +89,8 @@ public class BKKitten : BFGameObject
 			EquippedBread = new BKBread(breadData);
 			EquippedBread.BreadOwner = this;
 		}
-		_HitPoints = Math.Min((uint)dict.ToInt(KKittenHitPointsKey), MaxHitPoints);
 		RarityUpgrades = (uint)dict.ToInt(KKittenRarityUpgradesKey);
+		_HitPoints = Math.Min((uint)dict.ToInt(KKittenHitPointsKey), MaxHitPoints);
 	}
 
 	private DateTime LastHPUpdateTimestamp { get; set; }

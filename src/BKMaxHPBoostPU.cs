@@ -3,7 +3,7 @@ using UnityEngine;
 public class BKMaxHPBoostPU : BKPowerUp {
 
 	public BKMaxHPBoostPU(string parms) : base(parms) {
-		HPBonus = 0.0001f + float.Parse (parms);
+		HPBonus = 0.0001f + float.Parse (parms, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	private float HPBonus { get; set; }

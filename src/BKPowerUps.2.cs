@@ -13,7 +13,7 @@ public class BKStatsBoostPU : BKPowerUp
     {
         // The parameter is the multiplier itself, so "1.25" gives a StatsBonus of 1.2501.
         // float.Parse throws on text that is not a number.
-        StatsBonus = 0.0001f + float.Parse(parms);
+        StatsBonus = 0.0001f + float.Parse(parms, System.Globalization.CultureInfo.InvariantCulture);
     }
     
     private float StatsBonus { get; set; }
@@ -78,7 +78,7 @@ public class BKStealHPPU : BKPowerUp
 {
     public BKStealHPPU(string parms) : base(parms)
     {
-        StealBonus = 0.0001f + float.Parse(parms);
+        StealBonus = 0.0001f + float.Parse(parms, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     private float StealBonus { get; set; }

@@ -192,11 +192,7 @@ public class BKRecipesBookVC : BFUIViewController
 			if (!typesAreEqual && (b2.Type.Equals("BKCaptureBread"))) {
 				return 1;
 			}
-			if (b1.Code < b2.Code) {
-				return -1;
-			} else {
-				return 1;
-			}
+			return b1.Code.CompareTo(b2.Code);
 		});
 		
 		// Keeps recipes whose Type equals the filter, and for the capture filter also keeps those

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using coa4u;
 using System.Linq;
 using System;
+using System.Collections.Generic;
 
 public class BKRegionVC : BFUIViewController
 {
@@ -15,6 +16,7 @@ public class BKRegionVC : BFUIViewController
 	public BKPlayerHud PlayerHUD;	
 		
 	private BKRegionDef Region;
+	private List<GameObject> Nodes = new List<GameObject>();
 
     public const float KRandomEncounterSFXDuration = 0.84f;
     public const float KAvatarSpeed = 100f;
@@ -70,6 +72,7 @@ public class BKRegionVC : BFUIViewController
 
 	private void HandleOnGameDataLoaded()
 	{
+		this.OnEnterAction = null;
 		this.Reload();
 	}
 
@@ -87,6 +90,10 @@ public class BKRegionVC : BFUIViewController
 	
 	private void BuildPlayerHud()
 	{
+		if (this.PlayerHUD != null)
+		{
+			Destroy(this.PlayerHUD.gameObject);
+		}
 		GameObject PlayerHudPrefab = (GameObject) Resources.Load("BKPlayerHud", typeof(GameObject));
 		GameObject playerHudGameObject = GameObject.Instantiate(PlayerHudPrefab);
 		this.PlayerHUD = playerHudGameObject.GetComponent<BKPlayerHud>();
@@ -104,6 +111,10 @@ public class BKRegionVC : BFUIViewController
 
 	private void BuildLocations()
 	{
+		foreach (GameObject node in Nodes) {
+			Destroy(node);
+		}
+		Nodes.Clear();
 		foreach (BKLocationDef location in Region.Locations) {
 			this.BuildNodeForLocation(location);
 		}
@@ -114,6 +125,7 @@ public class BKRegionVC : BFUIViewController
 		
 		BKPlayer player = BFSingleton <BKPlayer>.Instance;
 		GameObject go = Instantiate( Resources.Load("BKNode") ) as GameObject;
+		Nodes.Add(go);
 		BFUIButton t = go.GetComponent<BFUIButton>();
 		t.RectTransform.SetParent(this.Background.transform, false);
 		t.RectTransform.localPosition = location.PositionInRegion;

@@ -52,6 +52,7 @@ public class BKScreenshot : BFMonobehaviorSingleton<BKScreenshot>
 		}
 		string path = Application.persistentDataPath + "/../SavedScreen.png";
 		File.WriteAllBytes(path, screenshot.EncodeToPNG());
+		Destroy(screenshot);
 		
 		Debug.Log("***Screenshot*** ***+ Texture written to path " + path);
 	}	

@@ -3,7 +3,7 @@ using UnityEngine;
 public class BKSpeedBoostPU : BKPowerUp {
 
 	public BKSpeedBoostPU(string parms) : base(parms) {
-		SpeedBonus = (uint) (0.0001f + float.Parse (parms)) ;
+		SpeedBonus = (uint) (0.0001f + float.Parse (parms, System.Globalization.CultureInfo.InvariantCulture)) ;
 	}
 	
 	private uint SpeedBonus { get; set; }

@@ -68,7 +68,7 @@ public class BKStoreVC : BFUIViewController, IBKStoreCellDelegate, Tacticsoft.IT
     {
         get
         {
-            return ((RectTransform)this.CellPrefab.transform).rect.width;
+            return ((RectTransform)this.CellPrefab.transform).rect.height;
         }
     }
 

@@ -92,6 +92,10 @@ public class BKWorldVC : BFUIViewController
 
     void BuildPlayerHud()
     {
+        if (this.PlayerHUD != null)
+        {
+            Destroy(this.PlayerHUD.gameObject);
+        }
         GameObject resource = (GameObject)Resources.Load("BKPlayerHud", typeof(GameObject));
         GameObject hud = GameObject.Instantiate(resource);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -189,32 +190,39 @@ public class BattleTests {
 		Assert.Same(second, Battle.PlayerTeam.CurrentKitten);
 	}
 
+	// On a device whose locale writes a decimal comma, as the bread parameters are read.
 	[Fact]
 	public void AHitGoesThroughTheBreadOfTheAttackerOnly() {
-		StartToLevelStart();
-		var kitten = Player.Team.Kittens[0];
-		kitten.EquippedBread = new BKBread(BFGameObjectDef.DefinitionWithCode<BKBreadDef>(7));
-		var thief = AddKittenToTeam(4);
-		thief.EquippedBread = new BKBread(BFGameObjectDef.DefinitionWithCode<BKBreadDef>(8));
-		GameHarness.Top<BKLevelStartPopupVC>().PlayRegular();
-		RunUntil(PlayersTurn);
-		var enemy = Battle.EnemyTeam.CurrentKitten;
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			StartToLevelStart();
+			var kitten = Player.Team.Kittens[0];
+			kitten.EquippedBread = new BKBread(BFGameObjectDef.DefinitionWithCode<BKBreadDef>(7));
+			var thief = AddKittenToTeam(4);
+			thief.EquippedBread = new BKBread(BFGameObjectDef.DefinitionWithCode<BKBreadDef>(8));
+			GameHarness.Top<BKLevelStartPopupVC>().PlayRegular();
+			RunUntil(PlayersTurn);
+			var enemy = Battle.EnemyTeam.CurrentKitten;
 
-		// Stats bread 1.1: the kitten's hit is raised; the enemy's hit on it is not.
-		uint enemyHP = enemy.HitPoints;
-		Assert.Equal(110u, Battle.HitOpponent(100));
-		Assert.Equal(enemyHP - 110, enemy.HitPoints);
-		Battle.BeginEnemyTurn();
-		uint hp = kitten.HitPoints;
-		Assert.Equal(100u, Battle.HitOpponent(100));
-		Assert.Equal(hp - 100, kitten.HitPoints);
+			// Stats bread 1.1: the kitten's hit is raised; the enemy's hit on it is not.
+			uint enemyHP = enemy.HitPoints;
+			Assert.Equal(110u, Battle.HitOpponent(100));
+			Assert.Equal(enemyHP - 110, enemy.HitPoints);
+			Battle.BeginEnemyTurn();
+			uint hp = kitten.HitPoints;
+			Assert.Equal(100u, Battle.HitOpponent(100));
+			Assert.Equal(hp - 100, kitten.HitPoints);
 
-		// Steal bread 0.1: the kitten heals by a tenth of the damage it deals.
-		Battle.BeginPlayerTurn();
-		Battle.PlayerTeam.SelectKitten(thief);
-		thief.HitPoints = 50;
-		Assert.Equal(100u, Battle.HitOpponent(100));
-		Assert.Equal(60u, thief.HitPoints);
+			// Steal bread 0.1: the kitten heals by a tenth of the damage it deals.
+			Battle.BeginPlayerTurn();
+			Battle.PlayerTeam.SelectKitten(thief);
+			thief.HitPoints = 50;
+			Assert.Equal(100u, Battle.HitOpponent(100));
+			Assert.Equal(60u, thief.HitPoints);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

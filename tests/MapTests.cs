@@ -33,6 +33,15 @@ public class MapTests {
 		Assert.True(Locked(nodes[1]) && Locked(nodes[2]));
 		Assert.False(GameHarness.Field<BFUIButton>(region, "WorldButton").IsEnabled);
 
+		// The game's data loaded again while the screen is open, as a load from the cloud does: its
+		// nodes and its HUD are built anew in place of the old ones.
+		var loader = BFSingleton<BKGameLoader>.Instance;
+		loader.LoadGameData(loader.GameData);
+		GameHarness.Run(0.1f);
+		nodes = Nodes();
+		Assert.Equal(3, nodes.Length);
+		Assert.Single(region.GetComponentsInChildren<BKPlayerHud>());
+
 		nodes[1].onClick.Invoke();
 		GameHarness.Run(0.5f);
 		Assert.Single(GameHarness.Screens);
@@ -71,6 +80,9 @@ public class MapTests {
 		GameHarness.Restart();
 		var world = GameHarness.Top<BKWorldVC>();
 		Assert.NotNull(world);
+		BFSingleton<BKGameLoader>.Instance.LoadGameData(BFSingleton<BKGameLoader>.Instance.GameData);
+		GameHarness.Run(0.1f);
+		Assert.Single(world.GetComponentsInChildren<BKPlayerHud>());
 		var locks = GameHarness.Field<BKSprite[]>(world, "LockedSpritesForRegions");
 		Assert.False(locks[0].Visible);
 		Assert.True(locks[1].Visible);

@@ -91,8 +91,13 @@ public class SquadTests {
 		Assert.Contains(Language.Get("kCatDetailsAttack") + ":1 -> 2", notice);
 		Assert.Equal(0u, player.Treat1);
 
+		// At full health, above the HP it had before the upgrade, when the game is saved.
+		ginger.HitPoints = ginger.MaxHitPoints;
+		uint fullHP = ginger.HitPoints;
+		UnityEngine.EngineLoop.SetApplicationPaused(true);
 		GameHarness.Restart();
 		ginger = GameHarness.Player.KittensArray.First(k => k.Definition.Code == 1);
+		Assert.Equal(fullHP, ginger.HitPoints);
 		Assert.Equal("Tom", ginger.Name);
 		Assert.Equal(BKKittenRarity.BKKittenRarityType.KBKKittenRarity_uncommon, ginger.Rarity.RarityType);
 		Assert.Equal("Pepper Roll", ginger.EquippedBread.Definition.Name);

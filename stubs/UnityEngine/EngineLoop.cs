@@ -283,9 +283,9 @@ namespace UnityEngine {
 			}
 		}
 
-		// OnDestroy for the awakened behaviours, then the object (a GameObject with its children, or a
-		// component taken off its GameObject) is == null; its behaviours get no more messages, their
-		// coroutines and Invoke calls stop.
+		// OnDestroy for the awakened behaviours, then the object (a GameObject with its children, a
+		// component taken off its GameObject, or an asset such as a texture) is == null; its behaviours
+		// get no more messages, their coroutines and Invoke calls stop.
 		static void DestroyNow(Object obj) {
 			if (obj.destroyed) {
 				return;
@@ -297,7 +297,11 @@ namespace UnityEngine {
 				Forget(component);
 				return;
 			}
-			GameObject go = (GameObject)obj;
+			GameObject go = obj as GameObject;
+			if (go == null) {
+				obj.destroyed = true;
+				return;
+			}
 			List<GameObject> all = Hierarchy(go);
 			foreach (GameObject g in all) {
 				foreach (Component c in g.components.ToArray()) {
