@@ -61,6 +61,8 @@ public class StoreTests {
 		Tap(Cell(store, 2).BuyItem);
 		Assert.Equal(food + 5 + 30 + 30, Player.Food);
 		Assert.Equal(60u, Player.MeowBux);
+		// The food icon pulses in width and height; its depth keeps its scale.
+		Assert.Equal(1f, GameHarness.Field<BKSprite>(store, "FoodIcon").transform.localScale.z);
 		Tap(Cell(store, 2).BuyItem);
 		Assert.Equal(Language.Get("kMessageNotEnoughMeowbux"), PopupMessage());
 		Assert.Equal(60u, Player.MeowBux);

@@ -25,6 +25,7 @@ namespace coa4u
             float rate = (float)(double)dictionary[ActionsConstants.kActionRate];
             this.Rate = rate;
             this.Other = interval;
+            this.duration = interval.duration;
         }
 
         public override void Start()

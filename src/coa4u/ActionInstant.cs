@@ -77,7 +77,7 @@ namespace coa4u
         {
             if(locks == Axises.z)
             {
-                if(this is ActionScaleTo)
+                if(this is ActionScaleTo || this is ActionScaleBy)
                 {
                     v.z = transform.localScale.z;
                 }

@@ -38,7 +38,7 @@ namespace coa4u
 
         public override ActionInstant Clone()
         {
-            return new ActionMoveTo(value, duration);
+            return new ActionMoveTo(value, duration) { locks = locks };
         }
 
         public override void Start()
@@ -70,7 +70,7 @@ namespace coa4u
                     RectTransform.localPosition = RectTransform.localPosition + (path * step);
                 }
                 else {
-                    transform.Translate(path * step);
+                    transform.position = transform.position + (path * step);
                 }
             }
             else {

@@ -72,8 +72,8 @@ namespace coa4u
             for(int a = 0; a < actions.Length; a++) {
                 if(actions[a].running) {
                     finish = false;
-                    exceedTimer = System.Math.Max(actions[a].dtr, exceedTimer);
                 }
+                exceedTimer = System.Math.Max(actions[a].dtr, exceedTimer);
             }
             if(finish) {
                 Stop();

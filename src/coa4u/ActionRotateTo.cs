@@ -33,7 +33,7 @@ namespace coa4u
 
         public override ActionInstant Clone()
         {
-            return new ActionRotateTo(value, duration);
+            return new ActionRotateTo(value, duration) { locks = locks };
         }
 
         public override void Start() 
@@ -78,7 +78,7 @@ namespace coa4u
                 newDelta = path * step;
             }
             else {
-                newDelta = value;
+                newDelta = path;
             }
 
             if(RectTransform != null) {

@@ -19,6 +19,7 @@ namespace coa4u
 
         public ActionScaleBy(Vector2 targetValue, float targetDuration) : this((Vector3)targetValue, targetDuration)
         {
+            this.locks = Axises.z;
         }
 
         public override void LoadFromDictionary(Dictionary<string, object> dictionary, bool mirrored = false)
@@ -34,12 +35,12 @@ namespace coa4u
 
         public override ActionInstant Clone()
         {
-            return new ActionScaleBy(delta, duration);
+            return new ActionScaleBy(delta, duration) { locks = locks };
         }
 
         public override ActionInstant Reverse()
         {
-            return new ActionScaleBy(delta * -1, duration);
+            return new ActionScaleBy(new Vector3(1 / delta.x, 1 / delta.y, 1 / delta.z), duration) { locks = locks };
         }
 
         public override void Start()
@@ -53,12 +54,20 @@ namespace coa4u
 				target.x *= delta.x;
 				target.y *= delta.y;
 				target.z *= delta.z;
+				if(locks != Axises.free)
+				{
+					LockAxises(ref target);
+				}
                 path = target - RectTransform.localScale;
             }
 			else {
 				target.x *= delta.x;
 				target.y *= delta.y;
 				target.z *= delta.z;
+				if(locks != Axises.free)
+				{
+					LockAxises(ref target);
+				}
                 path = target - transform.localScale;
 			}
         }

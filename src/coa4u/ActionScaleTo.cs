@@ -39,7 +39,7 @@ namespace coa4u
 
         public override ActionInstant Clone()
         {
-            return new ActionScaleTo(value, duration);
+            return new ActionScaleTo(value, duration) { locks = locks };
         }
 
         public override void Start()

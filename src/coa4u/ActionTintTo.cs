@@ -20,7 +20,7 @@ namespace coa4u
             path = new Vector4();
         }
 		
-        public ActionTintTo(Vector3 targetColor, float targetDuration) : this(new Vector4(targetColor.x, targetColor.y, targetColor.z),targetDuration)
+        public ActionTintTo(Vector3 targetColor, float targetDuration) : this(new Vector4(targetColor.x, targetColor.y, targetColor.z, 255),targetDuration)
         {
         }
 		

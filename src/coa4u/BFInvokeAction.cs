@@ -44,7 +44,7 @@ namespace coa4u
 			if(this.Parameters != null) {
 				UnityEngine.Debug.Log("InvokeAction with selector "+this.Selector+" Parameters "+this.Parameters);
 				foreach(object p in this.Parameters) {
-					UnityEngine.Debug.Log("Invoke param: "+p+" type "+p.GetType());
+					UnityEngine.Debug.Log("Invoke param: "+p+" type "+(p == null ? null : p.GetType()));
 				}
 			}
 			else {
