@@ -15,7 +15,7 @@ namespace coa4u
 
         public ActionRepeat(ActionInterval targetAction, int targetCount) : base(0)
         {
-            this.action = targetAction as ActionInterval;
+            this.action = targetAction;
             this.count = targetCount;
             this.counter = 0;
             this.forever = false;
@@ -23,7 +23,7 @@ namespace coa4u
 
         public ActionRepeat(ActionInterval targetAction) : base(0)
         {
-            this.action = targetAction as ActionInterval;
+            this.action = targetAction;
             this.count = 0;
             this.counter = 0;
             this.forever = true;
@@ -39,7 +39,7 @@ namespace coa4u
                 forever = true;
             }
             else {
-                count = (int)(double)(0.01 + (double)dictionary[ActionsConstants.kActionTimes]);
+                count = (int)(0.01 + (double)dictionary[ActionsConstants.kActionTimes]);
             }
 
             this.action = action;

@@ -24,7 +24,7 @@ namespace coa4u
             List<object> actionsDictionary = dictionary[ActionsConstants.kActionActions] as List<object>;
             List<ActionInstant> actions = new List<ActionInstant>();
             foreach(Dictionary<string, object> actionDic in actionsDictionary) {
-                ActionInstant action = (ActionInstant)ActionInstant.ActionFromDictionary(actionDic, mirrored);
+                ActionInstant action = ActionInstant.ActionFromDictionary(actionDic, mirrored);
                 actions.Add(action);
             }
             this.actions = actions.ToArray();
