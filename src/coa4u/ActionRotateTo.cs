@@ -43,22 +43,22 @@ namespace coa4u
             for(int x = 0; x < 3; x++)
             {
                 float val = value[x];
-                float delta = transform.rotation.eulerAngles[x];
+                float current = transform.rotation.eulerAngles[x];
                 if(RectTransform != null) {
-                    delta = RectTransform.localRotation.eulerAngles[x];
+                    current = RectTransform.localRotation.eulerAngles[x];
                 }
                 
-                if(delta - val <= 180 && delta - val >= -180)
+                if(current - val <= 180 && current - val >= -180)
                 {
-                    path[x] = val - delta;
+                    path[x] = val - current;
                 }
-                else if(delta - val > 180)
+                else if(current - val > 180)
                 {
-                    path[x] = (val - delta) + 360;
+                    path[x] = (val - current) + 360;
                 }
-                else if(delta - val < -180)
+                else if(current - val < -180)
                 {
-                    path[x] = (val - delta) - 360;
+                    path[x] = (val - current) - 360;
                 }
             }
 

@@ -47,28 +47,28 @@ namespace coa4u
         {
             base.Start();
 			
-			Vector3 target = transform.localScale;
+			Vector3 targetScale = transform.localScale;
 			
             if(RectTransform != null) {
-				target = RectTransform.localScale;
-				target.x *= delta.x;
-				target.y *= delta.y;
-				target.z *= delta.z;
+				targetScale = RectTransform.localScale;
+				targetScale.x *= delta.x;
+				targetScale.y *= delta.y;
+				targetScale.z *= delta.z;
 				if(locks != Axises.free)
 				{
-					LockAxises(ref target);
+					LockAxises(ref targetScale);
 				}
-                path = target - RectTransform.localScale;
+                path = targetScale - RectTransform.localScale;
             }
 			else {
-				target.x *= delta.x;
-				target.y *= delta.y;
-				target.z *= delta.z;
+				targetScale.x *= delta.x;
+				targetScale.y *= delta.y;
+				targetScale.z *= delta.z;
 				if(locks != Axises.free)
 				{
-					LockAxises(ref target);
+					LockAxises(ref targetScale);
 				}
-                path = target - transform.localScale;
+                path = targetScale - transform.localScale;
 			}
         }
 
