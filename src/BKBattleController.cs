@@ -59,10 +59,10 @@ public class BKBattleController : BFSingleton<BKBattleController>, AnimationPerf
         BKBattleController.Instance.Confirm();
         BKScenesController.Instance.OpenRegionScene();
         BFSoundPlayer.Instance.PlayMusicWithName("region");
-        BKScenesController.Instance.OpenSquad((Action)(() =>
+        BKScenesController.Instance.OpenSquad(() =>
         {
             BFSoundPlayer.Instance.PlayMusicWithName("region");
-        }));
+        });
     }
 
     public void CloseWinVCWithRegion(BKRegionDef region)
@@ -70,19 +70,19 @@ public class BKBattleController : BFSingleton<BKBattleController>, AnimationPerf
         BFDebug.Trace();
         if (this.Battle.Boss)
         {
-            BKScenesController.Instance.OpenWorldScene(null, (Action)(() =>
+            BKScenesController.Instance.OpenWorldScene(null, () =>
             {
                 BKScenesController.Instance.OpenCongrats(region, null, null);
-            }));
+            });
         }
         else
         {
             BFSoundPlayer.Instance.PlayMusicWithName("region");
-            Action action = (Action)(() =>
+            Action action = () =>
             {
 				this.Notify(this.OnRegionSceneOpenedAfterWinningBattle);
                 BKTutorial.Instance.OnRegularBattleWon();
-            });
+            };
 			BKScenesController.Instance.OpenRegionScene(null, action);
         }
         BKGameLoader.Instance.SaveGame();
@@ -161,7 +161,7 @@ public class BKBattleController : BFSingleton<BKBattleController>, AnimationPerf
     public void ConfirmBuy()
     {
         int cost = (int)Battle.EnemyKittenDef.Rarity.BuyCost;
-        Player.AddMeowBux(-(int)cost);
+        Player.AddMeowBux(-cost);
         Battle.HasPlayerCapturedKitten = true;
         Battle.HasPlayerPurchasedKitten = true;
         this.Battle.UpdateStateWithTransition("purchase");
@@ -261,41 +261,39 @@ public class BKBattleController : BFSingleton<BKBattleController>, AnimationPerf
     {
         Battle.BeginPlayerTurn();
 
-        var battleLayer = BattleLayer;
-        
-        battleLayer.EnableButtons();
+        BattleLayer.EnableButtons();
         
         BattleLayer.PlayActionOnOpponentKitten(RandomIdleAnimation);
         
         BattleLayer.PlayActionOnActiveKitten(RandomIdleAnimation);
 
         var kitten = Battle.ActiveKitten;
-        var kittenShown = false;
+        var tutorialShown = false;
 
-        if (kitten.Energy == 5)
+        if (kitten.Energy == BKBattleUIController.kBKMaxEnergy)
         {
-            kittenShown = BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_energyFilled);
+            tutorialShown = BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_energyFilled);
         }
 
-        if (!kittenShown && kitten.IsAlmostDead)
+        if (!tutorialShown && kitten.IsAlmostDead)
         {
-            kittenShown = BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_almostDead);
+            tutorialShown = BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_almostDead);
         }
 
-        if (!kittenShown && kitten.IsHeavilyWounded)
+        if (!tutorialShown && kitten.IsHeavilyWounded)
         {
-            kittenShown = BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_heavilyWounded);
+            tutorialShown = BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_heavilyWounded);
         }
 
         var enemyKitten = Battle.EnemyTeam.CurrentKitten;
-        if (!kittenShown && enemyKitten.CanBeCaptured && !BKPlayer.Instance.HasAKittenOfKind(Battle.EnemyKittenDef) && enemyKitten.Level <= Battle.PlayerTeam.MaxKittenLevel && !Battle.Boss
+        if (!tutorialShown && enemyKitten.CanBeCaptured && !BKPlayer.Instance.HasAKittenOfKind(Battle.EnemyKittenDef) && enemyKitten.Level <= Battle.PlayerTeam.MaxKittenLevel && !Battle.Boss
             && BKTutorial.Instance.ShouldProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_enemyCanBeCaptured))
         {
-            kittenShown = true;
+            tutorialShown = true;
             BKTutorial.Instance.OnEnemyCanBeCaptured();
         }
 
-        if (!kittenShown)
+        if (!tutorialShown)
         {
             BKTutorial.Instance.ProcessEvent(BKTutorial.BKTutorialEvent.BKTutorialEvent_enterBattle);
         }

@@ -360,7 +360,7 @@ public class BKBattleUIController : BFUIViewController
 
     public void CaptureButtonTapped()
     {
-        var capturedLevel = Battle.EnemyTeam.CurrentKitten.Level;
+        var enemyLevel = Battle.EnemyTeam.CurrentKitten.Level;
         var captured = BFSingleton<BKPlayer>.Instance.HasAKittenOfKind(Battle.EnemyKittenDef);
 
         if (captured)
@@ -370,7 +370,7 @@ public class BKBattleUIController : BFUIViewController
         {
             BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(Language.Get("kBKBattleAngryMessage"), false, null, null);
         }
-        else if (Battle.PlayerTeam.MaxKittenLevel < capturedLevel)
+        else if (Battle.PlayerTeam.MaxKittenLevel < enemyLevel)
         {
             BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(Language.Get("kBKBattleNeedTrainMessage"), false, null, null);
         }
@@ -425,15 +425,15 @@ public class BKBattleUIController : BFUIViewController
         StealLabel.Color = kBKStealColor;
         StealLabel.RectTransform.localPosition = new Vector2 (PlayerKitten.RectTransform.localPosition.x, kStealOffy);
 
-        var anim1 = new ActionMoveBy(new Vector2(0, kStealAnimy), 0.75f);
+        var moveUp = new ActionMoveBy(new Vector2(0, kStealAnimy), 0.75f);
         var fadeOut = new ActionFadeOut(0.2f);
         var destruct = new coa4u.BFActionCallBlock<BFUILabel>(StealLabel, label => label.Text = String.Empty);
         StealLabel.StopAllActions();
-        StealLabel.AttachAction(new ActionSequence(anim1, fadeOut, destruct));
+        StealLabel.AttachAction(new ActionSequence(moveUp, fadeOut, destruct));
 
     }
 
-    public void HandleOpponentHit(uint totalDamag, bool extra, bool critical)
+    public void HandleOpponentHit(uint totalDamage, bool extra, bool critical)
     {
 
 
@@ -453,26 +453,26 @@ public class BKBattleUIController : BFUIViewController
             DamageLabel.Color = kBKHitColor;
         }
 
-        DamageLabel.Text = totalDamag.ToString();
+        DamageLabel.Text = totalDamage.ToString();
         DamageLabel.RectTransform.localPosition = new Vector2(OpponentKitten.RectTransform.localPosition.x, offsetY);
 
-        var anim1 = new ActionMoveBy(new Vector2(0, animY), 0.75f);
+        var moveUp = new ActionMoveBy(new Vector2(0, animY), 0.75f);
         var fadeOut = new ActionFadeOut(0.2f);
         var destruct = new coa4u.BFActionCallBlock<BFUILabel>(DamageLabel, label => label.Text = String.Empty);
         DamageLabel.StopAllActions();
-        DamageLabel.AttachAction(new ActionSequence(anim1, fadeOut, destruct));
+        DamageLabel.AttachAction(new ActionSequence(moveUp, fadeOut, destruct));
 
         if (critical)
         {
             CriticalLabel.Color = kBKCritColor;
             CriticalLabel.Text = Language.Get("kBattleCritical");
 
-            anim1 = new ActionMoveBy(new Vector2(0, animY), 0.75f);
+            moveUp = new ActionMoveBy(new Vector2(0, animY), 0.75f);
             fadeOut = new ActionFadeOut(0.2f);
             destruct = new coa4u.BFActionCallBlock<BFUILabel>(CriticalLabel, label => label.Text = String.Empty);
             CriticalLabel.RectTransform.localPosition = new Vector2(OpponentKitten.RectTransform.localPosition.x - critOffset, offsetY + critOffset);
             CriticalLabel.StopAllActions();
-            CriticalLabel.AttachAction(new ActionSequence(anim1, fadeOut, destruct));
+            CriticalLabel.AttachAction(new ActionSequence(moveUp, fadeOut, destruct));
         }
 
         if (!extra)
@@ -596,9 +596,9 @@ public class BKBattleUIController : BFUIViewController
 
     private BKSprite PlayAnimation(string anim, BKSprite sprite)
     {
-		var ac = BFSingleton<BFActions>.Instance.ActionWithName(anim, Battle.IsPlayerTurn);
+		var action = BFSingleton<BFActions>.Instance.ActionWithName(anim, Battle.IsPlayerTurn);
 		var destroy = new coa4u.BFActionCallBlock<BKSprite>(sprite, (s, p) => GameObject.Destroy(sprite.gameObject));
-		sprite.AttachAction(new ActionSequence(ac, destroy));
+		sprite.AttachAction(new ActionSequence(action, destroy));
         return sprite;
     }
 
@@ -632,7 +632,7 @@ public class BKBattleUIController : BFUIViewController
         {
             var kittenBread = BKSprite.SpriteWithName(activeKitten.EquippedBreadImageName, Color.white);
             kittenBread.RectTransform.SetParent(PlayerKitten.transform, false);
-            kittenBread.RectTransform.sizeDelta = new Vector2(58, 58);
+            kittenBread.RectTransform.sizeDelta = new Vector2(BKConstants.KBreadSize, BKConstants.KBreadSize);
             kittenBread.RectTransform.localPosition = new Vector2(kittenDef.BreadX, kittenDef.BreadY);
             ActiveKittenBread = kittenBread;
             
@@ -646,18 +646,18 @@ public class BKBattleUIController : BFUIViewController
     {
         OpponentKitten.transform.SetSiblingIndex(3);
         ActiveKitten.transform.SetSiblingIndex(4);
-		var ac = BFSingleton<BFActions>.Instance.ActionWithName(actionName, !Battle.IsPlayerTurn);
+		var action = BFSingleton<BFActions>.Instance.ActionWithName(actionName, !Battle.IsPlayerTurn);
 
         OpponentKitten.StopAllActions();
-        OpponentKitten.AttachAction(ac);       
+        OpponentKitten.AttachAction(action);       
     }
 
     public void PlayFeedKittenAnimation()
     {
         if (PlayerKitten.Opacity > 0f)
 		{
-			var ac = BFSingleton<BFActions>.Instance.ActionWithName(kFeedKittenAnimation, false, false);
-			PlayerKitten.AttachAction(ac);
+			var action = BFSingleton<BFActions>.Instance.ActionWithName(kFeedKittenAnimation, false, false);
+			PlayerKitten.AttachAction(action);
         }
     }
 
@@ -697,7 +697,7 @@ public class BKBattleUIController : BFUIViewController
 
         var kittenBread = BKSprite.SpriteWithName(imageName, Color.white);
         kittenBread.RectTransform.SetParent(EnemyKitten.transform, false);
-        kittenBread.RectTransform.sizeDelta = new Vector2(58, 58);
+        kittenBread.RectTransform.sizeDelta = new Vector2(BKConstants.KBreadSize, BKConstants.KBreadSize);
         kittenBread.RectTransform.localPosition = new Vector2(kittenDef.BreadX, kittenDef.BreadY);
     }
 
@@ -748,7 +748,7 @@ public class BKBattleUIController : BFUIViewController
     {
         BFSingleton<BFSoundPlayer>.Instance.PlaySoundWithName("battle_capture_fail");
 
-        var label = BFUILabel.LabelWithText(Language.Get("kBKCaptureFailsFirstLine"), kZFloatingText, TextAnchor.MiddleCenter);
+        var label = BFUILabel.LabelWithText(Language.Get("kBKCaptureFailsFirstLine"), 20, TextAnchor.MiddleCenter);
         label.Color = Color.white;
         label.SetShadowColor(UnityEngine.Color.black);
         label.RectTransform.SetParent(MainCanvas.transform, false);  
@@ -762,7 +762,7 @@ public class BKBattleUIController : BFUIViewController
             ));
     }
 
-    BKSprite BKSpriteactiveKitten
+    BKSprite ActiveKittenSprite
     {
         get
         {
@@ -770,7 +770,7 @@ public class BKBattleUIController : BFUIViewController
         }
     }
 
-    BKSprite BKSpriteopponentKitten
+    BKSprite OpponentKittenSprite
     {
         get
         {
@@ -781,9 +781,9 @@ public class BKBattleUIController : BFUIViewController
     void BuildSpecialButton()
     {
         SpecialButton.Visible = false;
-        var tintw = new ActionTintTo(new Vector4(255, 255, 255, 255), 1f);
-        var black = new ActionTintTo(new Vector4(127, 127, 127, 255), 1f);
-        SpecialButton.AttachAction(new ActionRepeat(new ActionSequence(tintw, black)));
+        var tintWhite = new ActionTintTo(new Vector4(255, 255, 255, 255), 1f);
+        var tintGrey = new ActionTintTo(new Vector4(127, 127, 127, 255), 1f);
+        SpecialButton.AttachAction(new ActionRepeat(new ActionSequence(tintWhite, tintGrey)));
     }
 
     #endregion
@@ -966,10 +966,10 @@ public class BKBattleUIController : BFUIViewController
     {
         OpponentKitten.transform.SetSiblingIndex(3);
         ActiveKitten.transform.SetSiblingIndex(4);
-        var ac = BFSingleton<BFActions>.Instance.ActionWithName(actionName, Battle.IsPlayerTurn);
-        Debug.Log("PlayActionOnActiveKitten " + ac + " Active Kitten " + ActiveKitten);
+        var action = BFSingleton<BFActions>.Instance.ActionWithName(actionName, Battle.IsPlayerTurn);
+        Debug.Log("PlayActionOnActiveKitten " + action + " Active Kitten " + ActiveKitten);
         ActiveKitten.StopAllActions();
-        ActiveKitten.AttachAction(ac);
+        ActiveKitten.AttachAction(action);
     }
 
     public void OpenSquad()
@@ -995,8 +995,8 @@ public class BKBattleUIController : BFUIViewController
 
     public void EnableButtons()
     {
-        SpecialButton.Visible = (Battle.ActiveKitten.Energy == 5);
-        SpecialButton.IsEnabled = (Battle.ActiveKitten.Energy == 5);
+        SpecialButton.Visible = (Battle.ActiveKitten.Energy == kBKMaxEnergy);
+        SpecialButton.IsEnabled = (Battle.ActiveKitten.Energy == kBKMaxEnergy);
         EnergyProgressBar.color = SpecialButton.Visible ? new Color(1f, 1f, 1f, 0.3f) : Color.white;
         EnergyIcon.Color = SpecialButton.Visible ? new Color(1, 1, 1, 0.3f) : Color.white;
 
@@ -1007,7 +1007,7 @@ public class BKBattleUIController : BFUIViewController
         {
             CaptureButton.StopAllActions();
             CaptureButton.AttachAction(new ActionRepeat(new ActionSequence(
-                    new ActionScaleTo(new Vector2(-1.25f, kBKBattleIntroDuration), 0.4f),
+                    new ActionScaleTo(new Vector2(-1.25f, 1.25f), 0.4f),
                     new ActionScaleTo(new Vector2(-0.9f, 0.9f), 0.4f))));
         }
         if (BFSingleton<BKPlayer>.Instance.HasAKittenOfKind(Battle.EnemyKittenDef))
