@@ -48,7 +48,7 @@ public class BKAttackBar : MonoBehaviour {
 	public BKAttackBar() {
 		Dx = 0f;
 		Dsign = 1f;
-		Speed = 220f;
+		Speed = BKConstants.KAttackBarBaseSpeed;
 	}
 
 	// Use this for initialization
@@ -72,7 +72,7 @@ public class BKAttackBar : MonoBehaviour {
 		}
 
 		float absX = Mathf.Abs(x);
-		Dx = (Speed + (0.9f * absX)) * Dsign;
+		Dx = (Speed + (BKConstants.KAttackBarAcceleration * absX)) * Dsign;
 
 		if (IsEnabled) {
 			Scope.Position = new Vector2(x, YFor(absX));
@@ -91,7 +91,7 @@ public class BKAttackBar : MonoBehaviour {
 		Dsign = Dsign * ((UnityEngine.Random.Range(0, 2) > 0) ? 1f : -1f);
 		Scope.Position = new Vector2(x, YFor(Mathf.Abs(x)));
 
-		Speed = 220 - 5 * theSpeed;
+		Speed = BKConstants.KAttackBarBaseSpeed - BKConstants.KAttackBarCatSpeedRatio * theSpeed;
 
 		IsEnabled = true;
 	}

@@ -82,15 +82,15 @@ public class BKBakeryOvenCell : TableViewCell {
 		uint timeLeft = Oven.TimeLeft;
 
 		if (Oven.Unlocked && Oven.CurrentRecipe != null) {
-			float progress = 1f - ((float)timeLeft / (float)Oven.CurrentRecipe.CookTimeSecs);
+			float progress = 1f - ((float)timeLeft / Oven.CurrentRecipe.CookTimeSecs);
 
 			if (timeLeft > 0) {
-				int tl = (int)timeLeft;
-				int hour	= (int)Mathf.Floor (tl / 3600f);
-				int minute	= (int)Mathf.Floor ((tl - (hour*3600)) / 60f);
-				tl = tl - (hour * 3600) - (minute * 60);
+				int seconds = (int)timeLeft;
+				int hour	= (int)Mathf.Floor (seconds / (float)Constants.kSecondsInHour);
+				int minute	= (int)Mathf.Floor ((seconds - (hour*Constants.kSecondsInHour)) / 60f);
+				seconds = seconds - (hour * Constants.kSecondsInHour) - (minute * 60);
 
-				TimeLeftLabel.Text = string.Format("{0:d2}:{1:d2}:{2:d2}", hour, minute, tl);
+				TimeLeftLabel.Text = string.Format("{0:d2}:{1:d2}:{2:d2}", hour, minute, seconds);
 				HurryButton.Visible = true;
 			}
 			else {
