@@ -96,7 +96,7 @@ public class BFViewManager : BFSingleton<BFViewManager>
 		get 
 		{
 			if (UIViewControllers.Count > 0) {
-				return (GameObject) UIViewControllers [UIViewControllers.Count - 1];
+				return UIViewControllers [UIViewControllers.Count - 1];
 			} else {
 				return null;
 			}

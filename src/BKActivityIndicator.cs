@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using BFObjectExtensions;
 
 public class BKActivityIndicator : MonoBehaviour {
 
@@ -74,7 +75,7 @@ public class BKActivityIndicator : MonoBehaviour {
 	}
 
 	public void Close() {
-		BFObjectExtensions.ObjectExtensions.Execute(this, OnCloseAction);
+		this.Execute(OnCloseAction);
 		BFSingleton<BKScenesController>.Instance.CloseActivityIndicator();
 
 	}

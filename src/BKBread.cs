@@ -14,8 +14,7 @@ public class BKBread : BFGameObject {
 	public BKKitten BreadOwner { get; set; }
 
 	public override JSON ConcreteSerialize() {
-		JSON kitten = new JSON();
-		return kitten;
+		return new JSON();
 	}
 
 	public override System.Type DefinitionClass {

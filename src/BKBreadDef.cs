@@ -44,15 +44,15 @@ public class BKBreadDef : BFGameObjectDef {
 	
 	public string EffectDescription {
 		get {
-			string eDesc = null;
+			string description = null;
 			if (Type.Equals("BKCaptureBread")) {
-				eDesc = string.Format( "{0} {1}", Params,  Language.Get ("kBreadCapture"));
+				description = string.Format( "{0} {1}", Params,  Language.Get ("kBreadCapture"));
 			} else {
 				BKBread bread = new BKBread( this );
-				eDesc = bread.EffectDescription;
+				description = bread.EffectDescription;
 				bread = null;
 			}
-			return eDesc;
+			return description;
 		}
 	}
 
