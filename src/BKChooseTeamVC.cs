@@ -163,17 +163,17 @@ public class BKChooseTeamVC : BFUIViewController
         if (this.Store.IsOnline)
         {
             this.ErrorIV.SetActive(false);
-            BKStoreProduct bKStoreProduct = this.Store.ProductWithId(KCat2ProductCode);
-            BKStoreProduct bKStoreProduct2 = this.Store.ProductWithId(KCat3ProductCode);
-            if (bKStoreProduct != null)
+            BKStoreProduct cat2Product = this.Store.ProductWithId(KCat2ProductCode);
+            BKStoreProduct cat3Product = this.Store.ProductWithId(KCat3ProductCode);
+            if (cat2Product != null)
             {
                 this.BuyCat2Button.interactable = true;
-                this.BuyCat2ButtonLabel.text = bKStoreProduct.PriceString;
+                this.BuyCat2ButtonLabel.text = cat2Product.PriceString;
             }
-            if (bKStoreProduct2 != null)
+            if (cat3Product != null)
             {
                 this.BuyCat3Button.interactable = true;
-                this.BuyCat3ButtonLabel.text = bKStoreProduct2.PriceString;
+                this.BuyCat3ButtonLabel.text = cat3Product.PriceString;
             }
         }
         else

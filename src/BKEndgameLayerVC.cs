@@ -96,7 +96,7 @@ public class BKEndgameLayerVC : BFUIViewController, AnimationPerformer
 	private void Step_4()
 	{
 		this.ShowText(Language.Get("kEndgameDialog_4"), false);
-		this.EnemyDog.AttachAction(new ActionMoveTo(new Vector2(164f, -45f), 1.5f));
+		this.EnemyDog.AttachAction(new ActionMoveTo(new Vector2(164f, kBKCatToBottomSpace), 1.5f));
 	}
 
 	private void Step_5()
@@ -257,10 +257,10 @@ public class BKEndgameLayerVC : BFUIViewController, AnimationPerformer
 
 	private void ShowChar()
 	{
-		int num = this.DialogLabel.text.Length + 1;
-		if (num <= this.Text.Length)
+		int shownLength = this.DialogLabel.text.Length + 1;
+		if (shownLength <= this.Text.Length)
 		{
-			this.DialogLabel.text = this.Text.Substring(0, num);
+			this.DialogLabel.text = this.Text.Substring(0, shownLength);
 			base.Invoke("ShowChar", 0.04f);
 		}
 		else
@@ -304,12 +304,12 @@ public class BKEndgameLayerVC : BFUIViewController, AnimationPerformer
 	public BKSprite CreateSpriteAndPlayAnimationWithNameZRandomXY(string spriteName, float w, float h, string animationName, int z, int posx)
 	{
 		BKSprite bkSprite = this.CreateSprite(spriteName, w, h, z);
-		float num = (float)posx;
-		num -= 240f;
-		num = -num;
-		num = num - 5f + (float)UnityEngine.Random.Range(0, 11);
-		float num2 = (float)(-65 + UnityEngine.Random.Range(0, 41));
-		bkSprite.Position = new Vector2(num, num2);
+		float x = posx;
+		x -= 240f;
+		x = -x;
+		x = x - 5f + UnityEngine.Random.Range(0, 11);
+		float y = -65 + UnityEngine.Random.Range(0, 41);
+		bkSprite.Position = new Vector2(x, y);
 		this.PlayAnimation(animationName, bkSprite);
 		return bkSprite;
 	}
@@ -334,14 +334,14 @@ public class BKEndgameLayerVC : BFUIViewController, AnimationPerformer
 	private BKSprite PlayAnimation(string anim, BKSprite sprite)
 	{
 		ActionInstant action = BFSingleton<BFActions>.Instance.ActionWithName(anim, true);
-		BFActionCallBlock<BKSprite> x = new BFActionCallBlock<BKSprite>(sprite, delegate(BKSprite s, object[] p)
+		BFActionCallBlock<BKSprite> destroySprite = new BFActionCallBlock<BKSprite>(sprite, delegate(BKSprite s, object[] p)
 		{
 			UnityEngine.Object.Destroy(sprite.gameObject);
 		});
 		sprite.AttachAction(new ActionSequence(new ActionInstant[]
 		{
 			action,
-			x
+			destroySprite
 		}));
 		return sprite;
 	}

@@ -33,8 +33,7 @@ public class BKGameMenuVC : BFUIViewController
 
     public void OpenBakery()
     {
-        bool flag = BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKBakeryVC));
-        if (!flag)
+        if (!BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKBakeryVC)))
         {
             BFSingleton<BFSoundPlayer>.Instance.SaveCurrentBGMusic();
 			BFSingleton<BKScenesController>.Instance.OpenBakery(delegate()
@@ -66,8 +65,7 @@ public class BKGameMenuVC : BFUIViewController
 
     public void OpenAdoption()
     {
-        bool flag = BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKAdoptionVC));
-        if (!flag)
+        if (!BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKAdoptionVC)))
         {
 			BFSingleton<BKScenesController>.Instance.OpenAdoption(null, null);
         }
@@ -76,8 +74,7 @@ public class BKGameMenuVC : BFUIViewController
 
     public void OpenFriends()
     {
-        bool flag = BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKSocialVC));
-        if (!flag)
+        if (!BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKSocialVC)))
         {
 			BFSingleton<BKScenesController>.Instance.OpenFriendsVC(null, null);
         }
@@ -91,8 +88,7 @@ public class BKGameMenuVC : BFUIViewController
 
     public void OpenSlots()
     {
-        bool flag = BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKSlotsVC));
-        if (!flag)
+        if (!BFSingleton<BFViewManager>.Instance.IsDisplayingViewControllerType(typeof(BKSlotsVC)))
         {
             BFSingleton<BKScenesController>.Instance.OpenSlotsVC(null, null);
         }
@@ -129,7 +125,7 @@ public class BKGameMenuVC : BFUIViewController
     private void UpdateSpinBadge()
     {
         uint freeSpins = BFSingleton<BKPlayer>.Instance.FreeSpins;
-		if(BFSingleton<BKPlayer>.Instance.HasCompletedRegion(BFGameObjectDef.DefinitionWithCode<BKRegionDef>((uint)1)))
+		if(BFSingleton<BKPlayer>.Instance.HasCompletedRegion(BFGameObjectDef.DefinitionWithCode<BKRegionDef>(1u)))
 		{
 			this.SlotsBtn.IsEnabled = true;
 		}
@@ -160,13 +156,13 @@ public class BKGameMenuVC : BFUIViewController
 
     private void AnimateIn()
     {
-        RectTransform component = base.GetComponent<RectTransform>();
-        component.localPosition = new Vector2(component.rect.width, 0f);
+        RectTransform rectTransform = base.GetComponent<RectTransform>();
+        rectTransform.localPosition = new Vector2(rectTransform.rect.width, 0f);
 		
         Actor actor = base.gameObject.AddComponent<Actor>();
         actor.AttachAction(new ActionSequence(new ActionInstant[]
         {
-            new ActionMoveTo(new Vector2(component.rect.width / 2f, 0f), 0.25f),
+            new ActionMoveTo(new Vector2(rectTransform.rect.width / 2f, 0f), 0.25f),
 			new ActionCallFunc<BKGameMenuVC>(this, delegate(BKGameMenuVC gmVC)
 			{
 				BFSingleton<BKTutorial>.Instance.ArrowInLocal = false;
@@ -177,21 +173,21 @@ public class BKGameMenuVC : BFUIViewController
 
     private void AnimateOutAndClose()
     {
-        RectTransform component = base.GetComponent<RectTransform>();
+        RectTransform rectTransform = base.GetComponent<RectTransform>();
         Actor actor = base.gameObject.GetComponent<Actor>();
         if (actor == null)
         {
             actor = base.gameObject.AddComponent<Actor>();
         }
-        ActionMoveTo x = new ActionMoveTo(new Vector2(component.rect.width, 0f), 0.25f);
-        BFActionCallBlock x2 = new BFActionCallBlock(delegate
+        ActionMoveTo moveOut = new ActionMoveTo(new Vector2(rectTransform.rect.width, 0f), 0.25f);
+        BFActionCallBlock close = new BFActionCallBlock(delegate
         {
             base.Close();
         });
         actor.AttachAction(new ActionSequence(new ActionInstant[]
         {
-            x,
-            x2
+            moveOut,
+            close
         }));
     }
 

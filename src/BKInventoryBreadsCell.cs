@@ -12,8 +12,7 @@ public class BKInventoryBreadsCell : TableViewCell
         BKInventoryBreadVC[] breadViews = this.BreadViews;
         for (int i = 0; i < breadViews.Length; i++)
         {
-            BKInventoryBreadVC bKInventoryBreadVC = breadViews[i];
-            bKInventoryBreadVC.SelectionBlock = block;
+            breadViews[i].SelectionBlock = block;
         }
     }
 
@@ -22,8 +21,7 @@ public class BKInventoryBreadsCell : TableViewCell
         BKInventoryBreadVC[] breadViews = this.BreadViews;
         for (int i = 0; i < breadViews.Length; i++)
         {
-            BKInventoryBreadVC bKInventoryBreadVC = breadViews[i];
-            bKInventoryBreadVC.SetSelectedBread(breadDef);
+            breadViews[i].SetSelectedBread(breadDef);
         }
     }
 
