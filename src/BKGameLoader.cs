@@ -33,8 +33,7 @@ public class BKGameLoader : BFSingleton<BKGameLoader>
     {        
         get
         {
-			string result = string.Empty;
-			result = Application.persistentDataPath + "/" + CONST_PLAYER_SAVE_FILE;
+			string result = Application.persistentDataPath + "/" + CONST_PLAYER_SAVE_FILE;
 			
 			Debug.Log ("***Game Loader***  Data Path is " + result);
 
@@ -61,10 +60,10 @@ public class BKGameLoader : BFSingleton<BKGameLoader>
 		dict ["region-code"] = 1;
 
 		JSON resources = new JSON ();
-		resources ["flour"] = 25;
-		resources ["meowbux"] = 550;
-		resources ["food"] = 5;
-		resources ["captureBread"] = 8;
+		resources ["flour"] = BKConstants.KInitialResourceFlour;
+		resources ["meowbux"] = BKConstants.KInitialResourceMeowbux;
+		resources ["food"] = BKConstants.KInitialResourceFood;
+		resources ["captureBread"] = BKConstants.KInitialResourceCaptureBread;
 		dict ["resources"] = resources;
 
 		JSON kitten = new JSON ();
@@ -72,44 +71,44 @@ public class BKGameLoader : BFSingleton<BKGameLoader>
 		kitten ["hit-points"] = 999999;
 		kitten ["energy"] = 5;
 		kitten ["xp"] = 400;
-		kitten ["def-code"] = 1;
+		kitten ["def-code"] = BKConstants.KInitialFreeKittenCode;
 		
 		JSON[] kittens_array = {kitten};
 		
-		int[] seen_kitten_codes = {1};
+		int[] seen_kitten_codes = {BKConstants.KInitialFreeKittenCode};
 		dict["seen-kitten-codes"] = seen_kitten_codes;
 		
 		dict["kittens"] = kittens_array;
 		
-		int[] kitten_codes = {1};
+		int[] kitten_codes = {BKConstants.KInitialFreeKittenCode};
 		
 		JSON team = new JSON();
 		team["kittens"] = kitten_codes;
 		
 		dict["team"] = team;
 		
-		JSON bakery_state_read_only = new JSON ();
-		bakery_state_read_only["unlocked"] = true;
-		JSON bakery_state_read_write = new JSON ();
-		bakery_state_read_write["unlocked"] = false;
+		JSON unlocked_oven = new JSON ();
+		unlocked_oven["unlocked"] = true;
+		JSON locked_oven = new JSON ();
+		locked_oven["unlocked"] = false;
 		
 		List<JSON> ovens = new List<JSON>();
-		ovens.Add (bakery_state_read_only);
-		ovens.Add (bakery_state_read_only);
-		ovens.Add (bakery_state_read_write);
-		ovens.Add (bakery_state_read_write);
-		ovens.Add (bakery_state_read_write);
+		ovens.Add (unlocked_oven);
+		ovens.Add (unlocked_oven);
+		ovens.Add (locked_oven);
+		ovens.Add (locked_oven);
+		ovens.Add (locked_oven);
 		
 		List<JSON> breads = new List<JSON> ();
 		JSON bread = new JSON ();
 		bread ["def-code"] = 1;
 		breads.Add (bread);
 		
-		JSON json_read_only_inventory = new JSON();
-		json_read_only_inventory["breads"] = breads;
-		json_read_only_inventory["ovens"] = ovens;
+		JSON bakery = new JSON();
+		bakery["breads"] = breads;
+		bakery["ovens"] = ovens;
 		
-		dict["bakery"] = json_read_only_inventory;
+		dict["bakery"] = bakery;
 		
 		dict["total-playing-time"] = 0;
 
@@ -270,8 +269,8 @@ public class BKGameLoader : BFSingleton<BKGameLoader>
 		get {
 			if (PlayerPrefs.HasKey(kLastTimeCheckpoint))
 			{
-				var ticktString = PlayerPrefs.GetString(kLastTimeCheckpoint);
-				var ticks = long.Parse(ticktString);
+				var ticksString = PlayerPrefs.GetString(kLastTimeCheckpoint);
+				var ticks = long.Parse(ticksString);
 				var lastTimeCheckpoint = new DateTime(ticks);
 				
 				return lastTimeCheckpoint;

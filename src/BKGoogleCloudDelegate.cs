@@ -378,7 +378,7 @@ public class BKGoogleCloudDelegate : BFSingleton<BKGoogleCloudDelegate>, IBFSoci
 	}
 	
 	public uint NumberOfSavesToShow {
-		get { return 4u; }
+		get { return BKConstants.kNumberOfSavedToShowForCloud; }
 	}
 	
 	public string AutosaveFilename {
