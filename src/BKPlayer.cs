@@ -531,13 +531,13 @@ public class BKPlayer : BFSingleton<BKPlayer>{
         // Regions, tutorials, achievements and seen kittens are flattened into arrays in
         // enumeration order. Loading only rebuilds membership, so the order of a HashSet does not
         // matter.
-        int[] swap = new int[VisitedRegions.Count];
+        int[] regionCodes = new int[VisitedRegions.Count];
         int index = 0;
         foreach(BKRegionDef aRegion in VisitedRegions){
-            swap[index] = (int)aRegion.Code;
+            regionCodes[index] = (int)aRegion.Code;
             index++;
         }
-        json[KPlayerVisitedRegionsCodesKey] = swap;
+        json[KPlayerVisitedRegionsCodesKey] = regionCodes;
                         
         int[] tuts = new int[SeenTutorials.Count];
         index = 0;
@@ -547,20 +547,20 @@ public class BKPlayer : BFSingleton<BKPlayer>{
         }
         json[kSeenTutorialsKey] = tuts;
                         
-        int[] auxi = new int[Achievements.Count];
+        int[] achievementCodes = new int[Achievements.Count];
         index = 0;
         foreach(BKAchievementDef anAchi in Achievements){
-            auxi[index] = (int)anAchi.Code;
+            achievementCodes[index] = (int)anAchi.Code;
             index++;
         }
-        json[KPlayerAchievementsCodesKey] = auxi;
+        json[KPlayerAchievementsCodesKey] = achievementCodes;
                         
         json[KPlayerBakeryKey] = Bakery.Serialize();
                         
-        int[] kittens = new int[SeenKittens.Count];
+        int[] seenKittenCodes = new int[SeenKittens.Count];
         index = 0;
         foreach (BKKittenDef aKittenDef in SeenKittens) {
-            kittens[index] = (int)aKittenDef.Code;
+            seenKittenCodes[index] = (int)aKittenDef.Code;
             index++;
         }
         string[] invites = new string[InvitesSent.Count];
@@ -570,7 +570,7 @@ public class BKPlayer : BFSingleton<BKPlayer>{
             index++;
         }
         json[KPlayerInvitesSentKey] = invites;
-        json[KPlayerSeenKittenCodesKey] = kittens;
+        json[KPlayerSeenKittenCodesKey] = seenKittenCodes;
 
         json[KPlayerHasFinishedInitialTeamSelection] = HasFinishedInitialTeamSelection;
                                                         
@@ -594,13 +594,13 @@ public class BKPlayer : BFSingleton<BKPlayer>{
 
         // Each owned kitten is saved in full. The team and the default kitten are saved only as
         // definition codes and are matched against this list on load.
-        JSON[] swapKittens = new JSON[KittensArray.Count];
+        JSON[] kittensJSONs = new JSON[KittensArray.Count];
         index = 0;
         foreach (BKKitten aKitten in KittensArray) {
-            swapKittens[index] = aKitten.Serialize();
+            kittensJSONs[index] = aKitten.Serialize();
             index++;
         }
-        json[KPlayerKittensKey] = swapKittens;
+        json[KPlayerKittensKey] = kittensJSONs;
 				
 				// Omitted when there is no default kitten; on load, a missing or zero code leaves
 				// DefaultKitten unset.
@@ -611,15 +611,15 @@ public class BKPlayer : BFSingleton<BKPlayer>{
         // The team object is written only when the team has members; without a team key,
         // DeserializeFromJSON falls back to the strongest kitten.
         if (Team.Kittens.Count > 0) {
-            int[] team = new int[Team.Kittens.Count];
+            int[] kittensCodes = new int[Team.Kittens.Count];
             index = 0;
-            foreach (BKKitten swap2 in Team.Kittens) {
-                team[index] = (int)swap2.Definition.Code;
+            foreach (BKKitten teamKitten in Team.Kittens) {
+                kittensCodes[index] = (int)teamKitten.Definition.Code;
                 index++;
             }
-            JSON kittensJSON = new JSON();
-            kittensJSON[KPlayerKittensKey] = team;
-            json[KPlayerTeamKey] = kittensJSON;
+            JSON teamJSON = new JSON();
+            teamJSON[KPlayerKittensKey] = kittensCodes;
+            json[KPlayerTeamKey] = teamJSON;
         }
         #endregion
         json[KFreeSpinsTimestampKey] = FreeSpinsTimestamp.Ticks;
@@ -676,8 +676,8 @@ public class BKPlayer : BFSingleton<BKPlayer>{
         // SeenKittens compare those objects.
         Location = BFGameObjectDef.DefinitionWithCode<BKLocationDef>((uint)json.ToInt(KPlayerLocationCodeKey));
         VisitedRegions = new List<BKRegionDef>();
-        int[] swap = json.ToArray<int>(KPlayerVisitedRegionsCodesKey);
-        foreach (int aRegionCode in swap) {
+        int[] regionCodes = json.ToArray<int>(KPlayerVisitedRegionsCodesKey);
+        foreach (int aRegionCode in regionCodes) {
             VisitedRegions.Add(BFGameObjectDef.DefinitionWithCode<BKRegionDef>((uint)aRegionCode));
         }
         #endregion
@@ -690,8 +690,8 @@ public class BKPlayer : BFSingleton<BKPlayer>{
         #endregion
         #region Achievements
         Achievements = new List<BKAchievementDef>();
-        int[] auxiliar = json.ToArray<int>(KPlayerAchievementsCodesKey);
-        foreach (int aCode in auxiliar) {
+        int[] achievementCodes = json.ToArray<int>(KPlayerAchievementsCodesKey);
+        foreach (int aCode in achievementCodes) {
             Achievements.Add(BFGameObjectDef.DefinitionWithCode<BKAchievementDef>((uint)aCode));
         }
         #endregion
@@ -790,8 +790,7 @@ public class BKPlayer : BFSingleton<BKPlayer>{
         #region Gender
         // The saved integer is cast straight to BKGender; 0, 1 and 2 map to not selected, male and
         // female.
-        int greatestTalent = json.ToInt(KPlayerGenderKey);
-        Gender = (BKPlayer.BKGender)greatestTalent;
+        Gender = (BKPlayer.BKGender)json.ToInt(KPlayerGenderKey);
         #endregion
 
         #region Stats
@@ -968,7 +967,7 @@ public class BKPlayer : BFSingleton<BKPlayer>{
     /// </summary>
     public void FeedKitten(BKKitten kitten){
         this.AddFood(-1);
-        float value = (float)kitten.MaxHitPoints * 0.5f;
+        float value = kitten.MaxHitPoints * 0.5f;
         uint hpToAdd = (uint)value;
         kitten.AddHitPoints(hpToAdd);
     }
@@ -1434,13 +1433,13 @@ public class BKPlayer : BFSingleton<BKPlayer>{
             }
             uint cost = 0;
             if(alreadyUnlockedCount < 2) {
-                cost = 100;
+                cost = BKConstants.KOvenNr2MeowbuxCost;
             } else if (alreadyUnlockedCount < 3){
-                cost = 250;
+                cost = BKConstants.KOvenNr3MeowbuxCost;
             }else if (alreadyUnlockedCount < 4) {
-                cost = 600;
+                cost = BKConstants.KOvenNr4MeowbuxCost;
             }else if (alreadyUnlockedCount < 5) {
-                cost = 1200;
+                cost = BKConstants.KOvenNr5MeowbuxCost;
             }
             return cost;
         }
@@ -1486,12 +1485,12 @@ public class BKPlayer : BFSingleton<BKPlayer>{
     /// </summary>
     public void AddFreeSpin(int value){
         if(value < 0) {
-            int aux = (int)this._FreeSpins + value;
-            if(aux <= 0) {
+            int remainingSpins = (int)this._FreeSpins + value;
+            if(remainingSpins <= 0) {
                 this._FreeSpins = 0;
                 this.FreeSpinsTimestamp = UnbiasedTime.Instance.Now();
             } else {
-                this._FreeSpins = (uint)aux;
+                this._FreeSpins = (uint)remainingSpins;
             }
             this.Notify(this.OnFreeSpinsChanged);
         } else {
@@ -1512,7 +1511,7 @@ public class BKPlayer : BFSingleton<BKPlayer>{
             if (this._FreeSpins == 0) {
                 if (UnbiasedTime.Instance.Now().Subtract(this.FreeSpinsTimestamp).TotalSeconds >= 32400d &&
                     this.HasCompletedRegion(BFGameObjectDef.DefinitionWithCode<BKRegionDef> (1))) {
-                    this._FreeSpins += (uint)(this.FriendsBonus + 1);		
+                    this._FreeSpins += this.FriendsBonus + 1;		
                 }
             }
             return this._FreeSpins;
@@ -1732,39 +1731,39 @@ public class BKPlayer : BFSingleton<BKPlayer>{
     private void ObtainRewardFromOfferWithCode(int code){
         switch (code) {
         case kSpecialOfferCodeRateUs:
-            AddFlour(0);
+            AddFlour(BKConstants.KBKRateReward);
             break;
         case kSpecialOfferCodeLikeUs:            
-            AddMeowBux(kSpecialOfferCodePlayPVP);            
+            AddMeowBux(BKConstants.kBKLikeUsReward);            
             break;
         case kSpecialOfferCodePlayPVP:
-            AddFlour(1);
+            AddFlour(BKConstants.kBKPlayPVPBattleReward);
             break;
         case kSpecialOfferCodeTweetPhoto:
-            AddFlour(5);
+            AddFlour(BKConstants.kBKTweetPhotoReward);
             break;
         case kSpecialOfferCodeSharePhoto:
-            AddFlour(5);
+            AddFlour(BKConstants.kBKSharePhotoReward);
             break;
         case kSpecialOfferCodeInviteFriends:
-            AddFlour(5);
+            AddFlour(BKConstants.kBKInviteFriendsReward);
             break;
         case kSpecialOfferCodeFollowUs:
-            AddMeowBux(kSpecialOfferCodePlayPVP);
+            AddMeowBux(BKConstants.kBKFollowUsReward);
             break;
-        case 12:
+        case kSpecialOfferCodeFacebookPromo:
             //Facebook promotion
-            AddFlour (50);
+            AddFlour (BKConstants.kBKFacebookPromoReward);
             break;
         // Builds a new kitten from a JSON object with fixed stats and passes it to AddKitten,
         // which ignores it if a kitten of that definition is already owned.
         case kSpecialOfferCodeInvite10Friends:
             JSON json = new JSON();
             json["name"] = "Ginger";
-            json["hit-points"] = (int)999999;
-            json["energy"] = (int)0;
-            json[KExperienceKey] = (int)400;
-            json["def-code"] = (int)117;
+            json["hit-points"] = 999999;
+            json["energy"] = 0;
+            json[KExperienceKey] = 400;
+            json["def-code"] = 117;
             BKKitten gingerKitten = new BKKitten(json);
             BKPlayer.Instance.AddKitten (gingerKitten);
             break;
@@ -1812,7 +1811,7 @@ public class BKPlayer : BFSingleton<BKPlayer>{
     public uint VideosToWatchToGetPrizeFromProvider(string provider){
         BKVideoFromProviderDef videoDef = this.VideoDefFromProvider(provider);
         uint videosWatched = this.WatchedVideos.ContainsKey(videoDef.Code)? this.WatchedVideos[videoDef.Code] : 0;
-        return videoDef.TotalToWatch - (uint)videosWatched;
+        return videoDef.TotalToWatch - videosWatched;
     }
 
     public uint TotalVideosToWatchFromProvider(string provider){
@@ -1836,10 +1835,9 @@ public class BKPlayer : BFSingleton<BKPlayer>{
     /// null when none matches.
     /// </summary>
     private BKVideoFromProviderDef VideoDefFromProvider(string provider){
-        BKVideoFromProviderDef def = BFGameObjectDef.AllDefinitions<BKVideoFromProviderDef>().Find((BKVideoFromProviderDef def2) => {
-            return def2.Provider.Equals(provider);
+        return BFGameObjectDef.AllDefinitions<BKVideoFromProviderDef>().Find((BKVideoFromProviderDef def) => {
+            return def.Provider.Equals(provider);
         });
-        return def;
 
     }
 
