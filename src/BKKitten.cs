@@ -214,7 +214,7 @@ public class BKKitten : BFGameObject
 
 	private void FixSpecialName()
 	{
-		if (_Name != null && Definition.Code > KMaxLevel && Definition.Code != 114 && Definition.Code != 117 && Definition.Code != 118 && Definition.Code != 119 && Definition.Code != 121 && !_Name.StartsWith("*"))
+		if (_Name != null && Definition.Code > 60 && Definition.Code != 114 && Definition.Code != 117 && Definition.Code != 118 && Definition.Code != 119 && Definition.Code != 121 && !_Name.StartsWith("*"))
 		{
 			_Name = "*" + _Name;
 		}
@@ -265,12 +265,11 @@ public class BKKitten : BFGameObject
 	{
 		get
 		{
-			return (uint)Mathf.Pow(Experience / 10u, 0.38f);
+			return (uint)Mathf.Pow(Experience / 10u, BKConstants.KExperienceLevelRate);
 		}
 		set
 		{
-			uint xp = XpForLevel(value) + (10 * 1);
-			Experience = xp;
+			Experience = XpForLevel(value) + (10 * 1);
 		}
 	}
 
@@ -325,7 +324,7 @@ public class BKKitten : BFGameObject
 
 			maxHP = (uint)(maxHP * DifficultyBonus * HpBonus);
 
-			maxHP = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_maxHP, this, (uint)maxHP);
+			maxHP = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_maxHP, this, maxHP);
 
 			return maxHP;
 		}
@@ -352,7 +351,7 @@ public class BKKitten : BFGameObject
 		get
 		{
 			uint speed = SpeedRating;
-			speed = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_speed, this, (uint)speed);
+			speed = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_speed, this, speed);
 			return speed;
 		}
 	}
@@ -380,10 +379,10 @@ public class BKKitten : BFGameObject
 			levelDiff += 1;
 		}
 
-		float moddifier = Mathf.Max(0.25f, 1.0f + BKConstants.KLevelDiffRate * (float)levelDiff);
+		float moddifier = Mathf.Max(0.25f, 1.0f + BKConstants.KLevelDiffRate * levelDiff);
 		moddifier = Mathf.Min(1.5f, moddifier);				
 
-		return (uint)((float)kitten.Level * kitten.Definition.Rarity.XPMultiplier * moddifier);
+		return (uint)(kitten.Level * kitten.Definition.Rarity.XPMultiplier * moddifier);
 	}
 
 
@@ -437,7 +436,7 @@ public class BKKitten : BFGameObject
 			hpRate   = (KCaptureThreshold + 0.05f) * hpRate - 0.055f;
 			baseChance = baseChance * (1.0f - hpRate);     
 
-			baseChance = (uint)BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_captureChance, this, (uint)baseChance);
+			baseChance = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_captureChance, this, (uint)baseChance);
 
 			return (uint)baseChance;
 		}
@@ -447,7 +446,7 @@ public class BKKitten : BFGameObject
 	public uint CalculateDamageForHit(uint ammount)
 	{
 	    uint hitAmount = ammount;
-		hitAmount = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_hitEnemy, this, (uint)hitAmount);
+		hitAmount = BFSingleton<BKPowerUps>.Instance.ProcessNumberEvent(BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_hitEnemy, this, hitAmount);
 		return hitAmount;
 	}
 
@@ -509,7 +508,7 @@ public class BKKitten : BFGameObject
 			float DamageNoise = UnityEngine.Random.Range(0, 201) * 0.01f * KDamageNoise - KDamageNoise;
 			float DMGLvlFactor = Mathf.Pow(Level, BKConstants.KAttackLevelRate) ;
 			uint BaseDmg = (uint)((1.0f + DamageNoise) * BaseAttack * DMGLvlFactor + BKConstants.KMinDam);
-			BaseDmg = (uint)((float)BaseDmg * DifficultyBonus * AtkBonus);
+			BaseDmg = (uint)(BaseDmg * DifficultyBonus * AtkBonus);
 			return BaseDmg;
 		}
 	}

@@ -35,7 +35,7 @@ public class BKKittenCaptureVC : BFUIViewController
 		base.Start();
 
 		ButtonBuy.Text = string.Format("{0}", Kitten.Definition.Rarity.BuyCost);
-		float chance = (float)Kitten.CaptureChance;
+		float chance = Kitten.CaptureChance;
 		LabelChanceAmount2.Text = string.Format("{0}%", chance);
 		LabelRarity.Text = Kitten.Definition.Rarity.Name;
 		ChanceProgressBar.CurrentProgress = 1.0f;

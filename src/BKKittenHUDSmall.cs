@@ -79,8 +79,8 @@ public class BKKittenHUDSmall : MonoBehaviour
     private void UpdateKittenHP()
     {
         // Health bar fill is current over max: 30 of 120 HP gives 0.25.
-        float max = (float)this.Kitten.MaxHitPoints;
-        float current = (float)this.Kitten.HitPoints;
+        float max = this.Kitten.MaxHitPoints;
+        float current = this.Kitten.HitPoints;
         this.ProgressBar.CurrentProgress = current / max;
     }
 
@@ -88,8 +88,8 @@ public class BKKittenHUDSmall : MonoBehaviour
     {
         if (this.Kitten != null)
         {
-            float max = (float)this.Kitten.MaxHitPoints;
-            float current = (float)this.Kitten.HitPoints;
+            float max = this.Kitten.MaxHitPoints;
+            float current = this.Kitten.HitPoints;
             this.ProgressBar.CurrentProgress = current / max;
 
             this.KittenSprite.ReloadWithName(this.Kitten.Definition.SmallImageName);

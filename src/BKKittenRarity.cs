@@ -123,19 +123,19 @@ public class BKKittenRarity {
 			float captureProbability = 0f;
 			switch (RarityType) {
 			case BKKittenRarityType.KBKKittenRarity_common:
-				captureProbability = 0.5001f;
+				captureProbability = BKConstants.KCatchRateCommon;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_uncommon:
-				captureProbability = 0.2501f;
+				captureProbability = BKConstants.KCatchRateUncommon;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_rare:
-				captureProbability = 0.1001f;
+				captureProbability = BKConstants.KCatchRateRare;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_veryRare:
-				captureProbability = 0.04001f;
+				captureProbability = BKConstants.KCatchRateVeryRare;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_unique:
-				captureProbability = 0.02001f;
+				captureProbability = BKConstants.KCatchRateUnique;
 				break;
 			}
 			return captureProbability;
@@ -147,19 +147,19 @@ public class BKKittenRarity {
 			float xpMultiplier = 0f;
 			switch (RarityType) {
 			case BKKittenRarityType.KBKKittenRarity_common:
-				xpMultiplier = 30f;
+				xpMultiplier = BKConstants.KXpBaseCommon;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_uncommon:
-				xpMultiplier = 40f;
+				xpMultiplier = BKConstants.KXpBaseUncommon;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_rare:
-				xpMultiplier = 50f;
+				xpMultiplier = BKConstants.KXpBaseRare;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_veryRare:
-				xpMultiplier = 60f;
+				xpMultiplier = BKConstants.KXpBaseVeryRare;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_unique:
-				xpMultiplier = 100f;
+				xpMultiplier = BKConstants.KXpBaseUnique;
 				break;
 			}
 			return xpMultiplier;
@@ -199,19 +199,19 @@ public class BKKittenRarity {
 			uint toReturn = 100;
 			switch (RarityType) {
 			case BKKittenRarityType.KBKKittenRarity_common:
-				toReturn = 150;
+				toReturn = BKConstants.KCatchCostCommon;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_uncommon:
-				toReturn = 250;
+				toReturn = BKConstants.KCatchCostUncommon;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_rare:
-				toReturn = 550;
+				toReturn = BKConstants.KCatchCostRare;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_veryRare:
-				toReturn = 1350;
+				toReturn = BKConstants.KCatchCostVeryRare;
 				break;
 			case BKKittenRarityType.KBKKittenRarity_unique:
-				toReturn = 2650;
+				toReturn = BKConstants.KCatchCostUnique;
 				break;
 			}
 			return toReturn;

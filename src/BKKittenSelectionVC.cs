@@ -123,13 +123,13 @@ public class BKKittenSelectionVC : BFUIViewController
 	{
 		label.text = Language.Get("kLevelAbreviation") + kitten.Level.ToString();
 
-		float maxHitPoints = (float)kitten.MaxHitPoints;
-		progressView.CurrentProgress = (float)kitten.HitPoints / maxHitPoints;
+		float maxHitPoints = kitten.MaxHitPoints;
+		progressView.CurrentProgress = kitten.HitPoints / maxHitPoints;
 
 		System.Action action = ()=>{
-			progressView.CurrentProgress = (float)kitten.HitPoints / maxHitPoints;
+			progressView.CurrentProgress = kitten.HitPoints / maxHitPoints;
 			selectButton.interactable = kitten.HitPoints != 0;
-			feedButton.interactable = (float)kitten.HitPoints < maxHitPoints;
+			feedButton.interactable = kitten.HitPoints < maxHitPoints;
 		};
 		kitten.OnHPChanged += action;
 		KittenHPChangedActions[(int)kitten.Definition.Code] = action;
