@@ -116,8 +116,8 @@ public class BKLevelStartPopupVC : BFUIViewController
                 // Splits seconds into whole hours and leftover minutes: 5000 s gives 1 h and (5000
                 // - 3600) / 60 = 23 min, with leftover seconds dropped.
                 int timeRemaining = (int)player.LastEliteRemainingTime;
-                int hrs = timeRemaining / 3600;
-                int min = (timeRemaining - hrs * 3600) / 60;
+                int hrs = timeRemaining / Constants.kSecondsInHour;
+                int min = (timeRemaining - hrs * Constants.kSecondsInHour) / 60;
                 ChancesLabel.text = string.Format(Language.Get("kEliteTryAgain"), hrs, min);
             }
         }
@@ -194,9 +194,7 @@ public class BKLevelStartPopupVC : BFUIViewController
         }
 
         string regionName = playerLocation.Region.Name;
-        string text = string.Format("{0} - {1}", regionName, playerLocation.RelativePosition);
-
-        this.TitleLabel.text = text;
+        this.TitleLabel.text = string.Format("{0} - {1}", regionName, playerLocation.RelativePosition);
         this.NormalLabel.text = string.Format(Language.Get("kNormalBattle"), encounter.Cat1Lvl);
         // The elite label shows the team's top kitten level, while the normal label shows the
         // encounter's own level.
@@ -296,7 +294,7 @@ public class BKLevelStartPopupVC : BFUIViewController
     {
         this.InfoView.gameObject.SetActive(true);
         // All four hints share one bubble at the same position; only the text changes.
-        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, default(float));
+        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, 0f);
         InfoLabel.text = Language.Get("kHintFlour");
         // Cancels every pending Invoke on this component, so an earlier CloseInfo timer can't hide
         // the new hint early; each tap restarts the full three seconds.
@@ -307,7 +305,7 @@ public class BKLevelStartPopupVC : BFUIViewController
     public void ChowInfo()
     {
         this.InfoView.gameObject.SetActive(true);
-        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, default(float));
+        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, 0f);
         InfoLabel.text = Language.Get("kHintFood");
         CancelInvoke();
         this.Invoke("CloseInfo", 3f);
@@ -316,7 +314,7 @@ public class BKLevelStartPopupVC : BFUIViewController
     public void BuxInfo()
     {
         this.InfoView.gameObject.SetActive(true);
-        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, default(float));
+        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, 0f);
         InfoLabel.text = Language.Get("kHintBux");
         CancelInvoke();
         this.Invoke("CloseInfo", 3f);
@@ -325,7 +323,7 @@ public class BKLevelStartPopupVC : BFUIViewController
     public void TreatInfo()
     {
         this.InfoView.gameObject.SetActive(true);
-        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, default(float));
+        this.InfoView.rectTransform.localPosition = new Vector3(10f, 10f, 0f);
         InfoLabel.text = Language.Get("kHintTreat");
         CancelInvoke();
         this.Invoke("CloseInfo", 3f);

@@ -30,9 +30,9 @@ public class BKOven {
 	
 		// The start time is stored as DateTime ticks, and a zero or missing value falls back to
 		// now; a recipe code of 0 means the oven is empty.
-		long initialMilis = dict.ToLong( KOvenStartTimeKey );
-		if (initialMilis > 0) {
-			StartTimestamp = new DateTime( initialMilis );
+		long startTicks = dict.ToLong( KOvenStartTimeKey );
+		if (startTicks > 0) {
+			StartTimestamp = new DateTime( startTicks );
 		} else {
 			StartTimestamp = UnbiasedTime.Instance.Now();
 		}
@@ -85,7 +85,7 @@ public class BKOven {
 			// oven costs 0.
 			float timeLeftMinutes = TimeLeft;
 			if ( timeLeftMinutes > 0) {
-				timeLeftMinutes /= 60 * 1;
+				timeLeftMinutes /= 60 * BKConstants.KMinutesForAMeowbux;
 				timeLeftMinutes += 1;
 			}
 			return (uint) timeLeftMinutes;
