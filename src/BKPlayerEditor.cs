@@ -60,16 +60,16 @@ public class BKPlayerEditor : MonoBehaviour
 		if(Show)
 		{
 			GUI.Label(new Rect(25.0f, 20.0f, 100.0f, 30.0f), "Bread " + Bread);
-			Bread = (int)Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 40, 100, 30), (float)Bread, 0.0f, 1000.0f));
+			Bread = Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 40, 100, 30), Bread, 0.0f, 1000.0f));
 
             GUI.Label(new Rect(25.0f, 60.0f, 100.0f, 30.0f), "Bux " + Meobux);
-			Meobux = (int)Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 80, 100, 30), (float)Meobux, 0.0f, 1000.0f));
+			Meobux = Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 80, 100, 30), Meobux, 0.0f, 1000.0f));
 
 			GUI.Label(new Rect(25.0f, 100.0f, 100.0f, 30.0f), "Food " + Food);
-			Food = (int)Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 120, 100, 30), (float)Food, 0.0f, 1000.0f));
+			Food = Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 120, 100, 30), Food, 0.0f, 1000.0f));
 
 			GUI.Label(new Rect(25.0f, 140.0f, 100.0f, 30.0f), "Flour " + Flour);
-			Flour = (int)Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 160, 100, 30), (float)Flour, 0.0f, 1000.0f));
+			Flour = Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(25, 160, 100, 30), Flour, 0.0f, 1000.0f));
 
 			if(GUI.Button(new Rect(10, 180, 100, 30), "Set Values"))
 			{

@@ -27,19 +27,19 @@ public class BKStatsBoostPU : BKPowerUp
             // Example: 40 damage with a StatsBonus of 1.2501 gives 50.004, which is truncated to
             // 50.
             if (IsAssociatedToKitten(activeKitten) == true)
-                value = (uint)((float)value * StatsBonus);
+                value = (uint)(value * StatsBonus);
         }
         else if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_speed)
         {
             // Check if Bread is receiving an attack
             if (IsAssociatedToKitten(sender) == true)
-                value = (uint)Math.Min(20, (float)value * StatsBonus);	// Clamp to 20% (go too high and the player will start evading consistently)
+                value = (uint)Math.Min(20, value * StatsBonus);	// Clamp to 20% (go too high and the player will start evading consistently)
         }
         else if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_maxHP)
         {
             // Check if Bread's HP is regenerating
             if (IsAssociatedToKitten(sender) == true)
-                value = (uint)((float)value * StatsBonus);
+                value = (uint)(value * StatsBonus);
         }
         
         return value;
@@ -63,14 +63,14 @@ public class BKStatsBoostPU : BKPowerUp
         // change base.Install makes to HitPoints is replaced.
         uint previousHP = kitten.HitPoints;
         base.Install();
-        kitten.HitPoints = (uint)((float)previousHP * StatsBonus);
+        kitten.HitPoints = (uint)(previousHP * StatsBonus);
     }
     
     public override void Uninstall()
     {
         base.Uninstall ();
         BKKitten kitten = PowerUpOwner.BreadOwner;
-        kitten.HitPoints = (uint)((float)kitten.HitPoints / StatsBonus);
+        kitten.HitPoints = (uint)(kitten.HitPoints / StatsBonus);
     }
 }
 
@@ -94,7 +94,7 @@ public class BKStealHPPU : BKPowerUp
                 BKKitten kitten = PowerUpOwner.BreadOwner;
                 // With parameter "0.1", StealBonus is 0.1001, so 50 damage heals 5.005, truncated
                 // to 5 hit points.
-                uint extraHP = (uint)((float)value * StealBonus);
+                uint extraHP = (uint)(value * StealBonus);
                 kitten.AddHitPoints(extraHP);
                 BKScenesController.Instance.BattleLayer.HandlePlayerSteals(extraHP);
             }

@@ -41,8 +41,8 @@ public class BKRegionDef : BFGameObjectDef
 		string[] parsedCoordinates = coordinatesString.Split(new char[]{','});
 		// Unlike location and node positions, world coordinates are used exactly as parsed, with
 		// no offset, so "{120,80}" becomes (120, 80).
-		PositionInWorldMap = new Vector2((float)(int.Parse(parsedCoordinates[0])),
-                                         (float)(int.Parse(parsedCoordinates[1])));
+		PositionInWorldMap = new Vector2(int.Parse(parsedCoordinates[0]),
+                                         int.Parse(parsedCoordinates[1]));
 		Name = dict.ToString(KRegionNameKey);
         // Each channel is cast to byte, which keeps only the low 8 bits, so 300 would become 44.
         // Alpha is always 255.

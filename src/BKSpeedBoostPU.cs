@@ -11,7 +11,7 @@ public class BKSpeedBoostPU : BKPowerUp {
 	public override uint ProcessEvent (BKPowerUps.BKPowerUpEventType evnt, BKKitten sender, uint value) {
 		if (evnt == BKPowerUps.BKPowerUpEventType.BKPowerUpEventType_speed) {
 			if (IsAssociatedToKitten( sender )) {
-				value = (uint) Mathf.Min (20.0f, (float) (value + SpeedBonus));
+				value = (uint) Mathf.Min (20.0f, value + SpeedBonus);
 			}
 		}
 		return value;
