@@ -124,14 +124,11 @@ public class BKPlayerHud : BFUIViewController
         BKPlayer player = BFSingleton<BKPlayer>.Instance;
         BKRegionDef region = player.Region;
 
-        string regionName = region.Name;
-        RegionName.Text = regionName;
+        RegionName.Text = region.Name;
 
-        string capturedKittenText = string.Format("{0}/{1}", player.CapturedKittensInRegion(region), region.NumberOfKittensInRegion);
-        CapturedKittens.Text = capturedKittenText;
+        CapturedKittens.Text = string.Format("{0}/{1}", player.CapturedKittensInRegion(region), region.NumberOfKittensInRegion);
 
-        string earnedStarsText = string.Format("{0}/{1}", player.StarsEarnedInRegion(region), region.NumberOfStarsInRegion);
-        EarnedStars.Text = earnedStarsText;
+        EarnedStars.Text = string.Format("{0}/{1}", player.StarsEarnedInRegion(region), region.NumberOfStarsInRegion);
 
         this.EarnedStarsBG.Visible = true;
         this.CapturedKittensBG.Visible = true;
@@ -153,8 +150,7 @@ public class BKPlayerHud : BFUIViewController
     {
         BKPlayer player = BFSingleton<BKPlayer>.Instance;
 
-        string earnedStarsText = string.Format("{0}/{1}", player.StarsCount, player.MaxNumberOfStars);
-        this.EarnedStars.Text = earnedStarsText;
+        this.EarnedStars.Text = string.Format("{0}/{1}", player.StarsCount, player.MaxNumberOfStars);
         this.EarnedStarsBG.Visible = true;
     }
 
@@ -220,7 +216,7 @@ public class BKPlayerHud : BFUIViewController
             {
                 // Hours and minutes from seconds: 5400 s shows "01:30"; leftover seconds are
                 // dropped and hours are not wrapped.
-                BoostTimeLabel.text = string.Format("{0:d2}:{1:d2}", remainingBoostTime / 3600, (remainingBoostTime / 60) % 60);
+                BoostTimeLabel.text = string.Format("{0:d2}:{1:d2}", remainingBoostTime / Constants.kSecondsInHour, (remainingBoostTime / 60) % 60);
             }
         }
 
@@ -335,7 +331,7 @@ public class BKPlayerHud : BFUIViewController
 
         this.BoostBg.SetActive(true);
         this.BoostIcon.ReloadWithName(icon);
-        BoostTimeLabel.text = string.Format("{0:d2}:{1:d2}", remainingBoostTime / 3600, (remainingBoostTime / 60) % 60);
+        BoostTimeLabel.text = string.Format("{0:d2}:{1:d2}", remainingBoostTime / Constants.kSecondsInHour, (remainingBoostTime / 60) % 60);
     }
 
     private void CheckVIP()
