@@ -45,13 +45,13 @@ public class BKRecipeView : MonoBehaviour
 		// Both panels stay active and are swapped through CanvasGroup alpha and interactable, so
 		// exactly one of them is visible and clickable.
 		if (unlocked) {
-            CanvasGroup up = this.UnlockedView.GetComponent<CanvasGroup>();
-            up.alpha = 1;
-            up.interactable = true;
+            CanvasGroup unlockedGroup = this.UnlockedView.GetComponent<CanvasGroup>();
+            unlockedGroup.alpha = 1;
+            unlockedGroup.interactable = true;
             
-            CanvasGroup lp = this.LockedView.GetComponent<CanvasGroup>();
-            lp.alpha = 0;
-            lp.interactable = false;
+            CanvasGroup lockedGroup = this.LockedView.GetComponent<CanvasGroup>();
+            lockedGroup.alpha = 0;
+            lockedGroup.interactable = false;
             if(recipe.Type.Equals("BKCaptureBread")) {
                 BackgroundSprite.AssetName = "bakery_recipe_blue";
                 BackgroundSprite.ReloadAsset(null);
@@ -61,13 +61,13 @@ public class BKRecipeView : MonoBehaviour
                 BackgroundSprite.ReloadAsset(null);
             }
 		} else {
-            CanvasGroup lp = this.LockedView.GetComponent<CanvasGroup>();
-            lp.alpha = 1;
-            lp.interactable = true;
+            CanvasGroup lockedGroup = this.LockedView.GetComponent<CanvasGroup>();
+            lockedGroup.alpha = 1;
+            lockedGroup.interactable = true;
             
-            CanvasGroup up = this.UnlockedView.GetComponent<CanvasGroup>();
-            up.alpha = 0;
-            up.interactable = false;
+            CanvasGroup unlockedGroup = this.UnlockedView.GetComponent<CanvasGroup>();
+            unlockedGroup.alpha = 0;
+            unlockedGroup.interactable = false;
             BackgroundSprite.AssetName = "bakery_recipe_locked";
             BackgroundSprite.ReloadAsset(null);
 		}

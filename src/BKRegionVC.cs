@@ -126,12 +126,12 @@ public class BKRegionVC : BFUIViewController
 		BKPlayer player = BFSingleton <BKPlayer>.Instance;
 		GameObject go = Instantiate( Resources.Load("BKNode") ) as GameObject;
 		Nodes.Add(go);
-		BFUIButton t = go.GetComponent<BFUIButton>();
-		t.RectTransform.SetParent(this.Background.transform, false);
-		t.RectTransform.localPosition = location.PositionInRegion;
-		this.FixRectTransform(t.RectTransform);
+		BFUIButton nodeButton = go.GetComponent<BFUIButton>();
+		nodeButton.RectTransform.SetParent(this.Background.transform, false);
+		nodeButton.RectTransform.localPosition = location.PositionInRegion;
+		this.FixRectTransform(nodeButton.RectTransform);
 		
-		t.onClick.AddListener( () => 
+		nodeButton.onClick.AddListener( () => 
 			{ 
         		this.HandleTapOnLocation(location);
       		} 
@@ -150,19 +150,19 @@ public class BKRegionVC : BFUIViewController
 				numStars = 3;
 			}
 			
-			BKSprite s = BKSprite.SpriteWithName( string.Format(KStarsFormat, numStars), Color.white);
-			s.RectTransform.sizeDelta = KRatingSize;
-			s.RectTransform.SetParent(go.transform, false);
-			s.RectTransform.localPosition = new Vector2(32, 13);
+			BKSprite ratingSprite = BKSprite.SpriteWithName( string.Format(KStarsFormat, numStars), Color.white);
+			ratingSprite.RectTransform.sizeDelta = KRatingSize;
+			ratingSprite.RectTransform.SetParent(go.transform, false);
+			ratingSprite.RectTransform.localPosition = new Vector2(32, 13);
 		}
 		else if (hasUnlockedLocation) 
 		{
-			t.Color = Color.yellow;	
+			nodeButton.Color = Color.yellow;	
 		}
 		
 		if (isLastLocation && !player.HasBeatenBossOnLocation(location))
 		{
-			t.Color = BKRegionVC.ColorOrange;
+			nodeButton.Color = BKRegionVC.ColorOrange;
 		}
 		
 		//	And, finally, locks.
@@ -280,7 +280,7 @@ public class BKRegionVC : BFUIViewController
         		this.PlayerHUD.Enable();
       		} );
 		
-		ActionCallFunc<BKRegionVC> f2 = new ActionCallFunc<BKRegionVC>(this, delegate(BKRegionVC regionVC) { 			
+		ActionCallFunc<BKRegionVC> enterBattleAction = new ActionCallFunc<BKRegionVC>(this, delegate(BKRegionVC regionVC) { 			
       		if (!regionVC.RandomEncounterTriggered) {
 				BFSingleton<BFSoundPlayer>.Instance.StopSound();
 				
@@ -289,22 +289,22 @@ public class BKRegionVC : BFUIViewController
 	  			BFSingleton<BKScenesController>.Instance.OpenEnterBattleWith( okBlock, cancelBlock );
 	  		}
         } );
-        sequence = new ActionSequence(sequence, f2);
+        sequence = new ActionSequence(sequence, enterBattleAction);
 		this.Avatar.AttachAction(sequence);
     	this.PlayerHUD.Disable();
 	}
 	
-	private ActionParallel MoveAndCheckWith(uint nodeCode, int offset1, int offset2)
+	private ActionParallel MoveAndCheckWith(uint nodeCode, int legStartOffset, int intermediateNodeOffset)
 	{
 		//	Move To 
-		uint iplus1Code = (uint)((int)nodeCode + offset1); 
-		BKLocationDef locationiplus1 = BFGameObjectDef.DefinitionWithCode<BKLocationDef>(iplus1Code);
+		uint legStartCode = (uint)((int)nodeCode + legStartOffset); 
+		BKLocationDef legStart = BFGameObjectDef.DefinitionWithCode<BKLocationDef>(legStartCode);
 		BKLocationDef node = BFGameObjectDef.DefinitionWithCode<BKLocationDef>(nodeCode);
-		Vector2 locationiplus1Pos = this.AvatarPosForPosition(locationiplus1.PositionInRegion);
+		Vector2 legStartPos = this.AvatarPosForPosition(legStart.PositionInRegion);
 		Vector2 nodePos = this.AvatarPosForPosition(node.PositionInRegion);
 		
 		//	Check if we should travel through an intermediate node
-		uint intermediateNodeCode = (uint)((int)nodeCode + offset2);
+		uint intermediateNodeCode = (uint)((int)nodeCode + intermediateNodeOffset);
 		BKNodeDef nodeDef = BFGameObjectDef.DefinitionWithCode<BKNodeDef>(10000 + intermediateNodeCode*10);
 		Vector2 intermediatePos = nodePos;
 		if (nodeDef != null)
@@ -312,16 +312,16 @@ public class BKRegionVC : BFUIViewController
 			intermediatePos = this.AvatarPosForPosition(nodeDef.Position);
 		}
 
-		float duration1 = Vector2.Distance(locationiplus1Pos, intermediatePos) / KAvatarSpeed;
+		float duration1 = Vector2.Distance(legStartPos, intermediatePos) / KAvatarSpeed;
 		float duration2 = Vector2.Distance(intermediatePos, nodePos) / KAvatarSpeed;
-		float delayAction = (duration1 + duration2) * 0.8f;
+		float encounterCheckDelay = (duration1 + duration2) * 0.8f;
 		ActionMoveTo moveTo1 = new ActionMoveTo( intermediatePos, duration1 );
 		ActionMoveTo moveTo2 = new ActionMoveTo( nodePos, duration2 );
-		ActionDelay action1 = new ActionDelay( delayAction );
-		ActionCallFunc<BKRegionVC> newAction = new ActionCallFunc<BKRegionVC>(this, delegate(BKRegionVC regionVC) { 
+		ActionDelay waitForEncounterCheck = new ActionDelay( encounterCheckDelay );
+		ActionCallFunc<BKRegionVC> encounterCheck = new ActionCallFunc<BKRegionVC>(this, delegate(BKRegionVC regionVC) { 
     			regionVC.CheckRandomEncounterFor(node); 
       		});
-		ActionParallel parallelAction = new ActionParallel(new ActionSequence( moveTo1, moveTo2 ), new ActionSequence( action1, newAction ));
+		ActionParallel parallelAction = new ActionParallel(new ActionSequence( moveTo1, moveTo2 ), new ActionSequence( waitForEncounterCheck, encounterCheck ));
 		
 		return parallelAction;
 	}
@@ -342,7 +342,7 @@ public class BKRegionVC : BFUIViewController
 	private void CheckRandomEncounterFor(BKLocationDef location)
 	{
 		BKEncounterDef encounter = EncounterFor(location);
-		if (UnityEngine.Random.Range(0, 100) < (encounter.RandomProb * BKRegionVC.KAvatarSpeed) ) {			
+		if (UnityEngine.Random.Range(0, 100) < (encounter.RandomProb * 100f) ) {			
 	  		RandomEncounterTriggered = true;
 	  
 	  		this.Avatar.StopAllActions();			
@@ -419,8 +419,8 @@ public class BKRegionVC : BFUIViewController
 		float oldY = t.localPosition.y;
 		
 		t.sizeDelta = new Vector2(oldW*deltaH, oldH*deltaH);
-		float decaladdeInX = (oldW * (deltaW - deltaH)) / 2;
-		t.localPosition = new Vector2(oldX*deltaW + decaladdeInX, oldY*deltaH);
+		float centeringOffsetX = (oldW * (deltaW - deltaH)) / 2;
+		t.localPosition = new Vector2(oldX*deltaW + centeringOffsetX, oldY*deltaH);
 	}
 
   public void OpenBattleConfirmOnLocation(BKLocationDef location)

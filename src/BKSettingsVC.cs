@@ -78,8 +78,8 @@ public class BKSettingsVC : BFUIViewController
         
 		ComboBox.AddItems(languages);
 
-		var currentLanguage = Array.IndexOf(Language.GetLanguages(), Language.CurrentLanguage() + "");
-        ComboBox.SelectItem(currentLanguage+1);
+		var currentLanguageIndex = Array.IndexOf(Language.GetLanguages(), Language.CurrentLanguage() + "");
+        ComboBox.SelectItem(currentLanguageIndex+1);
         ComboBox.OnItemSelected += ItemSelected;
         
 		EndingBtn.SetActive(BFSingleton<BKPlayer>.Instance.HasCompletedRegion(BFGameObjectDef.DefinitionWithCode<BKRegionDef>(12)));

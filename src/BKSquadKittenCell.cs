@@ -100,8 +100,8 @@ public class BKSquadKittenCell : Tacticsoft.TableViewCell
         else
         {
             var xp = Kitten.XpForNextLevel;
-            var xpb = Kitten.XpNeededForNextLevel;
-            XPProgressBar.CurrentProgress = (float)xp/(float)xpb;
+            var xpNeeded = Kitten.XpNeededForNextLevel;
+            XPProgressBar.CurrentProgress = (float)xp/(float)xpNeeded;
         }
 
         ProgressBar.Visible = true;
@@ -126,9 +126,9 @@ public class BKSquadKittenCell : Tacticsoft.TableViewCell
         }
 
         KittenButton.Color = Color.white;
-        var ksl = KittenButton.GetComponent<BFButtonSpriteLoader>();
-        ksl.AssetName = def.LargeImageName;
-        ksl.ReloadAsset(null);
+        var kittenSpriteLoader = KittenButton.GetComponent<BFButtonSpriteLoader>();
+        kittenSpriteLoader.AssetName = def.LargeImageName;
+        kittenSpriteLoader.ReloadAsset(null);
         
         UpdateBreadStuff();
 	}
@@ -164,9 +164,9 @@ public class BKSquadKittenCell : Tacticsoft.TableViewCell
             KittenButton.Color = Color.white;
         }
 
-        var ksl = KittenButton.GetComponent<BFButtonSpriteLoader>();
-        ksl.AssetName = kitten.LargeImageName;
-        ksl.ReloadAsset(null);
+        var kittenSpriteLoader = KittenButton.GetComponent<BFButtonSpriteLoader>();
+        kittenSpriteLoader.AssetName = kitten.LargeImageName;
+        kittenSpriteLoader.ReloadAsset(null);
         
         Name.text = kitten.Name;
         Level.text = string.Empty;

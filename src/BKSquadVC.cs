@@ -51,8 +51,8 @@ public class BKSquadVC : BFUIViewController, Tacticsoft.ITableViewDataSource
 
         InvokeRepeating("UpdateKittensHP", 1f, 1f);
 
-        var s = BFGameObjectDef.AllDefinitions<BKKittenDef>().Count;
-        CaughtValueLabel.text = string.Format("{0}/{1}", Kittens.Count, s);
+        var kittenDefsCount = BFGameObjectDef.AllDefinitions<BKKittenDef>().Count;
+        CaughtValueLabel.text = string.Format("{0}/{1}", Kittens.Count, kittenDefsCount);
         BuildPlayerHud();
 		CheckTutorials ();
 	}
@@ -79,7 +79,7 @@ public class BKSquadVC : BFUIViewController, Tacticsoft.ITableViewDataSource
     {
         var res = (GameObject)Resources.Load("BKPlayerHud", typeof(GameObject));
         var hud = (GameObject)Instantiate(res);
-        var myCanvas = (Canvas)gameObject.GetComponent<Canvas>();
+        var myCanvas = gameObject.GetComponent<Canvas>();
         hud.transform.SetParent(myCanvas.transform);
         var t = hud.GetComponent<RectTransform>();
         t.localPosition = new Vector3(0,0,0);
@@ -102,10 +102,10 @@ public class BKSquadVC : BFUIViewController, Tacticsoft.ITableViewDataSource
         var player = BFSingleton<BKPlayer>.Instance;
         var playerTeam = player.Team;
         Kittens.Sort( delegate (BKKitten k1, BKKitten k2) {
-            var t1 = playerTeam.ContainsKitten(k1);
-            var t2 = playerTeam.ContainsKitten(k2);
+            var inTeam1 = playerTeam.ContainsKitten(k1);
+            var inTeam2 = playerTeam.ContainsKitten(k2);
 
-            if(t1 && t2)
+            if(inTeam1 && inTeam2)
             {
                 if (playerTeam.Kittens.IndexOf(k1) < playerTeam.Kittens.IndexOf(k2))
                 { 
@@ -116,11 +116,11 @@ public class BKSquadVC : BFUIViewController, Tacticsoft.ITableViewDataSource
                     return 1;
                 }
             }
-            else if(t1 && !t2)
+            else if(inTeam1 && !inTeam2)
             {
                 return -1;
             }
-            else if(t2 && !t1)
+            else if(inTeam2 && !inTeam1)
             {
                 return 1;
             }
