@@ -191,17 +191,17 @@ public class BKTutorial : BFSingleton<BKTutorial>
 		string text = Language.Get("kOnEnterRegionText");
 		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text,false,delegate(){
 
-			string text3 = Language.Get("kOnEnterRegion_2_Text");
-			BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text3,false,delegate(){
-				string text4 = Language.Get("kOnEnterRegion_3_Text");
-				BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text4,false,delegate(){
+			string text2 = Language.Get("kOnEnterRegion_2_Text");
+			BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text2,false,delegate(){
+				string text3 = Language.Get("kOnEnterRegion_3_Text");
+				BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text3,false,delegate(){
 
 					ArrowInLocal = false;
 					GameObject popupViewController = BFSingleton<BFViewManager>.Instance.GetViewController(typeof(BKLevelStartPopupVC));
 					BKLevelStartPopupVC popupVC = popupViewController.GetComponent<BKLevelStartPopupVC>();
 					BFSingleton<BKTutorial>.Instance.ArrowPos = popupVC.NormalButtonPosition;
-					string text5 = Language.Get("kOnEnterRegion_4_Text");
-					BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text5,true,delegate(){
+					string text4 = Language.Get("kOnEnterRegion_4_Text");
+					BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text4,true,delegate(){
 					});	
 				});
 
@@ -260,11 +260,11 @@ public class BKTutorial : BFSingleton<BKTutorial>
 	private void OnEnterRecipesBook()
 	{
 		GameObject viewController = BFSingleton<BFViewManager>.Instance.GetViewController(typeof(BKRecipesBookVC));
-		BKRecipesBookVC bakeryVC = viewController.GetComponent<BKRecipesBookVC>();
+		BKRecipesBookVC recipesBookVC = viewController.GetComponent<BKRecipesBookVC>();
 		ArrowInLocal = false;
-		BFSingleton<BKTutorial>.Instance.ArrowPos = bakeryVC.Recipe1Transform.position;
-		string text2 = Language.Get("kOnEnterRecipesBookText");
-		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text2,true);			
+		BFSingleton<BKTutorial>.Instance.ArrowPos = recipesBookVC.Recipe1Transform.position;
+		string text = Language.Get("kOnEnterRecipesBookText");
+		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text,true);			
 
 
 	}
@@ -274,8 +274,8 @@ public class BKTutorial : BFSingleton<BKTutorial>
 		BKBakeryVC bakeryVC = viewController.GetComponent<BKBakeryVC>();
 		ArrowInLocal = false;
 		BFSingleton<BKTutorial>.Instance.ArrowPos = bakeryVC.HurryFirstOvenPosition;
-		string text2 = Language.Get("kOnBakingStartText");
-		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text2,true);
+		string text = Language.Get("kOnBakingStartText");
+		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text,true);
 		BFMonobehaviorSingleton<BKEventsTracker>.Instance.TutorialFinishedBakery();
 	}
 	private void OnEnterBattle()
@@ -316,15 +316,15 @@ public class BKTutorial : BFSingleton<BKTutorial>
 	private void OnAlmostDead()
 	{
 		GameObject viewController = BFSingleton<BFViewManager>.Instance.GetViewController(typeof(BKBattleUIController));
-		BKBattleUIController bVC = viewController.GetComponent<BKBattleUIController>();
+		BKBattleUIController battleVC = viewController.GetComponent<BKBattleUIController>();
 
 
 		ArrowInLocal = true;
-		BFSingleton<BKTutorial>.Instance.ArrowPos = bVC.TeamButtonPos;
+		BFSingleton<BKTutorial>.Instance.ArrowPos = battleVC.TeamButtonPos;
 		string text = Language.Get("kOnAlmostDeadText");
 		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text,true,delegate(){
 			ArrowInLocal = true;
-			BFSingleton<BKTutorial>.Instance.ArrowPos = bVC.PauseButtonPos;
+			BFSingleton<BKTutorial>.Instance.ArrowPos = battleVC.PauseButtonPos;
 			string text2 = Language.Get("kOnAlmostDead_2_Text");
 			BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text2,true,delegate(){
 				
@@ -398,9 +398,9 @@ public class BKTutorial : BFSingleton<BKTutorial>
 	private void OnEnterStartBattle()
 	{
 		GameObject viewController = BFSingleton<BFViewManager>.Instance.GetViewController(typeof(BKLevelStartPopupVC));
-		BKLevelStartPopupVC regionVC = viewController.GetComponent<BKLevelStartPopupVC>();
+		BKLevelStartPopupVC popupVC = viewController.GetComponent<BKLevelStartPopupVC>();
 		ArrowInLocal = false;
-		BFSingleton<BKTutorial>.Instance.ArrowPos = regionVC.EliteButtonPosition;
+		BFSingleton<BKTutorial>.Instance.ArrowPos = popupVC.EliteButtonPosition;
 		string text = Language.Get("kTutorialTreats1");
 		BFSingleton<BKScenesController>.Instance.OpenKittenTutorialWithText(text,true);
 	}

@@ -41,12 +41,12 @@ public class BKTutorialVC : BFUIViewController
 
         if(this.ArrowInLocal)
         {
-            arrowPos = (Vector2)this.transform.TransformPoint(arrowPos);
+            arrowPos = this.transform.TransformPoint(arrowPos);
         }
 
-        Vector2 delta = this.GetComponent<RectTransform>().sizeDelta;
+        Vector2 size = this.GetComponent<RectTransform>().sizeDelta;
 
-        Vector2 delta2 = new Vector2(delta.x / 480, delta.y / 320);
+        Vector2 scale = new Vector2(size.x / 480, size.y / 320);
 
         bool isUp = false;
         bool isRight = false;
@@ -58,12 +58,12 @@ public class BKTutorialVC : BFUIViewController
             isRight = true;
 
             // MOVE FOR ARWORD DIRECTION
-            arrowPos = new Vector2(arrowPos.x - (40 * delta2.x), arrowPos.y);
+            arrowPos = new Vector2(arrowPos.x - (40 * scale.x), arrowPos.y);
         }
         else
         {
             // MOVE FOR ARWORD DIRECTION
-            arrowPos = new Vector2(arrowPos.x + (40 * delta2.x), arrowPos.y);
+            arrowPos = new Vector2(arrowPos.x + (40 * scale.x), arrowPos.y);
         }
 
         if(arrowPos.y > Screen.height/2)
@@ -71,13 +71,13 @@ public class BKTutorialVC : BFUIViewController
             isUp = true;
 
             // MOVE FOR ARWORD DIRECTION
-            arrowPos = new Vector2(arrowPos.x, arrowPos.y - (40 * delta2.y));
+            arrowPos = new Vector2(arrowPos.x, arrowPos.y - (40 * scale.y));
 
         }
         else
         {
             // MOVE FOR ARWORD DIRECTION
-            arrowPos = new Vector2(arrowPos.x, arrowPos.y + (40 * delta2.y));
+            arrowPos = new Vector2(arrowPos.x, arrowPos.y + (40 * scale.y));
         }
 
         if(isUp)
@@ -86,13 +86,13 @@ public class BKTutorialVC : BFUIViewController
             {
                 rotation = 135.0f;
 
-                this.TextContainer.RectTransform.localPosition = new Vector2(-75 * delta2.x, -100 * delta2.y);
+                this.TextContainer.RectTransform.localPosition = new Vector2(-75 * scale.x, -100 * scale.y);
             }
             else
             {
                 rotation = -135.0f;
 
-                this.TextContainer.RectTransform.localPosition = new Vector2(75 * delta2.x, -100 * delta2.y);
+                this.TextContainer.RectTransform.localPosition = new Vector2(75 * scale.x, -100 * scale.y);
             }
         }
         else
@@ -101,13 +101,13 @@ public class BKTutorialVC : BFUIViewController
             {
                 rotation = 45.0f;
 
-                this.TextContainer.RectTransform.localPosition = new Vector2(-75 * delta2.x, +52 * delta2.y);
+                this.TextContainer.RectTransform.localPosition = new Vector2(-75 * scale.x, +52 * scale.y);
             }
             else
             {
                 rotation = -45.0f;
 
-                this.TextContainer.RectTransform.localPosition = new Vector2(75 * delta2.x, +52 * delta2.y);
+                this.TextContainer.RectTransform.localPosition = new Vector2(75 * scale.x, +52 * scale.y);
             }
         }
 

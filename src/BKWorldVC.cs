@@ -75,10 +75,10 @@ public class BKWorldVC : BFUIViewController
 			sprite.Color = Color.yellow;
 			
 			sprite.Opacity = 0.0f;
-			var ma = new ActionFadeTo(0.5f, 1.0f);
-			var mibig = new ActionFadeTo(0.0f, 1.0f);
+			var fadeIn = new ActionFadeTo(0.5f, 1.0f);
+			var fadeOut = new ActionFadeTo(0.0f, 1.0f);
 			
-			sprite.AttachAction(new ActionRepeat(new ActionSequence(ma, mibig)));
+			sprite.AttachAction(new ActionRepeat(new ActionSequence(fadeIn, fadeOut)));
 		}
 	}
 
