@@ -332,7 +332,7 @@ public class BKWinVC : BFUIViewController
 					label.Visible = false;
 				}
 				
-				progressBar.CurrentProgress = (float)kitten.XpForNextLevel / xpNeeded;
+				progressBar.CurrentProgress = kitten.XpForNextLevel / xpNeeded;
 				
 				kittenSprite.AttachAction(new ActionSequence(new ActionDelay(0.5f), new BFActionCallBlock<BFUIProgressBar>(progressBar, (p) =>
 				{

@@ -35,7 +35,7 @@ namespace BFStringExtensions
 		// Appends the seconds as HH:MM:SS: 3725 gives "01:02:05".
 		public static string FormatSecondsAsHHMMSS(this string s, uint seconds)
 		{
-			return s + string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
+			return s + string.Format("{0:00}:{1:00}:{2:00}", seconds / Constants.kSecondsInHour, seconds % Constants.kSecondsInHour / 60, seconds % 60);
 		}
 	}
 }
